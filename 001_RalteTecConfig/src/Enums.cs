@@ -1,0 +1,50 @@
+namespace RalteTec.Config
+{
+    public enum VersionCode
+    {
+        Preview = 0,
+        Stable = 1,
+        DevRelease = 2
+    }
+
+    public enum LanguageCode
+    {
+        Zh_cn = 1,
+        En_us = 2
+    }
+
+    /// <summary>
+    /// 枚举定义
+    /// </summary>
+    public enum FileBackUpState
+    {
+        /// <summary>
+        /// 定义标识
+        /// </summary>
+        None = -1,
+        /// <summary>
+        /// 进行中
+        /// </summary>
+        Doing = 1,
+
+        /// <summary>
+        /// 上传成功
+        /// </summary>
+        Success = 2,
+
+        /// <summary>
+        /// 未上传成功，本地处于未备份状态
+        /// </summary>
+        Fail = 3,
+
+        /// <summary>
+        /// 未知状态
+        /// </summary>
+        UnKnown = 4,
+
+        /// <summary>
+        /// 将本地文件以新文件名上传
+        /// </summary>
+        Other = 5
+    }
+}

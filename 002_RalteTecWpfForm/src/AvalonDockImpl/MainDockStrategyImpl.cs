@@ -1,0 +1,43 @@
+using AvalonDock.Layout;
+
+namespace RalteTec.WpfForm.AvalonDockImpl
+{
+    /// <summary>
+    /// Dock的策略实现类
+    /// 前提是要保证文档在主界面，工具在子界面
+    /// </summary>
+    internal class MainDockStrategyImpl : ILayoutUpdateStrategy
+    {
+        public void AfterInsertAnchorable(LayoutRoot layout, LayoutAnchorable anchorableShown)
+        {
+        }
+
+        public void AfterInsertDocument(LayoutRoot layout, LayoutDocument anchorableShown)
+        {
+        }
+
+        /// <summary>
+        /// Returning false refuses the pane whenever the top side strip is visible, so tool panes
+        /// cannot cover it.
+        /// </summary>
+        public bool BeforeInsertAnchorable(LayoutRoot layout, LayoutAnchorable anchorableToShow, ILayoutContainer destinationContainer)
+        {
+            // 当Dock的上部有元素时，禁止工具窗口Dock进来
+            // 避免遮挡
+            if (layout.TopSide.IsVisible)
+            {
+                return false;
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// Always accepted, so documents always go to the main area.
+        /// </summary>
+        public bool BeforeInsertDocument(LayoutRoot layout, LayoutDocument anchorableToShow, ILayoutContainer destinationContainer)
+        {
+            // 文档放在主界面
+            return true;
+        }
+    }
+}

@@ -1,0 +1,11 @@
+namespace RalteTec.WpfForm.CSharpControl.CallBackHander
+{
+    public abstract class CallBackBaseHander
+    {
+        public abstract string HanderName();
+
+        public abstract void action(string param);
+
+        public abstract string backAction(string param);
+    }
+}
