@@ -10,7 +10,13 @@ namespace RalteTec.Config
     public enum LanguageCode
     {
         Zh_cn = 1,
-        En_us = 2
+        En_us = 2,
+        Japanese = 3,
+        zh_TW = 4,
+
+        // Other spellings of the same languages used across the project
+        zh_CN = Zh_cn, zhCN = Zh_cn, ZH_CN = Zh_cn, ZHCN = Zh_cn, ZhCh = Zh_cn, ZH = Zh_cn, CN = Zh_cn, Chinese = Zh_cn,
+        en_US = En_us, enUS = En_us, EN_US = En_us, En = En_us, English = En_us
     }
 
     /// <summary>

@@ -6,12 +6,12 @@ using System.Reflection;
 
 namespace RalteTec.Common
 {
-    public class DtConverToList
+    public static class DtConverToList
     {
         /// <summary>
         /// 将DataTable转换成对应实体的List
         /// </summary>
-        public static List<T> DataTableToList<T>(DataTable dt) where T : new()
+        public static List<T> DataTableToList<T>(this DataTable dt) where T : new()
         {
             var list = new List<T>(dt.Rows.Count);
             var props = typeof(T).GetProperties();
@@ -56,7 +56,7 @@ namespace RalteTec.Common
                                 }
                                 else if (type == typeof(Int64))
                                 {
-                                    var val = Convert.ToInt32(objValue, CultureInfo.InvariantCulture);
+                                    var val = ToPropertyType(objValue, property);
                                     property.SetValue(entity, val, null);
                                 }
                                 else if (type == typeof(Int64))
@@ -81,7 +81,7 @@ namespace RalteTec.Common
                                 }
                                 else if (type == typeof(double))
                                 {
-                                    var val = (float)Convert.ToDouble(objValue, CultureInfo.InvariantCulture);
+                                    var val = ToPropertyType(objValue, property);
                                     property.SetValue(entity, val, null);
                                 }
                                 else
@@ -105,7 +105,7 @@ namespace RalteTec.Common
         /// <summary>
         /// 将DataTable转换成对应实体的Entity
         /// </summary>
-        public static T ConvertToEntity<T>(DataTable dt) where T : new()
+        public static T ConvertToEntity<T>(this DataTable dt) where T : new()
         {
             T entity = new T();
             try
@@ -126,7 +126,7 @@ namespace RalteTec.Common
                         var objValue = dt.Rows[0][propName];
                         if (objValue != DBNull.Value) //说明dataTable对象不为空(数据行)
                         {
-                            property.SetValue(entity, objValue, null); //找到实体中的属性
+                            property.SetValue(entity, ToPropertyType(objValue, property), null); //找到实体中的属性
                         }
                     }
                 }
@@ -135,6 +135,12 @@ namespace RalteTec.Common
             {
             }
             return entity;
+        }
+
+        private static object ToPropertyType(object value, PropertyInfo property)
+        {
+            var target = Nullable.GetUnderlyingType(property.PropertyType) ?? property.PropertyType;
+            return Convert.ChangeType(value, target, CultureInfo.InvariantCulture);
         }
     }
 }

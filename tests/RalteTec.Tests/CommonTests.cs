@@ -1,0 +1,88 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using RalteTec.Common;
+using RalteTec.Model.FileMonitor;
+using Xunit;
+
+namespace RalteTec.Tests
+{
+    public class CommonTests
+    {
+        private static DataTable FolderTable(object id, object isDefault, object createTime)
+        {
+            var dt = new DataTable();
+            dt.Columns.Add("ID", typeof(long));
+            dt.Columns.Add("IsDefault", typeof(long));
+            dt.Columns.Add("CreateTime", typeof(DateTime));
+            dt.Columns.Add("Name", typeof(string));
+            dt.Rows.Add(id, isDefault, createTime, "work");
+            return dt;
+        }
+
+        [Fact]
+        public void SqliteIntegersFillIntAndLongProperties()
+        {
+            var time = new DateTime(2024, 5, 6, 7, 8, 9);
+            var entity = FolderTable(5000000000L, 1L, time).ConvertToEntity<LocalWorkFolderModel>();
+            Assert.Equal(5000000000L, entity.ID);
+            Assert.Equal(1, entity.IsDefault);
+            Assert.Equal(time, entity.CreateTime);
+
+            var list = FolderTable(5000000000L, 1L, time).DataTableToList<LocalWorkFolderModel>();
+            Assert.Equal(5000000000L, list[0].ID);
+            Assert.Equal("work", list[0].Name);
+        }
+
+        [Fact]
+        public void ListBecomesTableOfItsProperties()
+        {
+            var dt = new List<LocalFileMarksModel> { new LocalFileMarksModel() }.ToDataTable();
+            Assert.Single(dt.Rows);
+            Assert.Equal(typeof(LocalFileMarksModel).GetProperties().Length, dt.Columns.Count);
+        }
+
+        [Fact]
+        public void JsonRoundTripsAndFallsBackOnBadInput()
+        {
+            var json = JsonHelper.Serializer(new LocalWorkFolderModel { Name = "化学" });
+            Assert.Contains("\\u5316", json);
+            Assert.Equal("化学", JsonHelper.Deserializer<LocalWorkFolderModel>(json).Name);
+            Assert.Null(JsonHelper.Deserializer<LocalWorkFolderModel>("{not json").Name);
+        }
+
+        [Fact]
+        public void TimeSlotsCoverDayWeekMonthQuarterYear()
+        {
+            var q = new DateTime(2024, 5, 15, 13, 0, 0); // a Wednesday
+            Assert.Equal(new[] { new DateTime(2024, 5, 15), new DateTime(2024, 5, 16) }, DateTimeHelper.TimeSlot(q, 1));
+            Assert.Equal(new DateTime(2024, 5, 13, 13, 0, 0), DateTimeHelper.TimeSlot(q, 2)[0]);
+            Assert.Equal(new DateTime(2024, 5, 31, 13, 0, 0), DateTimeHelper.TimeSlot(q, 3)[1]);
+            Assert.Equal(new DateTime(2024, 4, 1, 13, 0, 0), DateTimeHelper.TimeSlot(q, 4)[0]);
+            Assert.Equal(new DateTime(2024, 12, 31), DateTimeHelper.TimeSlot(q, 5)[1]);
+            Assert.Equal(new DateTime(2024, 5, 6, 7, 8, 9), DateTimeHelper.GetTime(DateTimeHelper.ConvertDateTimeInt(new DateTime(2024, 5, 6, 7, 8, 9)).ToString()));
+        }
+
+        [Fact]
+        public void StringConversionsFallBackAndSanitise()
+        {
+            Assert.Equal(0, "12a".ToInt());
+            Assert.Equal(12L, "12".ToLong());
+            Assert.Equal("name", "na'me--drop".ToSafe());
+            Assert.True("a.b@c.com".CheckEmail());
+            Assert.False("a@b".CheckEmail());
+            Assert.Equal("900150983cd24fb0d6963f7d28e17f72", "abc".LongMD5());
+        }
+
+        [Fact]
+        public void TextFilesReadBackAndMissingReadsEmpty()
+        {
+            var path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".txt");
+            Assert.Equal("", TextFileHelper.ReadFile(path));
+            TextFileHelper.WriteFile(path, "abc");
+            Assert.Equal("abc", TextFileHelper.ReadFile(path));
+            File.Delete(path);
+        }
+    }
+}
