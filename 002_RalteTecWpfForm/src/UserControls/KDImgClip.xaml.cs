@@ -1,4 +1,3 @@
-using RalteTec.WpfForm.Controls;
 using OpenFileDialog = System.Windows.Forms.OpenFileDialog;
 using Bitmap = System.Drawing.Bitmap;
 using Graphics = System.Drawing.Graphics;

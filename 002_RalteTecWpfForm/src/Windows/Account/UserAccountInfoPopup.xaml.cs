@@ -1,4 +1,5 @@
 using RalteTec.WpfForm.Logic;
+using RalteTec.WpfForm.UserControls;
 using RalteTec.WpfForm.PublicClass;
 using System;
 using System.Windows;
