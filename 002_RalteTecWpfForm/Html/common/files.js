@@ -60,6 +60,7 @@
         hideMenu();
         var tools = $('tools');
         if (tools) tools.style.display = S.view === 'local' ? '' : 'none';
+        renderTip();
         [].forEach.call(document.querySelectorAll('[data-v]'), function (e) { e.className = e.getAttribute('data-v') === S.view ? 'on' : ''; });
         if (S.view === 'local') native('getLocalFolderList', JSON.stringify(criteria()));
         else loadCloud(1);
