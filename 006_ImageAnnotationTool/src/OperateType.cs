@@ -1,0 +1,11 @@
+namespace ImageAnnotationTool
+{
+    /// <summary>
+    /// 矢量操作类型。
+    /// </summary>
+    internal enum OperateType
+    {
+        Added,
+        Removed
+    }
+}
