@@ -5,6 +5,7 @@ using RalteTec.WpfForm.http;
 using RalteTec.WpfForm.Logic;
 using RalteTec.WpfForm.Model;
 using RalteTec.WpfForm.PublicClass;
+using RalteTec.WpfForm.WPFCanvasCore;
 using System;
 using System.Diagnostics;
 using System.IO;

@@ -1,0 +1,15 @@
+using AvalonDock.Layout;
+
+namespace RalteTec.WpfForm.WPFCanvasCore
+{
+    /// <summary>
+    /// A document tab of the main window: the palette it shows, and EditStar, "*" while the
+    /// drawing has unsaved changes.
+    /// </summary>
+    public class KDLayoutDocument : LayoutDocument
+    {
+        public PaletteWrapper PaletteWrapper { get; set; }
+
+        public string EditStar { get; set; }
+    }
+}
