@@ -48,7 +48,7 @@ namespace RalteTec.WpfForm.CSharpControl
             {
                 if (e.Frame.IsMain)
                 {
-                    Dispatcher.Invoke(() => JSCallbackLoaded?.Invoke(e.Url));
+                    Dispatcher.Invoke(() => JSCallbackLoaded?.Invoke(cefsharp.Address));
                 }
             };
         }

@@ -1,8 +1,5 @@
 using RalteTec.WpfForm.CoreWPFImpl;
-using RalteTec.WpfForm.DocumentObject.Stroke;
-using RalteTec.WpfForm.KDCanvasCore;
 using RalteTec.WpfForm.PublicClass;
-using RalteTec.WpfForm.StrokesCore;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.Windows;

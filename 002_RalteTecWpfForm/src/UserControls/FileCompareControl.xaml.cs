@@ -1,4 +1,3 @@
-using CalviVex.Domain.WPF.CustomControls;
 using NLog;
 using System;
 using System.Net.Http;

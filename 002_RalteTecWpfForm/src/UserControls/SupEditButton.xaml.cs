@@ -1,4 +1,3 @@
-using Common.Controls;
 using RalteTec.WpfForm.KDData;
 using System;
 using System.IO;

@@ -3,7 +3,6 @@ using CefSharp.Wpf;
 using RalteTec.Config;
 using RalteTec.WpfForm.CSharpControl;
 using RalteTec.WpfForm.DialogWindows;
-using RalteTec.WpfForm.DialogWindows.UserControls;
 using RalteTec.WpfForm.Logic;
 using RalteTec.WpfForm.UserControls;
 using Microsoft.Win32;

@@ -1,15 +1,7 @@
-using RalteTec.EquationEditor;
 using RalteTec.Model;
 using RalteTec.WpfForm.DialogWindows;
-using RalteTec.WpfForm.DialogWindows.UserControls;
-using RalteTec.WpfForm.DialogWindows.UserControls.Bracket;
-using RalteTec.WpfForm.DialogWindows.UserControls.CDXMLUCS;
-using RalteTec.WpfForm.DialogWindows.UserControls.Colors;
-using RalteTec.WpfForm.Logic.Implements.CustomMessageBox;
-using RalteTec.WpfForm.Logic.Interface;
 using RalteTec.WpfForm.Model;
 using RalteTec.WpfForm.UserControls;
-using RalteTec.WpfForm.UserControls.ChemDraw;
 using Microsoft.Win32;
 using SharpVectors.Converters;
 using System;

@@ -1,11 +1,9 @@
 using RalteTec.Common;
-using RalteTec.Common.Config;
 using RalteTec.WpfForm.DialogWindows;
 using RalteTec.WpfForm.Folder;
 using RalteTec.Model.FileMonitor;
 using RalteTec.WpfForm.FileMonitor.Impl;
 using RalteTec.WpfForm.Logic;
-using RalteTec.WpfForm.Netease.Entity;
 using RalteTec.WpfForm.PublicClass;
 using RalteTec.WpfForm.UserControls;
 using RalteTec.WpfForm.ViewModels;
