@@ -60,8 +60,9 @@ namespace RalteTec.Tests
                     }
                 }
             }
-            // MenuHeight is a resource of the main window itself.
-            var missing = used.Where(k => !zh.Contains(k) && !styles.Contains(k) && k != "MenuHeight").ToList();
+            // MenuHeight and ImageCompareResources are resources of the main window and of the
+            // image controls themselves.
+            var missing = used.Where(k => !zh.Contains(k) && !styles.Contains(k) && k != "MenuHeight" && k != "ImageCompareResources").ToList();
             Assert.Empty(missing);
         }
     }
