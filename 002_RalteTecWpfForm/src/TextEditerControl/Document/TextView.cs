@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Media.TextFormatting;
 using System.Windows.Threading;
-using TextEditerControl.Render;
 
 namespace TextEditerControl.Document
 {
