@@ -189,7 +189,7 @@ namespace TextEditerRichControl
                             isSUB = false;
                             isSUP = false;
                         }
-                        else if (span.DrawType == DrawTypeEnum.Normal)
+                        else if (span.DrawType == DrawTypeEnum.Default)
                         {
                             isSUB = false;
                             isSUP = false;
