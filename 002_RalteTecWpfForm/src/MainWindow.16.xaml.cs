@@ -1,6 +1,4 @@
 using CefSharp;
-using CefSharp.Example.JavascriptBinding;
-using CefSharp.Wpf;
 using GalaSoft.MvvmLight.Messaging;
 using RalteTec.DAL.UserModule;
 using RalteTec.WpfForm.CoreDataLibImpl;

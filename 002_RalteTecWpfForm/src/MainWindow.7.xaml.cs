@@ -2,7 +2,6 @@
 
 extern alias AppCoreWrapper;
 using CefSharp;
-using CefSharp.Wpf;
 using Newtonsoft.Json;
 using System;
 using System.Data.SQLite;

@@ -19,7 +19,6 @@ using RalteTec.WpfForm.UserControls;
 using RalteTec.WpfForm.WindowApp;
 using TalleFen;
 using RalteTec.WpfForm.WPFCanvasCore;
-using Xceed.Wpf.Toolkit;
 using AvalonDock.Layout;
 
 namespace RalteTec.WpfForm

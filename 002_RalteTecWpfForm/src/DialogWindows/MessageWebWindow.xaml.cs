@@ -27,15 +27,8 @@ using RalteTec.WpfForm.PublicClass;
 using RalteTec.WpfForm.CSharpControl;
 using System.Net.Http;
 using Newtonsoft.Json;
-using NLog;
 using RalteTec.WpfForm.UserControls;
-using NPOI.SS.UserModel;
-using NPOI.SS.Util;
 using System.Windows.Media.Effects;
-using HtmlAgilityPack;
-using NSoup.Nodes;
-using NSoup;
-using NSoup.Select;
 using System.Security.Cryptography.X509Certificates;
 
 namespace RalteTec.WpfForm.DialogWindows

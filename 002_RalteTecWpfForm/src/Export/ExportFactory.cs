@@ -1,10 +1,8 @@
-using HtmlAgilityPack;
 using KDModel;
 using RalteTec.WpfForm.CoreWPFImpl;
 using RalteTec.WpfForm.PublicClass;
 using RalteTec.WpfForm.WPFCanvasCore;
 using TalleFen;
-using NSoup.Helper;
 using System;
 using System.Collections;
 using System.IO;

@@ -1,11 +1,9 @@
-using HtmlAgilityPack;
 using RalteTec.Config;
 using RalteTec.WpfForm.CoreWPFImpl;
 using RalteTec.WpfForm.OLE;
 using RalteTec.WpfForm.PublicClass;
 using RalteTec.WpfForm.WPFCanvasCore;
 using TalleFen;
-using NSoup.Helper;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,4 +1,3 @@
-using CefSharp;
 
 namespace RalteTec.WpfForm.Model
 {

@@ -8,7 +8,6 @@ using System.Windows.Media.Animation;
 using RalteTec.Common;
 using RalteTec.Framework.Common;
 using RalteTec.Model;
-using NLog;
 
 namespace RalteTec.WpfForm.UserControls
 {

@@ -1,5 +1,4 @@
 using CalviVex.Domain.WPF.CustomControls;
-using NLog;
 using System;
 using System.Net.Http;
 using System.Windows;

@@ -10,7 +10,6 @@ using RalteTec.Common;
 using RalteTec.Framework;
 using RalteTec.Framework.Common;
 using RalteTec.Model;
-using NLog;
 using System.Windows.Media.Animation;
 
 

@@ -1,5 +1,4 @@
 using RalteTec.WpfForm.Model;
-using NLog;
 using System;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,5 +1,4 @@
 using CefSharp;
-using CefSharp.Wpf;
 using RalteTec.Config;
 using RalteTec.WpfForm.CSharpControl;
 using RalteTec.WpfForm.DialogWindows;
@@ -8,7 +7,6 @@ using RalteTec.WpfForm.Logic;
 using RalteTec.WpfForm.UserControls;
 using Microsoft.Win32;
 using Newtonsoft.Json;
-using NLog;
 using System;
 using System.Threading;
 using System.Threading.Tasks;

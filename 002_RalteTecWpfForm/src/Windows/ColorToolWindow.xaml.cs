@@ -11,7 +11,6 @@ using RalteTec.WpfForm.Model;
 using RalteTec.WpfForm.UserControls;
 using RalteTec.WpfForm.UserControls.ChemDraw;
 using Microsoft.Win32;
-using SharpVectors.Converters;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using CefSharp;
-using CefSharp.WinForms;
 using RalteTec.Config;
 using RalteTec.WpfForm.Logic;
 using RalteTec.WpfForm.PublicClass;

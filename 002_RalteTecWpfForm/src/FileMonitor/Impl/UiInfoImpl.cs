@@ -5,7 +5,6 @@ using RalteTec.Model.FileMonitor;
 using RalteTec.WpfForm.FileMonitor.Interface;
 using RalteTec.WpfForm.PublicClass;
 using TalleFen;
-using NLog;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -1,4 +1,3 @@
-using CefSharp.Structs;
 using RalteTec.WpfForm.CSharpControl;
 using RalteTec.WpfForm.CSharpControl.CallBackHander;
 using RalteTec.WpfForm.Logic;
@@ -7,8 +6,6 @@ using RalteTec.WpfForm.UserControls;
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using CefSharp.Wpf;
-using CefSharp;
 using RalteTec.WpfForm.Model;
 using RalteTec.WpfForm.http;
 using Newtonsoft.Json.Linq;

@@ -4,7 +4,6 @@ using RalteTec.WpfForm.http;
 using RalteTec.WpfForm.Logic;
 using RalteTec.WpfForm.WorkStation;
 using Newtonsoft.Json;
-using NLog;
 using System;
 using System.Linq;
 using System.Net;

@@ -1,3 +1,4 @@
+using CefSharp;
 using RalteTec.WpfForm.http;
 using RalteTec.WpfForm.Logic;
 using System;
