@@ -216,6 +216,18 @@ namespace CefSharp
     {
         public static bool IsInitialized { get; private set; }
 
+        /// <summary>Starts no engine; it only records that the application has initialised.</summary>
+        public static bool Initialize(CefSharp.Wpf.CefSettings settings)
+        {
+            IsInitialized = true;
+            return true;
+        }
+
+        public static void Shutdown()
+        {
+            IsInitialized = false;
+        }
+
         public static string CefSharpVersion => "stand-in";
 
         public static string CefVersion => "none";

@@ -15,6 +15,13 @@ namespace CefSharp.Wpf
     {
     }
 
+    public class CefSettings
+    {
+        public string CachePath { get; set; }
+
+        public string Locale { get; set; }
+    }
+
     public class ChromiumWebBrowser : Control, IWpfWebBrowser
     {
         private readonly IBrowser browser = new NoPageBrowser();
