@@ -1,3 +1,6 @@
+using CefSharp;
+using CefSharp.Structs;
+using CefSharp.Wpf;
 using RalteTec.Common;
 using RalteTec.Common._3DInterface;
 using RalteTec.Config;
@@ -13,6 +16,7 @@ using RalteTec.WpfForm.Windows.SpecialInput;
 using TalleFen;
 using Microsoft.Win32;
 using Newtonsoft.Json;
+using SharpVectors.Converters;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -37,6 +41,7 @@ using RalteTec.WpfForm.Model;
 using RalteTec.WpfForm.WPFCanvasCore;
 using System.Windows.Interop;
 using System.Windows.Media.Animation;
+using NLog;
 using RalteTec.WpfForm.Windows;
 using RalteTec.WpfForm.Windows.Management.PeriodTable;
 using RalteTec.WpfForm.Windows.Settings;
@@ -44,6 +49,7 @@ using RalteTec.WpfForm.Windows.Management.UploadTask;
 using RalteTec.WpfForm.CustomControls.LoadingCircle;
 using RalteTec.WpfForm.Collabration.SandMessage;
 using RalteTec.Model;
+using MQTTnet.Client.Receiving;
 
 namespace RalteTec.WpfForm
 {

@@ -1,4 +1,6 @@
+using AvalonDock.Layout;
 using CefSharp;
+using CefSharp.Wpf;
 using RalteTec.Common;
 using RalteTec.Config;
 using RalteTec.DAL;
@@ -50,6 +52,9 @@ using RalteTec.WpfForm.WPFCanvasCore;
 using RalteTec_Ctrl;
 using Microsoft.Win32;
 using Newtonsoft.Json;
+using SharpVectors.Converters;
+using SharpVectors.Renderers.Wpf;
+using SharpVectors.Renderers.Utils;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

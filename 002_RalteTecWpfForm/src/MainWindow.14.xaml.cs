@@ -1,4 +1,6 @@
 using CefSharp;
+using CefSharp.WinForms;
+using HtmlAgilityPack;
 using RalteTec.Common;
 using RalteTec.Config;
 using RalteTec.LibInvokes;
@@ -20,6 +22,9 @@ using RalteTecMarcro;
 using RalteTecMarcro.Library;
 using RalteTecMarcro.Markers;
 using Microsoft.Win32;
+using NPOI.HSSF.Model;
+using NPOI.HSSF.UserModel;
+using NSoup.Select;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;

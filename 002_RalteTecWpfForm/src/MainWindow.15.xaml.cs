@@ -1,4 +1,7 @@
+using AvalonDock.Layout;
+using AvalonDock.Layout.Serialization;
 using CefSharp;
+using CefSharp.Wpf;
 using ImageConvertorCpp;
 using RalteTec.Common;
 using RalteTec.Config;
@@ -12,6 +15,7 @@ using RalteTec.WpfForm.Logic;
 using RalteTec.WpfForm.PublicClass;
 using RalteTec.WpfForm.UserControls;
 using TalleFen;
+using NLog;
 using Microsoft.Win32;
 using System;
 using System.Windows;

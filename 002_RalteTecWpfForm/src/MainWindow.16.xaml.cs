@@ -1,4 +1,6 @@
 using CefSharp;
+using CefSharp.Example.JavascriptBinding;
+using CefSharp.Wpf;
 using GalaSoft.MvvmLight.Messaging;
 using RalteTec.DAL.UserModule;
 using RalteTec.WpfForm.CoreDataLibImpl;

@@ -1,5 +1,7 @@
 #region
 
+using AvalonDock.Layout;
+using AvalonDock.Layout.Serialization;
 using CefSharp;
 using ImageConvertorCpp;
 using RalteTec.Common;
@@ -28,6 +30,7 @@ using RalteTec.WpfForm.WPFCanvas.Canvas3DKing;
 using RalteTec.WpfForm.WPFCanvasCore;
 using RalteTec.WpfForm.WinterCurtain;
 using Microsoft.Win32;
+using SharpVectors.Converters;
 using System.Collections.Concurrent;
 using System.IO.Compression;
 using System.Net.NetworkInformation;

@@ -7,8 +7,12 @@ using System.Windows.Controls.Primitives;
 using KDGlobal = RalteTec.WpfForm.KDGlobals;
 
 using CefSharp;
+using CefSharp.Wpf;
+using CefSharp.WinForms;
+using CefSharp.Example;
 using System.Windows.Media.Animation;
 using RalteTec.WpfForm.UserControls;
+using Xceed.Wpf.Toolkit;
 using System.Windows.Shell;
 using System.Runtime.CompilerServices;
 using System.Net.Http.Headers;
@@ -18,6 +22,7 @@ using RalteTec.WpfForm.Entities;
 using RalteTec.WpfForm.Windows.Setting;
 using RalteTec.WpfForm.CSharpControl;
 using System.Media;
+using HtmlAgilityPack;
 using System.Linq.Expressions;
 using Async_Await = System.Threading.Tasks.Task;
 using StructEditCtrl = RalteTec.WpfForm.CSharpControl.StructEditorControl;
@@ -29,7 +34,9 @@ using RalteTec.WpfForm.Windows;
 using RalteTec.WpfForm.Windows.RecentFiles;
 using System.Windows.Automation.Peers;
 using System.Web.UI;
+using NSoup.Helper;
 using System.Windows.Media.Effects;
+using HtmlAgilityPack;
 
 namespace RalteTec.WpfForm
 {

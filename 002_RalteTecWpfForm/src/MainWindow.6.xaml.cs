@@ -1,5 +1,7 @@
 namespace RalteTec.WpfForm
 {
+    using CefSharp;
+    using CefSharp.Wpf;
     using RalteTec.Config;
     using RalteTec.DAL;
     using RalteTec.Model;

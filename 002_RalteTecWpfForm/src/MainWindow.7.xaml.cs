@@ -2,6 +2,7 @@
 
 extern alias AppCoreWrapper;
 using CefSharp;
+using CefSharp.Wpf;
 using Newtonsoft.Json;
 using System;
 using System.Data.SQLite;

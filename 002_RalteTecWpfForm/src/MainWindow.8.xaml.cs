@@ -1,6 +1,10 @@
 namespace RalteTec.WpfForm
 {
+	using AvalonDock;
 	using AvalonDock.Layout;
+	using CefSharp;
+	using CefSharp.Wpf;
+	using HtmlAgilityPack;
 	using RalteTec.Common;
 	using RalteTec.WpfForm.Config;
 	using RalteTec.WpfForm.CoreWPFImpl;
@@ -32,6 +36,7 @@ namespace RalteTec.WpfForm
 	using System.Windows.Input;
 	using System.Windows.Media;
 	using System.Windows.Threading;
+	using Xceed.Wpf.Toolkit;
 	using Cursors = System.Windows.Input.Cursors;
 	using Http = System.Net.Http.HttpClient;
 	using Timer = System.Timers.Timer;

@@ -19,6 +19,7 @@ using RalteTec.WpfForm.UserControls;
 using RalteTec.WpfForm.WindowApp;
 using TalleFen;
 using RalteTec.WpfForm.WPFCanvasCore;
+using Xceed.Wpf.Toolkit;
 using AvalonDock.Layout;
 
 namespace RalteTec.WpfForm

@@ -1,6 +1,7 @@
 namespace RalteTec.WpfForm
 {
     using CefSharp;
+    using CefSharp.Wpf;
     using RalteTec.Config;
     using RalteTec.WpfForm.CSharpControl;
     using RalteTec.WpfForm.HelpToolClass;
@@ -19,6 +20,7 @@ namespace RalteTec.WpfForm
     using RalteTec.WpfForm.DialogWindows;
     using System.Threading.Tasks;
     using RalteTec.WpfForm.wkhttp;
+    using CefSharp.WinForms;
 
     public partial class MainWindow : Window, ILifeSpanHandler
     {

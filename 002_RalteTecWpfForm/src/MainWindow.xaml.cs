@@ -46,6 +46,7 @@ using Microsoft.Win32;
 using Size = System.Drawing.Size;
 using System.Graphics.Common.Enums;
 using CefSharp;
+using CefSharp.Wpf;
 using SdCloud.Entity;
 using RalteTec.WpfForm.KDUIWind;
 using RalteTec.WpfForm.Model.Cloud.Common;
