@@ -1,10 +1,10 @@
 // Stand-in for the Xceed WPF toolkit's ColorCanvas (namespace Xceed.Wpf.Toolkit), which NuGet does
 // not serve here. In place of the toolkit's colour spectrum it offers a text box holding the
-// selected colour as #AARRGGBB; a valid colour typed there becomes SelectedColor, and every change
-// of SelectedColor raises SelectedColorChanged.
+// selected colour as #AARRGGBB; a colour typed there becomes SelectedColor when the box loses focus,
+// and every change of SelectedColor raises SelectedColorChanged.
+using System;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Data;
 using System.Windows.Markup;
 using System.Windows.Media;
 
@@ -24,7 +24,8 @@ namespace Xceed.Wpf.Toolkit
 
         public ColorCanvas()
         {
-            colorText.SetBinding(TextBox.TextProperty, new Binding(nameof(SelectedColor)) { Source = this });
+            colorText.Text = SelectedColor?.ToString();
+            colorText.LostFocus += ColorText_LostFocus;
             AddVisualChild(colorText);
         }
 
@@ -59,9 +60,26 @@ namespace Xceed.Wpf.Toolkit
             return arrangeBounds;
         }
 
+        private void ColorText_LostFocus(object sender, RoutedEventArgs e)
+        {
+            // Text that names no colour is replaced by the selected colour again.
+            try
+            {
+                if (ColorConverter.ConvertFromString(colorText.Text) is Color color)
+                {
+                    SelectedColor = color;
+                }
+            }
+            catch (FormatException)
+            {
+            }
+            colorText.Text = SelectedColor?.ToString();
+        }
+
         private static void OnSelectedColorChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             ColorCanvas canvas = (ColorCanvas)d;
+            canvas.colorText.Text = ((Color?)e.NewValue)?.ToString();
             canvas.RaiseEvent(new RoutedPropertyChangedEventArgs<Color?>((Color?)e.OldValue, (Color?)e.NewValue, SelectedColorChangedEvent));
         }
     }
