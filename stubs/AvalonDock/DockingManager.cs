@@ -24,6 +24,7 @@ namespace AvalonDock
         private readonly TabControl tabs = new TabControl();
         private LayoutRoot layout;
         private LayoutDocumentPane pane;
+        private bool syncing;
 
         public DockingManager()
         {
@@ -48,7 +49,10 @@ namespace AvalonDock
                     pane.Children.CollectionChanged += Children_CollectionChanged;
                     pane.SelectionChanged += Pane_SelectionChanged;
                 }
+                syncing = true;
                 RebuildTabs();
+                tabs.SelectedIndex = pane?.SelectedContentIndex ?? -1;
+                syncing = false;
             }
         }
 
@@ -78,20 +82,31 @@ namespace AvalonDock
 
         private void Children_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
-            if (e.Action == NotifyCollectionChangedAction.Add)
+            // The tabs follow the pane; the selection the TabControl makes on its own while tabs
+            // come and go is replaced by the pane's.
+            syncing = true;
+            try
             {
-                for (int i = 0; i < e.NewItems.Count; i++)
+                if (e.Action == NotifyCollectionChangedAction.Add)
                 {
-                    tabs.Items.Insert(e.NewStartingIndex + i, CreateTab((LayoutContent)e.NewItems[i]));
+                    for (int i = 0; i < e.NewItems.Count; i++)
+                    {
+                        tabs.Items.Insert(e.NewStartingIndex + i, CreateTab((LayoutContent)e.NewItems[i]));
+                    }
                 }
+                else if (e.Action == NotifyCollectionChangedAction.Remove)
+                {
+                    RemoveTab(e.OldStartingIndex);
+                }
+                else
+                {
+                    RebuildTabs();
+                }
+                tabs.SelectedIndex = pane.SelectedContentIndex;
             }
-            else if (e.Action == NotifyCollectionChangedAction.Remove)
+            finally
             {
-                RemoveTab(e.OldStartingIndex);
-            }
-            else
-            {
-                RebuildTabs();
+                syncing = false;
             }
         }
 
@@ -106,7 +121,7 @@ namespace AvalonDock
         private void Tabs_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             // SelectionChanged bubbles up from selectors inside the documents too.
-            if (e.OriginalSource == tabs && pane != null && tabs.Items.Count == pane.Children.Count)
+            if (!syncing && e.OriginalSource == tabs && pane != null && tabs.Items.Count == pane.Children.Count)
             {
                 pane.SelectedContentIndex = tabs.SelectedIndex;
             }
@@ -126,7 +141,6 @@ namespace AvalonDock
             {
                 tabs.Items.Add(CreateTab(content));
             }
-            tabs.SelectedIndex = pane.SelectedContentIndex;
         }
 
         private void RemoveTab(int index)
