@@ -58,6 +58,9 @@ namespace CefSharp.Wpf
         /// <summary>No browser is ever created, so this stays false.</summary>
         public bool IsBrowserInitialized { get; }
 
+        /// <summary>No page is loaded, so there is no history to go back in.</summary>
+        public bool CanGoBack { get; }
+
         public IWebBrowser WebBrowser => this;
 
         public IWpfKeyboardHandler WpfKeyboardHandler { get; set; }
