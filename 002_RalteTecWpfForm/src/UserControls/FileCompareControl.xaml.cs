@@ -1,4 +1,3 @@
-using NLog;
 using System;
 using System.Net.Http;
 using System.Windows;

@@ -3,7 +3,6 @@ using RalteTec.WpfForm.DialogWindows;
 using RalteTec.WpfForm.Model;
 using RalteTec.WpfForm.UserControls;
 using Microsoft.Win32;
-using SharpVectors.Converters;
 using System;
 using System.Collections;
 using System.Collections.Generic;
