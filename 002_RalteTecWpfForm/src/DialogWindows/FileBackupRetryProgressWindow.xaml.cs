@@ -1,4 +1,3 @@
-using RalteTec.WpfForm.Extensions;
 using RalteTec.WpfForm.FetchData;
 using RalteTec.WpfForm.FileMonitor.Impl;
 using RalteTec.WpfForm.http;

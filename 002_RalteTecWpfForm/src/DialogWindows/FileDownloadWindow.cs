@@ -2,9 +2,7 @@ using System;
 using System.IO;
 using System.Windows;
 using System.Windows.Controls;
-using RalteTec.Common.Ext;
 
-using RalteTec.Common.Helper;
 
 using RalteTec.Model.FileMonitor;
 using RalteTec.WpfForm.FileMonitor.Impl;

@@ -1,9 +1,7 @@
 using RalteTec.Common;
 using RalteTec.Model;
-using RalteTec.WpfForm.CircularsElement;
 using RalteTec.WpfForm.Logic;
 using RalteTec.WpfForm.PublicClass;
-using RalteTec.WpfForm.WinDows;
 using System;
 using System.Collections.Generic;
 using System.Linq;

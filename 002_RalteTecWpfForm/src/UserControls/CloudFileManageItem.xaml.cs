@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 using RalteTec.Common;
-using RalteTec.Framework.Common;
 using RalteTec.Model;
 
 namespace RalteTec.WpfForm.UserControls

@@ -7,8 +7,6 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using RalteTec.Common;
-using RalteTec.Framework;
-using RalteTec.Framework.Common;
 using RalteTec.Model;
 using System.Windows.Media.Animation;
 

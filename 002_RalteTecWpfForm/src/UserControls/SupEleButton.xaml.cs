@@ -6,7 +6,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using RalteTec.WpfForm;
-using KDConsole = RalteTec.WpfForm.Util.KDConsole;
 using Image = System.Windows.Controls.Image;
 using System.Windows.Media.Imaging;
 using System.Windows.Input;

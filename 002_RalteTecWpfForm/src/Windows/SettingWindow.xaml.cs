@@ -1,7 +1,6 @@
 using RalteTec.Common;
 using RalteTec.WpfForm.Logic;
 using RalteTec.WpfForm.Model;
-using RalteTec.WpfForm.Properties;
 using System;
 using System.Text.RegularExpressions;
 using System.Windows;

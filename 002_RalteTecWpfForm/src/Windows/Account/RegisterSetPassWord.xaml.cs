@@ -1,4 +1,3 @@
-using RalteTec.WpfForm.Converter;
 using RalteTec.WpfForm.DialogWindows;
 using RalteTec.WpfForm.Logic;
 using RalteTec.WpfForm.Model;

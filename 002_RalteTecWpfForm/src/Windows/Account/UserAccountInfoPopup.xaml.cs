@@ -6,7 +6,6 @@ using System.Windows;
 using System.Windows.Controls;
 using RalteTec.Config;
 using RalteTec.WpfForm.DialogWindows;
-using RalteTec.WpfForm.LanguageConfig;
 
 namespace RalteTec.WpfForm.Windows.Account
 {

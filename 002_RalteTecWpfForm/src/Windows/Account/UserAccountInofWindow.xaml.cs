@@ -12,7 +12,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.IO;
 using RalteTec.Config;
-using RalteTec.WpfForm.LanguageConfig;
 
 namespace RalteTec.WpfForm.Windows.Account
 {
