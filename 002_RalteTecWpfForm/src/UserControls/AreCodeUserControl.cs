@@ -1,6 +1,6 @@
 using RalteTec.DAL;
 using RalteTec.Model;
-using RalteTec.WpfForm.Logic;
+using RalteTec.WpfForm.PublicClass;
 using System.Linq;
 
 namespace RalteTec.WpfForm.UserControls
