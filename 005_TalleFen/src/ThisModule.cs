@@ -38,25 +38,15 @@ internal static unsafe class Module1
     /// </summary>
     private const int CallBackOffset = 4;
 
-    [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-    [SuppressUnmanagedCodeSecurity]
-    internal static extern float KRectangleLeft(KDGraph.KRectangle* rect);
+    internal static float KRectangleLeft(KDGraph.KRectangle* rect) => rect->left;
 
-    [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-    [SuppressUnmanagedCodeSecurity]
-    internal static extern float KRectangleTop(KDGraph.KRectangle* rect);
+    internal static float KRectangleTop(KDGraph.KRectangle* rect) => rect->top;
 
-    [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-    [SuppressUnmanagedCodeSecurity]
-    internal static extern float KRectangleRight(KDGraph.KRectangle* rect);
+    internal static float KRectangleRight(KDGraph.KRectangle* rect) => rect->right;
 
-    [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-    [SuppressUnmanagedCodeSecurity]
-    internal static extern float KRectangleBottom(KDGraph.KRectangle* rect);
+    internal static float KRectangleBottom(KDGraph.KRectangle* rect) => rect->bottom;
 
-    [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-    [SuppressUnmanagedCodeSecurity]
-    internal static extern KDGraph.KRectangle* ConstructKRectangle(KDGraph.KRectangle* rect, float left, float top, float right, float bottom);
+    internal static KDGraph.KRectangle* ConstructKRectangle(KDGraph.KRectangle* rect, float left, float top, float right, float bottom) { *rect = new KDGraph.KRectangle { left = left, top = top, right = right, bottom = bottom }; return rect; }
 
     // KDCanvasBase
 

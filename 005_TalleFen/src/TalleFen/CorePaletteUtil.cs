@@ -4,7 +4,7 @@ namespace TalleFen
     /// Static entry points that forward palette-wide settings straight to the native core; no state
     /// is kept on the managed side.
     /// </summary>
-    public class CorePaletteUtil
+    public partial class CorePaletteUtil
     {
         public static void DeleteCacheDirPath()
         {

@@ -18,5 +18,6 @@ namespace TalleFen
 		public KDTextPath Text;
 		public KDImagePath Image;
 		public KDOrbitalPath OrbitalPath;
+		public KDPathType PathType;
 	}
 }
