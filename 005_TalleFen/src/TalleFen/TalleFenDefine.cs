@@ -8,12 +8,17 @@ namespace TalleFen
 	{
 		None = 0,
 		Round = 1,
+		ROUND_CAP = 1,
+		kdlcRound = 1,
 	}
 
     //线型
     public enum  KDLineStyle : int		{
         Solid = 0,//实线
         Dashed = 1,    //虚线
+        Dash = 1,
+        Dotted = 1,
+        kdlsDashed = 1,
     };
     
     /// <summary>
@@ -47,6 +52,17 @@ namespace TalleFen
                 LEFT_AND_RIGHT = 8,
                 TOP_AND_BOTTOM = 9,
                 TILED = 10,
+		Left = 0,
+		Top = 1,
+		Right = 2,
+		Bottom = 3,
+		Vcenter = 4,
+		Hcenter = 5,
+		FrontTop = 6,
+		FrontBottom = 7,
+		CenterSymmetricHorizontal = 8,
+		CenterSymmetricVertical = 9,
+		DistributeAll = 10,
 	};
 
     public enum ToolsCreateType : int
@@ -110,6 +126,16 @@ namespace TalleFen
 		User_Top	= 2,
 		User_Right	= 3,
 		User_Bottom = 4,
+		KDNodeAuto = 0,
+		Left = 1,
+		Top = 2,
+		Right = 3,
+		/// <summary>
+		/// Horizontal placement; callers switch on it beside the other directions, so it has a
+		/// value of its own.
+		/// </summary>
+		Level = 5,
+		KDNodeHorizontal = 5,
 	};
 	
 	/// <summary>

@@ -11,6 +11,12 @@ namespace TalleFen
         Drag,
         WheelUp,
         WheelDown,
+        MouseDown = Down,
+        MouseUP = Up,
+        MouseMove = Hover,
+        MouseDrag = Drag,
+        MouseWheelUp = WheelUp,
+        MouseWheelDown = WheelDown,
     }
 
    
