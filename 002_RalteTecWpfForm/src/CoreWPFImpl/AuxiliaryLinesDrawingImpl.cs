@@ -1,9 +1,7 @@
 using RalteTec.Common;
-using RalteTec.WpfForm.Common;
 using RalteTec.WpfForm.Config;
 using RalteTec.WpfForm.KDMathHelper;
 using RalteTec.WpfForm.PublicClass;
-using RalteTec.WpfForm.ToolBarModeState;
 using TalleFen;
 using System;
 using System.Collections.Generic;

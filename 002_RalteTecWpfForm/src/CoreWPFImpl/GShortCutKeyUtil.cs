@@ -73,7 +73,7 @@ namespace RalteTec.WpfForm.CoreWPFImpl
             }
             // The engine receives the class name as text, so renaming GAtomTool changes the value
             // it is sent.
-            return GShortCutTool(nameof(GAtomTool), atomName);
+            return GShortCutTool(nameof(Config.GToolTypeConfig.GAtomTool), atomName);
         }
 
         public static bool GShortCutTool(string clsToolName, string param)

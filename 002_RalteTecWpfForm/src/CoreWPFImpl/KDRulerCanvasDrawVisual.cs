@@ -8,7 +8,6 @@ using System.Windows.Controls;
 using System.Windows.Ink;
 using Stroke = System.Windows.Ink.Stroke;
 using DrawingPoint = System.Drawing.Point;
-using RalteTec.WpfForm.StrokesCore;
 using RalteTec.WpfForm.Config;
 using RalteTec.WpfForm.WPFCanvasCore;
 using RalteTec.Common;

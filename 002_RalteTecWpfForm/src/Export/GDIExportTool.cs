@@ -915,7 +915,7 @@ namespace RalteTec.WpfForm.Export
 
             // The stored HTML is entity-decoded before the text drawing call renders it at the
             // given point.
-            KDCTextUtils.GDIDraw(g, System.Web.HttpUtility.HtmlDecode(text.Html), p);
+            KDCTextUtils.GDIDraw(g, System.Web.HttpUtility.HtmlDecode(text.Html), p, 1f);
 
         }
 

@@ -440,7 +440,7 @@ namespace RalteTec.WpfForm.ExportPalette
             this.graphics.TranslateTransform(x + width / 2, y + height / 2);
             this.graphics.TranslateTransform(-x - width / 2, -y - height / 2);
             #endregion
-            Bitmap b = FileCommonTool.ImageSourceToBitmap(FileCommonTool.GetBitmapImage(Config.PathConfig.ImgMaskFile), width, height);
+            Bitmap b = FileCommonTool.ImageSourceToBitmap(FileCommonTool.GetBitmapImage(RalteTec.Config.PathConfig.ImgMaskFile), width, height);
             this.graphics.DrawImage(b, x, y, width, height);
             this.graphics.ResetTransform();
         }

@@ -1,7 +1,6 @@
 using RalteTec.WpfForm.CoreWPFImpl;
 using RalteTec.WpfForm.Model;
 using RalteTec.WpfForm.UserControls.RichTextMenu;
-using TalleFen.Model.DataModel;
 using System;
 using System.Windows;
 using System.Windows.Controls;
