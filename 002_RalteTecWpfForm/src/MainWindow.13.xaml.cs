@@ -278,7 +278,7 @@ namespace RalteTec.WpfForm
         InitScaleData();
 
         VarConfig.IsDebugMode = false;
-        RalteTecCoreConfigSetter.SetDebug(VarConfig.IsDebugMode);
+        KDPaletteUtil.SetDebug(VarConfig.IsDebugMode);
 
         // The drawing core is initialized before any palette path or scale setting, since those
         // calls configure that core.
@@ -286,10 +286,10 @@ namespace RalteTec.WpfForm
         KDPaletteUtil.SetAtomDBPath(PathConfig.AppDataAtomDBPath45, "GAtom");
         KDPaletteUtil.AddSupDBPath(PathConfig.AppDataRalteTecSUPDBPath, "GSGroupModel");
         KDPaletteUtil.SetCacheDirPath(PathConfig.GetTempMediaPath());
-        RalteTecCoreConfigSetter.SetScaleConfigure(4f, 0.1f, 0.2f);
+        KDPaletteUtil.SetScaleConfigure(4f, 0.1f, 0.2f);
 
         var version = VersionHelper.GetPublishVerionString();
-        RalteTecCoreConfigSetter.SetVersion(version);
+        KDPaletteUtil.SetAppVersion(version);
         //Setting Path
         KDDataLibUtil.InitConfig(Path.Combine(PathConfig.TempDataPath, "PaletteCache"),
             version);
