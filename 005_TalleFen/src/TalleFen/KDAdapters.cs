@@ -4,6 +4,8 @@ using System.Runtime.InteropServices;
 using KDCore;
 using KDModel;
 
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("RalteTec.Tests")]
+
 namespace TalleFen
 {
     /// <summary>
