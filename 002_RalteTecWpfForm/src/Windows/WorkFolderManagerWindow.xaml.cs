@@ -25,7 +25,6 @@ using System.Windows.Media;
 using MouseEventArgs = System.Windows.Input.MouseEventArgs;
 using Button = System.Windows.Controls.Button;
 using System.Windows.Interop;
-using RalteTec.DAL.Model;
 using RalteTec.DAL;
 using IO = System.IO;
 using System.Threading;
