@@ -15,6 +15,10 @@ namespace RalteTec.Config
 
         public static string ApplicationFolderWorkFolderDB => "Data Source=" + PathConfig.LocalWorkFolder + ";Pooling=true;FailIfMissing=false";
 
+        public static string TemplateDB => "Data Source=" + PathConfig.AppDataTemplateDBPathV1 + ";Pooling=true;FailIfMissing=false";
+
+        public static string SystemConfigDB => "Data Source=" + PathConfig.AppSystemConfigDBPath + ";Pooling=true;FailIfMissing=false";
+
         //文件位置
         public static string GetDBConnectionString(string dbName)
         {

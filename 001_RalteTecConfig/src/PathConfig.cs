@@ -236,6 +236,66 @@ namespace RalteTec.Config
         public static string FileManagePicPath => Path.Combine(ProgramExecuteRootPath, @"Html\FileManage\temp");
 
         /// <summary>
+        /// 下载文件临时目录
+        /// </summary>
+        public static string TempDataDownPath => Path.Combine(TempDataPath, "Download");
+
+        /// <summary>
+        /// 随程序发布的模板数据库
+        /// </summary>
+        public static string GLocalTemplateDBPath => Path.Combine(ProgramExecuteRootPath, "DB", "KDTemplate_V1.0.0.db");
+
+        /// <summary>
+        /// 用户模板数据库
+        /// </summary>
+        public static string AppDataTemplateDBPathV1 => Path.Combine(ApplicationDataRootPath, "KDTemplate_V1.0.0.db");
+
+        /// <summary>
+        /// 系统配置（权限）数据库
+        /// </summary>
+        public static string AppSystemConfigDBPath => Path.Combine(ApplicationDataRootPath, "SystemConfig.db");
+
+        /// <summary>
+        /// 用户账户配置文件（加密）
+        /// </summary>
+        public static string UserConfigPath => Path.Combine(ApplicationDataRootPath, "UserConfig.dat");
+
+        /// <summary>
+        /// 设备UUID文件
+        /// </summary>
+        public static string ConfigPath => Path.Combine(ApplicationDataRootPath, "Config.dat");
+
+        /// <summary>
+        /// 当前选择的单位
+        /// </summary>
+        public static string UserGroupConfigPath => Path.Combine(ApplicationDataRootPath, "UserGroupConfig.json");
+
+        /// <summary>
+        /// 单位管理引导是否已读
+        /// </summary>
+        public static string CompManagerPopPath => Path.Combine(ApplicationDataRootPath, "CompManagerPop.dat");
+
+        /// <summary>
+        /// 收到的消息ID
+        /// </summary>
+        public static string MessageIDsConfigPath => Path.Combine(ApplicationDataRootPath, "MessageIDs.json");
+
+        /// <summary>
+        /// 已读的消息ID
+        /// </summary>
+        public static string ReadMsgIDsConfigPath => Path.Combine(ApplicationDataRootPath, "ReadMsgIDs.json");
+
+        /// <summary>
+        /// 头像缓存目录
+        /// </summary>
+        public static string ImageCachePath => Path.Combine(ApplicationDataRootPath, "ImageCache");
+
+        /// <summary>
+        /// 水印图片
+        /// </summary>
+        public static string ImgMaskFile => Path.Combine(ProgramExecuteRootPath, @"Images\ImgMask.png");
+
+        /// <summary>
         /// 获取当前程序主要缓存目录
         /// </summary>
         /// <returns></returns>

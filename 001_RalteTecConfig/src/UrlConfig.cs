@@ -244,5 +244,79 @@ namespace RalteTec.Config
 
         public static string UploadAppUnrecognisedImage = RalteTecAPPWebApiUrl + "/upload/UploadAppUnrecognisedImage";
 
+            //账户
+        public static string SendCode => RalteTecAPPWebApiUrl + "/PCService/UserPC/SendCode";
+
+        public static string SendCodeNew => RalteTecAPPWebApiUrl + "/PCService/UserPC/SendCodeNew";
+
+        public static string Register => RalteTecAPPWebApiUrl + "/PCService/UserPC/Register";
+
+        public static string ResultCodeNext => RalteTecAPPWebApiUrl + "/PCService/UserPC/ResultCodeNext";
+
+        public static string UserLogin => RalteTecAPPWebApiUrl + "/PCService/UserPC/UserLogin";
+
+        public static string GetUserInfo => RalteTecAPPWebApiUrl + "/PCService/UserPC/GetUserInfo";
+
+        public static string ForgetPassword => RalteTecAPPWebApiUrl + "/PCService/UserPC/ForgetPassword";
+
+        public static string GetApplyData => RalteTecAPPWebApiUrl + "/PCService/ConfigPC/GetApplyData";
+
+        public static string UploadHeadImg => RalteTecAPPWebApiUrl + "/upload/UploadHeadImg";
+
+        public static string UserInfoUpdate => RalteTecAPPWebApiUrl + "/PCService/UserPC/UserInfoUpdate";
+
+        public static string Logout => RalteTecAPPWebApiUrl + "/PCService/UserPC/Logout";
+
+        /// <summary>
+        /// 权限配置
+        /// </summary>
+        public static string GetApplyBgSetting => RalteTecAPPWebApiUrl + "/PCService/ConfigPC/GetApplyBgSetting";
+
+        /// <summary>
+        /// 设备UDID
+        /// </summary>
+        public static string GetUDIDUrl => RalteTecAPPWebApiUrl + "/PCService/ConfigPC/GetUDID";
+
+        /// <summary>
+        /// 启动记录
+        /// </summary>
+        public static string RecordAppStartWithConfig => RalteTecAPPWebApiUrl + "/Service/MobileLog/RecordAppStartWithConfig";
+
+        public static string GetCountryCodeByIP => RalteTecAPPWebApiUrl + "/PCService/ConfigPC/GetCountryCodeByIP";
+
+        /// <summary>
+        /// 云图片下载 {0}为OSS ID
+        /// </summary>
+        public static string CloudImageDownloadUrl => RalteTecAPPWebApiUrl + "/Util/ViewImage?ossId={0}";
+
+        //单位
+        public static string GetUserGroupsList => KDPWebApiUrl + "/api/UserGroup/GetUserGroupsList";
+
+        public static string GetUserIsVisited => KDPWebApiUrl + "/api/UserGroup/GetUserIsVisited";
+
+        public static string AddCheckUserVisited => KDPWebApiUrl + "/api/UserGroup/AddCheckUserVisited";
+
+        //账户页面
+        public static string AccountSecurity => RalteTecUserWebUrl + "/Content/account-security.html";
+
+        public static string AwscZh => RalteTecUserWebUrl + "/Content/awsc.html";
+
+        public static string AwscEn => RalteTecUserWebUrl + "/Content/awsc-en.html";
+
+        public static string PremiumUrl => RalteTecUserWebUrl + "/Content/premium.html";
+
+        public static string Premium_En_Url => RalteTecUserWebUrl + "/Content/premium-en.html";
+
+        public static string MemberPrivileges_Url => RalteTecUserWebUrl + "/Content/member-privileges.html";
+
+        public static string MemberPrivileges_En_Url => RalteTecUserWebUrl + "/Content/member-privileges-en.html";
+
+        //工作站页面
+        public static string ManageCompany_WorkStationUrl => WorkStationUrl + "company/manage";
+
+        public static string VerifyCompany_WorkStationUrl => WorkStationUrl + "company/verify";
+
+        public static string Message_WorkStationUrl => WorkStationUrl + "message";
+
     }
 }

@@ -6,5 +6,13 @@ namespace RalteTec.Config
     public static class VersionConfig
     {
         public static VersionCode VersionType { get; set; }
+
+        /// <summary>
+        /// 请求头中的版本类型
+        /// </summary>
+        public static string GetHeadVersionType()
+        {
+            return ((int)VersionType).ToString();
+        }
     }
 }
