@@ -15,7 +15,7 @@ namespace RalteTec.WpfForm.DBUpdate
         /// when it already exists. Column names are read from the schema of a one-row select, where
         /// the first field of each schema row is the column name.
         /// </summary>
-        public static bool AddNewTableColumn(SQLiteConnection sqliteConn, string tableName, string columnName, string columnType, string defaultValue)
+        public static bool AddNewTableColumn(SQLiteConnection sqliteConn, string tableName, string columnName, string columnType, string defaultValue = null)
         {
             bool bNeedAdd = false;
             // The table name is joined into the SQL text, so only fixed table names from code

@@ -11,5 +11,6 @@ namespace RalteTec.WpfForm.EventHandlers
         Backuping,   //正在备份（进度）
         BackupEnd,   //备份结束
         BackupPause, //备份暂停
+        BackupResume = Backuping, //备份继续（暂停后重新发出Backuping）
     }
 }

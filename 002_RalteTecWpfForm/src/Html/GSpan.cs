@@ -1,6 +1,4 @@
 using RalteTec.WpfForm.CoreWPFImpl;
-using RalteTec.WpfForm.KDEngineWpf;
-using RalteTec.WpfForm.MLOperator;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,8 +7,6 @@ using System.Windows;
 using System.Windows.Media;
 
 using System.Runtime.CompilerServices;
-using RalteTec.WpfForm.OperatorState;
-using RalteTec.WpfForm.KDEngineView;
 
 using System.Web;
 using RalteTec.Common;

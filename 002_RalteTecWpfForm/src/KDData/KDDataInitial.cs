@@ -58,7 +58,7 @@ namespace RalteTec.WpfForm.KDData
                 string atomDBConnectString = "";
                 // The first old atom database found in the list wins, so the list order decides
                 // which favourites are carried over.
-                foreach (string atomPath in FixedConfigData.AtomDataConfig.OldAtomDbList)
+                foreach (string atomPath in Config.FixedConfigData.AtomDataConfig.OldAtomDbList)
                 {
                     if (File.Exists(PathConfig.GetApplicationDataRootFilePath(atomPath)))
                     {

@@ -1,7 +1,6 @@
 using RalteTec.Common;
 using RalteTec.Config;
 using RalteTec.Model;
-using RalteTec.WpfForm.Extensions;
 using RalteTec.WpfForm.Model;
 using Newtonsoft.Json;
 using System;

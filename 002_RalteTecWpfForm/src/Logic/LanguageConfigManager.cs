@@ -1,5 +1,4 @@
 using RalteTec.Config;
-using RalteTec.WpfForm.Logic.Language;
 using RalteTec.WpfForm.Model;
 using Newtonsoft.Json;
 using System.Data.SQLite;

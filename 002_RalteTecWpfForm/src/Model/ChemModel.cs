@@ -2,7 +2,6 @@ using RalteTec.Common;
 using RalteTec.Config;
 using RalteTec.WpfForm.Enums;
 using RalteTec.WpfForm.PublicClass;
-using RalteTec.WpfForm.SearchUsingTool;
 using TalleFen;
 using System.Collections.Generic;
 using System.Windows;

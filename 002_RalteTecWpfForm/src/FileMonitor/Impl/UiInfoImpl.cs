@@ -173,7 +173,7 @@ namespace RalteTec.WpfForm.FileMonitor.Impl
         /// Searches by file-name fragments and tag fragments, groups the hits by work folder and
         /// attaches each file's tags.
         /// </summary>
-        public List<FileFolderWithFilelist> GetInfo(List<string> fileName, List<AllMarksModel> title, bool IsSmiles,List<GElement> elements)
+        public List<FileFolderWithFilelist> GetInfo(List<string> fileName, List<AllMarksModel> title, bool IsSmiles,List<object> elements)
         {
             SQLiteConnection conn = KDSqliteHelper.GetConnection(DBConfig.LocalWorkFolderDB);
             List<FileFolderWithFilelist> fileFolder = new List<FileFolderWithFilelist>();

@@ -46,7 +46,7 @@ namespace RalteTec.WpfForm.FileMonitor.Interface
         /// <param name="IsSmiles">是否detify</param>
         /// <param name="elements">更新的元素</param>
         /// <returns>ModelList</returns>
-        List<FileFolderWithFilelist> GetInfo(List<string> fileName, List<AllMarksModel> titile, bool IsSmiles, List<GElement> elements);
+        List<FileFolderWithFilelist> GetInfo(List<string> fileName, List<AllMarksModel> titile, bool IsSmiles, List<object> elements);
 
         /// <summary>
         /// 从数据库1.0升级为最新的库之后，数据迁移的方法

@@ -1,6 +1,5 @@
 using RalteTec.WpfForm.DialogWindows;
 using RalteTec.WpfForm.Logic;
-using RalteTec.WpfForm.LogSystem.NewNLog;
 using Newtonsoft.Json;
 using System;
 using System.Web;
