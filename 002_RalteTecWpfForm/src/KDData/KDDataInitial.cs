@@ -170,6 +170,9 @@ namespace RalteTec.WpfForm.KDData
                     PathConfig.CompManagerPopPath,
                     PathConfig.AppDataTemplateDBPathV1,
                     PathConfig.AppSystemConfigDBPath,
+                    PathConfig.DrawSettingPath,
+                    PathConfig.MessageIDsConfigPath,
+                    PathConfig.ReadMsgIDsConfigPath,
                 };
                 foreach (var tempFilePath in tempFileList)
                 {
