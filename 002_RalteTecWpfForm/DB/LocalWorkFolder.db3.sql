@@ -29,10 +29,11 @@ create table LocalFile(
     IsRecycle integer default 1
 );
 
+-- a new tag is created for the file that uses it, so it starts with one reference
 create table AllMarks(
     ID integer primary key autoincrement,
     Marks text,
-    RefNumber integer default 0
+    RefNumber integer default 1
 );
 
 create table LocalFileMarks(

@@ -7,7 +7,8 @@ using RalteTec.WpfForm.Model;
 namespace RalteTec.WpfForm.PublicClass
 {
     /// <summary>
-    /// 权限配置的本地加密：每次保存生成新的随机key，与密文一起存入系统配置库
+    /// 权限配置的本地加密：每次保存生成新的随机key，与密文一起存入系统配置库。
+    /// key不超过long.MaxValue，因为系统配置库把它作为整数写入SQL
     /// </summary>
     public static class KDCryHelper
     {
@@ -18,7 +19,7 @@ namespace RalteTec.WpfForm.PublicClass
             {
                 rng.GetBytes(bytes);
             }
-            ulong key = BitConverter.ToUInt64(bytes, 0);
+            ulong key = BitConverter.ToUInt64(bytes, 0) & (ulong)long.MaxValue;
             return (AESUtils.Encrypt(JsonConvert.SerializeObject(model), KeyText(key)), key);
         }
 

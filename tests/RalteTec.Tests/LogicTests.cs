@@ -1,0 +1,146 @@
+using System;
+using System.Collections.Generic;
+using System.Data.SQLite;
+using System.IO;
+using System.Linq;
+using RalteTec.Common;
+using RalteTec.Config;
+using RalteTec.DAL;
+using RalteTec.Model;
+using RalteTec.Model.FileMonitor;
+using RalteTec.WpfForm.DBUpdate;
+using RalteTec.WpfForm.FileMonitor.Impl;
+using RalteTec.WpfForm.KDData;
+using RalteTec.WpfForm.Model;
+using RalteTec.WpfForm.OLE;
+using RalteTec.WpfForm.PublicClass;
+using Xunit;
+
+// The shared connection cache (SqliteHelper.ConnDict) is pointed at a different file per test.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace RalteTec.Tests
+{
+    /// <summary>
+    /// 002's logic layer on copies of the databases that ship in 002_RalteTecWpfForm/DB.
+    /// </summary>
+    public class LogicTests
+    {
+        private static SQLiteConnection ShippedDatabase(string fileName, string connectionString)
+        {
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + "-" + fileName);
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DB", fileName), path);
+            var conn = new SQLiteConnection("Data Source=" + path);
+            conn.Open();
+            SqliteHelper.ConnDict[connectionString] = conn;
+            return conn;
+        }
+
+        private static SQLiteConnection WorkFolderWithTwoFiles()
+        {
+            var conn = ShippedDatabase("LocalWorkFolder.db3", DBConfig.LocalWorkFolderDB);
+            SqliteHelper.Execute(conn, "insert into LocalWorkFolder(Name, FileCount, FolderPath) values ('Work', 2, '/work')");
+            SqliteHelper.Execute(conn, "insert into LocalFile(FileName, FileType, PathId) values ('a.kdx', 'kdx', 1), ('b.kdx', 'kdx', 1)");
+            return conn;
+        }
+
+        [Fact]
+        public void LocalFileDatabaseFindsRenamesAndMarksDownloads()
+        {
+            var conn = WorkFolderWithTwoFiles();
+            var db = new LocalFileDBImpl();
+
+            var backup = db.GetBackupModel(1);
+            Assert.Equal("Work", backup.WorkFolderName);
+            Assert.Equal("a.kdx", backup.FileList[0].FileName);
+            Assert.Equal("/work", backup.FileList[0].LocalWorkFolderPath);
+            Assert.Null(db.GetBackupModel(99));
+
+            Assert.False(db.Update(new LocalFileModel { FileName = "b.kdx", FileType = "kdx" }, "a.kdx", "/work"));
+            Assert.True(db.Update(new LocalFileModel { FileName = "c.kdx", FileType = "kdx" }, "a.kdx", "/work"));
+            Assert.Equal("c.kdx", db.GetBackupModel(1).FileList[0].FileName);
+
+            db.UpdateDownloadMarks("/work", "c.kdx");
+            Assert.Equal((long)FileBackUpState.Success, SqliteHelper.ExecuteScalar(conn, "select BackupState from LocalFile where ID = 1"));
+        }
+
+        [Fact]
+        public void FileMarksAreSharedAndCounted()
+        {
+            WorkFolderWithTwoFiles();
+            var marks = new AllMarksDBImpl();
+
+            Assert.Equal(1, marks.Add(new List<FileMarkItemModel> { new FileMarkItemModel { MarkContent = "acid" }, new FileMarkItemModel { MarkContent = "ester" } }, 1));
+            Assert.Equal(1, marks.Add(new List<FileMarkItemModel> { new FileMarkItemModel { MarkContent = "acid" } }, 2));
+
+            Assert.Equal(new[] { "acid", "ester" }, marks.GetMarksInfo(1).Select(m => m.Marks).ToArray());
+            Assert.Equal(2L, marks.GetAll().Single(m => m.Marks == "acid").RefNumber);
+            Assert.Equal(1L, marks.GetAll().Single(m => m.Marks == "ester").RefNumber);
+        }
+
+        [Fact]
+        public void PermissionConfigIsStoredEncryptedAndRejectsAnotherKey()
+        {
+            var path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + "-SystemConfig.db");
+            SqliteHelper.ConnDict[DBConfig.SystemConfigDB] = new SQLiteConnection("Data Source=" + path).OpenAndReturn();
+            var store = PermissionDBHelper.GetInstance();
+
+            var encrypted = KDCryHelper.inCrypto(new KDCryptoModel { localFileNum = 20, printSetting = 1, timeStamp = 1234567 });
+            Assert.True(store.AddOrUpdata(new PermissionDBModel { key = encrypted.key, value = encrypted.result, type = 0 }));
+
+            var row = store.GetConfigByType(0);
+            var config = KDCryHelper.deCrypto(row.value, row.key);
+            Assert.Equal(20, config.localFileNum);
+            Assert.Equal(1, config.printSetting);
+            Assert.Equal(1234567ul, config.timeStamp);
+            Assert.Null(KDCryHelper.deCrypto(row.value, row.key + 1));
+            Assert.Null(store.GetConfigByType(1));
+        }
+
+        [Fact]
+        public void KdxoObjectPacksPreviewAndDrawing()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            string emf = Path.Combine(folder, "p.emf"), kdx = Path.Combine(folder, "d.kdx"), kdxo = Path.Combine(folder, "o.kdxo");
+            File.WriteAllBytes(emf, new byte[] { 1, 2, 3 });
+            File.WriteAllBytes(kdx, Enumerable.Range(0, 3000).Select(i => (byte)i).ToArray());
+            string uuid = Guid.NewGuid().ToString("N");
+
+            var created = new KdxObjStream(uuid, emf, kdx, kdxo);
+            created.Flush();
+            created.Close();
+
+            var opened = new KdxObjStream(kdxo);
+            File.WriteAllBytes(kdx, new byte[] { 9, 8, 7 });
+            opened.WriteRawData(KDXODefine.KDXO_DATA_TYPE.KDX, kdx);
+            string exported = opened.ExportKdxData(Path.Combine(folder, "out"));
+            opened.Close();
+
+            Assert.Equal(Path.Combine(folder, "out", uuid + ".kdx"), exported);
+            Assert.Equal(new byte[] { 9, 8, 7 }, File.ReadAllBytes(exported));
+        }
+
+        [Fact]
+        public void NewColumnIsAddedOnce()
+        {
+            var conn = new SQLiteConnection("Data Source=" + Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".db3")).OpenAndReturn();
+            SqliteHelper.Execute(conn, "create table RecentOpenFiles(ID integer primary key, FileName text, FilePath text)");
+            SqliteHelper.Execute(conn, "insert into RecentOpenFiles(FileName, FilePath) values ('a.kdx', '/work')");
+
+            Assert.True(DBUpdateCommon.AddNewTableColumn(conn, "RecentOpenFiles", "Thumbnail", "text"));
+            Assert.False(DBUpdateCommon.AddNewTableColumn(conn, "RecentOpenFiles", "Thumbnail", "text"));
+            Assert.Equal(DBNull.Value, SqliteHelper.ExecuteScalar(conn, "select Thumbnail from RecentOpenFiles"));
+        }
+
+        [Fact]
+        public void TemplateSectionsShipWithTheNineSystemSections()
+        {
+            ShippedDatabase("KDTemplate_V1.0.0.db", DBConfig.TemplateDB);
+            var table = new KDTemplateTable();
+
+            Assert.Empty(table.getCustomSections());
+            Assert.Equal(10, table.GetMaxSection());
+        }
+    }
+}
