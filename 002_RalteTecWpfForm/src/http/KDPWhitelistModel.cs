@@ -39,10 +39,7 @@ namespace RalteTec.WpfForm.http
             }
             else
             {
-                // The check looks for one entry but adds a different one. Because the added item
-                // is never the one checked, the add repeats on every call and the cached list
-                // keeps growing.
-                if (! WhiteList.Contains("www.raltetec.cn"))
+                if (! WhiteList.Contains("172.16.70.14"))
                 {
                     WhiteList.Add("172.16.70.14");
                 }
