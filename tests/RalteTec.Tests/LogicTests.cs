@@ -11,6 +11,7 @@ using RalteTec.Model.FileMonitor;
 using RalteTec.WpfForm.DBUpdate;
 using RalteTec.WpfForm.FileMonitor.Impl;
 using RalteTec.WpfForm.KDData;
+using RalteTec.WpfForm.Logic;
 using RalteTec.WpfForm.Model;
 using RalteTec.WpfForm.OLE;
 using RalteTec.WpfForm.PublicClass;
@@ -141,6 +142,25 @@ namespace RalteTec.Tests
 
             Assert.Empty(table.getCustomSections());
             Assert.Equal(10, table.GetMaxSection());
+        }
+            [Fact]
+        public void RecentFilesKeepTheLatestOpenFirst()
+        {
+            ShippedDatabase("LocalWorkFolder.db3", DBConfig.LocalWorkFolderDB);
+
+            RecentOpenedFileHelper.SetOpenRecent("a.kdx", "/work/a.kdx", "a.png");
+            RecentOpenedFileHelper.SetOpenRecent("b.kdx", "/work/b.kdx", "b.png");
+            RecentOpenedFileHelper.SetOpenRecent("a.kdx", "/work/a.kdx", "a2.png");
+            RecentOpenedFileHelper.SetOpenRecentThumbnailPath("b.kdx", "/work/b.kdx", "b2.png");
+
+            var recent = RecentOpenedFileHelper.GetAllOpenRecent(10);
+            Assert.Equal(new[] { "a.kdx", "b.kdx" }, recent.Select(r => r.FileName).ToArray());
+            Assert.Equal(new[] { "a2.png", "b2.png" }, recent.Select(r => r.Thumbnail).ToArray());
+            Assert.Single(RecentOpenedFileHelper.GetAllOpenRecent(1));
+
+            RecentOpenedFileHelper.RemoveInvalidOpenRecent("/work/a.kdx");
+            Assert.Null(RecentOpenedFileHelper.GetOpenRecent("a.kdx", "/work/a.kdx"));
+            Assert.Equal("b2.png", RecentOpenedFileHelper.GetOpenRecent("b.kdx", "/work/b.kdx").Thumbnail);
         }
     }
 }
