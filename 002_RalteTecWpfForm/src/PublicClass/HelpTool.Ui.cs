@@ -1,23 +1,13 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Controls;
 using RalteTec.Model;
 using RalteTec.WpfForm.UserControls;
-using SharpVectors.Converters;
 
 namespace RalteTec.WpfForm.PublicClass
 {
     public static partial class HelpTool
     {
-        /// <summary>
-        /// 菜单图标（SVG资源）
-        /// </summary>
-        public static SvgViewbox GetPaletteSvgView(string path)
-        {
-            return new SvgViewbox { Source = new Uri(path, UriKind.Relative), Width = 16, Height = 16 };
-        }
-
         /// <summary>
         /// 元素周期表：按原子序数依次填充表格中的元素按钮
         /// </summary>
