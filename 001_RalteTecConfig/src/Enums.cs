@@ -4,7 +4,10 @@ namespace RalteTec.Config
     {
         Preview = 0,
         Stable = 1,
-        DevRelease = 2
+        DevRelease = 2,
+
+        // 正式版
+        Full = Stable
     }
 
     public enum LanguageCode
@@ -51,6 +54,19 @@ namespace RalteTec.Config
         /// <summary>
         /// 将本地文件以新文件名上传
         /// </summary>
-        Other = 5
+        Other = 5,
+
+        // Names of the states as the file manager page shows them
+        handle = Doing, success = Success, error = Fail,
+
+        /// <summary>
+        /// 网络异常提示
+        /// </summary>
+        warn = 6,
+
+        /// <summary>
+        /// 取消备份
+        /// </summary>
+        cancel = 7
     }
 }
