@@ -66,6 +66,21 @@ namespace RalteTec.Tests
         }
 
         [Fact]
+        public void LocalFileListFiltersByNameAndTag()
+        {
+            var conn = WorkFolderWithTwoFiles();
+            SqliteHelper.Execute(conn, "update LocalFile set FileCreateDatetime = '2024-01-02 10:00:00', FileSize = '12'");
+            new AllMarksDBImpl().Add(new List<FileMarkItemModel> { new FileMarkItemModel { MarkContent = "acid" } }, 2);
+            var files = new LocalFileMangeImpl();
+
+            Assert.Equal(new[] { "a.kdx" }, files.GetLocalFileList(null, "a.", null, 1, null).Select(f => f.Name).ToArray());
+            var tagged = files.GetLocalFileList(null, null, "acid", 1, null).Single();
+            Assert.Equal("b.kdx", tagged.Name);
+            Assert.Equal("acid", tagged.Tags.Single().MarkContent);
+            Assert.Equal(2, files.GetLocalFileList(null, null, null, 1, "2025-01-01").Count);
+        }
+
+        [Fact]
         public void FileMarksAreSharedAndCounted()
         {
             WorkFolderWithTwoFiles();
