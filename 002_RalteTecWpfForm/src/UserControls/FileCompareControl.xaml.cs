@@ -1,4 +1,3 @@
-using CalviVex.Domain.WPF.CustomControls;
 using System;
 using System.Net.Http;
 using System.Windows;

@@ -1,11 +1,11 @@
 using RalteTec.WpfForm.Logic;
+using RalteTec.WpfForm.UserControls;
 using RalteTec.WpfForm.PublicClass;
 using System;
 using System.Windows;
 using System.Windows.Controls;
 using RalteTec.Config;
 using RalteTec.WpfForm.DialogWindows;
-using RalteTec.WpfForm.LanguageConfig;
 
 namespace RalteTec.WpfForm.Windows.Account
 {
