@@ -28,7 +28,10 @@ namespace RalteTec.Model
 		G_HYDROGEN_BOND = 18,
 		G_ION_BOND = 19,
 		G_WAVY_BOND = 20,
-		G_DATIVE_BOND = 21
+		G_DATIVE_BOND = 21,
+
+		// Short names the keyboard shortcuts use
+		Single = G_SINGLE_BOND, Double = G_DOUBLE_BOND, Triple = G_TRIPLE_BOND
 	}
 
 	/// <summary>

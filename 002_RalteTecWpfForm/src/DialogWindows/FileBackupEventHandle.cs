@@ -12,6 +12,9 @@ namespace RalteTec.WpfForm.DialogWindows
     /// </summary>
     public enum ThreeButtonWindowClickButton
     {
-        Button1, Button2, CancelButton
+        Button1, Button2, CancelButton,
+
+        // The save prompt names its first button so
+        SureButton = Button1
     }
 }

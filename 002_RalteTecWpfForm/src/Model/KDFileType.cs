@@ -25,6 +25,9 @@ namespace RalteTec.WpfForm.Model
         /// <summary>
         /// KDX文件（6）
         /// </summary>
-        KDX = 6
+        KDX = 6,
+
+        // Names the copy-as code uses
+        Molfile = Mol, Molfile3000 = MolV3000
     }
 }

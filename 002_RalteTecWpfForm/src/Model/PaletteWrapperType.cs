@@ -17,5 +17,8 @@ namespace RalteTec.WpfForm.Model
         /// SUP模板画布，同画布
         /// </summary>
         SupPalette = 2,
+
+        // Name the tab code uses for the drawing palette
+        StructPalette = FilePalette,
     }
 }
