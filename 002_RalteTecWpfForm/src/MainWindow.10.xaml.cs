@@ -47,7 +47,7 @@ namespace RalteTec.WpfForm
                 // The selection goes out as drawing JSON, is converted to SMILES by the data
                 // library, and comes back as a native string. That string is JSON, and only its
                 // Smiles field is used here.
-                object selected = KDDataLibUtil.ConvertKDJson2Smiles(KDPaletteUtil.GetSelectedElementsJson(""));
+                IntPtr selected = KDDataLibUtil.ConvertKDJson2Smiles(KDPaletteUtil.GetSelectedElementsJson(""));
                 string result = StringConvertTool.IntPtrToStringUniString(selected);
                 string smiles = JsonConvert.DeserializeObject<KDDataJsonModel>(result).Smiles;
 
@@ -726,7 +726,7 @@ namespace RalteTec.WpfForm
         /// 显示模板右侧编辑界面
         /// </summary>
         /// <param name="newFile"></param>
-        private void ShowTemplateEditPanel(bool newFile)
+        private void ShowTemplateEditPanel(bool newFile = true)
         {
             SupRightEditPane.Visibility = Visibility.Collapsed;
             // Splits the content area 60:40 between the palette and the template pane, with the

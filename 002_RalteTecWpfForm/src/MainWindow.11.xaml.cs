@@ -64,7 +64,7 @@ namespace RalteTec.WpfForm
         /// 设置两个栏位的列宽
         /// </summary>
         /// <param name="onlyRightView">只隐藏相反子面板列表,不影藏调色板</param>
-        public void HideTemplateEditPanel(bool onlyRightView)
+        public void HideTemplateEditPanel(bool onlyRightView = false)
         {
             // Does nothing if the template list is already hidden, so calling it twice is
             // harmless, and the column widths are only reset here.

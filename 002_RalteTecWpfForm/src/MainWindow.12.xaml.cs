@@ -269,7 +269,7 @@ namespace RalteTec.WpfForm
         /// <summary>
         /// 更新选择剪贴图片
         /// </summary>
-        public void UpdateSelectPicAndSmiles(int tabIndex, bool search, bool isUpdatePic)
+        public void UpdateSelectPicAndSmiles(int tabIndex, bool search, bool isUpdatePic = true)
         {
             // The nested condition returns only when no update of the picture was asked for and
             // either the palette is missing or this is not a search. With isUpdatePic true it goes

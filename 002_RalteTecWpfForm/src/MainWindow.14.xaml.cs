@@ -707,7 +707,7 @@ namespace RalteTec.WpfForm
                 }
                 if (hasFind == false)
                 {
-                    var _ = CreateNewTab(true, "", url, url, "", loader);
+                    CreateNewTab(true, "", url, url, "", loader);
                     WorkStationBrowserTabControl.SelectedIndex = WorkStationBrowserTabControl.Items.Count - 1;
                 }
                 else
@@ -790,7 +790,7 @@ namespace RalteTec.WpfForm
                     }
                     if (hasFind == false)
                     {
-                        var _ = CreateNewTab(true, "", url, builder.ToString(), "", loader);
+                        CreateNewTab(true, "", url, builder.ToString(), "", loader);
                         WorkStationBrowserTabControl.SelectedIndex = WorkStationBrowserTabControl.Items.Count - 1;
                     }
                     else

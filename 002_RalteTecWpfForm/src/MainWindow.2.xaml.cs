@@ -857,7 +857,7 @@ namespace RalteTec.WpfForm
             OpenWeb(url, title, false, true);
         }
 
-        public void OpenWeb(string url, string title, bool ResetStationClose, bool needLogin = false)
+        public void OpenWeb(string url, string title, bool ResetStationClose = false, bool needLogin = false)
         {
             bool found = false;
             int tabIndex = 0;

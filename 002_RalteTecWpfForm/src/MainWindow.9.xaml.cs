@@ -367,39 +367,39 @@ namespace RalteTec.WpfForm
             // Name that matches one of these fields.
             if (btnActionSource.Name == this.btnTopAlign.Name)
             {
-                this.SetAlignTop();
+                SetAlignTop();
             }
             else if (btnActionSource.Name == this.btnLeftRightMidAlign.Name)
             {
-                this.SetLeftRightMidAlign();
+                SetLeftRightMidAlign();
             }
             else if (btnActionSource.Name == this.btnBottomAlign.Name)
             {
-                this.SetAlignBottom();
+                SetAlignBottom();
             }
             else if (btnActionSource.Name == this.btnLeftAlign.Name)
             {
-                this.SetAlignLeft();
+                SetAlignLeft();
             }
             else if (btnActionSource.Name == this.btnTopBottomCenterAlign.Name)
             {
-                this.SetTopBottomCenterAlign();
+                SetTopBottomCenterAlign();
             }
             else if (btnActionSource.Name == this.btnRightAlign.Name)
             {
-                this.SetAlignRight();
+                SetAlignRight();
             }
             else if (btnActionSource.Name == this.btnZBottom.Name)
             {
-                this.SetZBottom();
+                SetZBottom();
             }
             else if (btnActionSource.Name == this.btnZTop.Name)
             {
-                this.SetZTop();
+                SetZTop();
             }
             else if (btnActionSource.Name == this.btnAutoDistribution.Name)
             {
-                this.SetAutoDistribution();
+                SetAutoDistribution();
             }
         }
 

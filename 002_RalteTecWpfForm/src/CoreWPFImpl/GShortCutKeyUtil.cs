@@ -76,7 +76,7 @@ namespace RalteTec.WpfForm.CoreWPFImpl
             return GShortCutTool(nameof(GAtomTool), atomName);
         }
 
-        public static bool GShortCutTool(string clsToolName, string param)
+        public static bool GShortCutTool(string clsToolName, string param = null)
         {
             return KDPaletteUtil.SetBaseTool(clsToolName, param);
         }
