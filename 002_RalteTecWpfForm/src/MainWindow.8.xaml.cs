@@ -419,7 +419,7 @@ namespace RalteTec.WpfForm
 				GFormatValue paletteFormat = VarConfig.LastSettedFormatValue ?? otherUIConfig.formatValue ?? new GFormatValue();
 				FormatValueJson = paletteFormat.ToJson();
 				config.CShowStyle = (GCShowStyle)otherUIConfig.PaletteCShowStyle;
-				config.NormalColor = otherUIConfig.ColorMode == ChemColorType.BlackWhite ? false : true;
+				config.NormalColor = otherUIConfig.ColorMode == Enums.PaletteColorMode.Black ? false : true;
 			}
 
 

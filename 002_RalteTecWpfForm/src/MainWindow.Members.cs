@@ -1,6 +1,10 @@
 using Newtonsoft.Json;
+using RalteTec.Common;
+using RalteTec.Config;
+using RalteTec.WpfForm.CoreDataLibImpl;
 using RalteTec.WpfForm.DialogWindows;
 using RalteTec.WpfForm.HelpToolClass;
+using RalteTec.WpfForm.http;
 using RalteTec.WpfForm.Logic;
 using RalteTec.WpfForm.Model;
 using RalteTec.WpfForm.Pages;
