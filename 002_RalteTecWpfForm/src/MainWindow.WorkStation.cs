@@ -18,6 +18,7 @@ namespace RalteTec.WpfForm
     using System.Windows.Input;
     using System.Windows.Media;
     using RalteTec.WpfForm.CSharpControl.CallBackHander;
+    using RalteTecNativeHander = RalteTec.WpfForm.CSharpControl.CallBackHander.RalteTecNativeHander;
     using RalteTec.WpfForm.DialogWindows;
 
     public partial class MainWindow : Window, ILifeSpanHandler

@@ -1,0 +1,159 @@
+using Newtonsoft.Json;
+using RalteTec.Config;
+using RalteTec.WpfForm.CoreDataLibImpl;
+using System;
+using System.IO;
+using System.Windows;
+using System.Windows.Media;
+using System.Windows.Media.Imaging;
+using TalleFen;
+
+namespace RalteTec.WpfForm.PublicClass
+{
+    /// <summary>
+    /// File helpers of the open, paste and image paths.
+    /// </summary>
+    public static class FileCommonTool
+    {
+        /// <summary>
+        /// Largest picture (width × height in pixels) that may be pasted or imported.
+        /// </summary>
+        public const double MaxImgSize = 5000 * 5000;
+
+        /// <summary>
+        /// Reads a drawing file (.king/.mol/.cdx/.kdx; with isOle a .kdxo, whose .kdx is unpacked
+        /// first) into the engine's JSON model. Code 0 means the file was read.
+        /// </summary>
+        public static KDDataJsonModel GetFileContentJsonModel(string filePath, bool isOle)
+        {
+            string path = isOle ? OLE.KDXOUtil.ParseKdxo2Kdx(filePath) : filePath;
+            if (string.IsNullOrEmpty(path) || !File.Exists(path))
+            {
+                return new KDDataJsonModel { Code = -1 };
+            }
+            return KDPaletteUtil.GetFileJsonData(path) ?? new KDDataJsonModel { Code = -1 };
+        }
+
+        /// <summary>
+        /// The engine JSON of the file, "" when it cannot be read.
+        /// </summary>
+        public static string GetFileContentJson(string filePath, bool isOle)
+        {
+            KDDataJsonModel model = GetFileContentJsonModel(filePath, isOle);
+            return model.Code == 0 ? model.KDJson ?? "" : "";
+        }
+
+        /// <summary>
+        /// Pastes a read file at point; a model that failed to read pastes nothing.
+        /// </summary>
+        public static void PasteStruct(KDDataJsonModel model, KDPoint point)
+        {
+            if (model != null && model.Code == 0 && !string.IsNullOrEmpty(model.KDJson))
+            {
+                KDPaletteUtil.PasteStruct(point, model.KDJson);
+            }
+        }
+
+        /// <summary>
+        /// Writes CDX data of the clipboard to a temporary .cdx file and returns its path.
+        /// </summary>
+        public static string SaveTempCdxFileInStream(MemoryStream data)
+        {
+            string folder = PathConfig.GetTempMediaPath();
+            if (!Directory.Exists(folder))
+            {
+                Directory.CreateDirectory(folder);
+            }
+            string path = Path.Combine(folder, Guid.NewGuid().ToString("N") + ".cdx");
+            File.WriteAllBytes(path, data.ToArray());
+            return path;
+        }
+
+        /// <summary>
+        /// A formula as structure needs the native chemistry library, which offers no formula
+        /// parser: the answer is a failing Code, which the engine callback turns into "".
+        /// </summary>
+        public static string ChemFormulaParse(string formula)
+        {
+            return JsonConvert.SerializeObject(new KDDataJsonModel { Code = -1, Content = "" });
+        }
+
+        /// <summary>
+        /// A PNG of an SVG picture needs an SVG renderer, which this build has not (SharpVectors is a
+        /// stand-in that draws nothing): "" tells the engine that no picture is available.
+        /// </summary>
+        public static string GetPngFileForSVGFile(string svgPath, float width, float height)
+        {
+            return "";
+        }
+
+        /// <summary>
+        /// The picture, loaded completely so that the file stays free; null when it cannot be read.
+        /// </summary>
+        public static BitmapImage GetBitmapImage(string filePath)
+        {
+            if (string.IsNullOrEmpty(filePath) || !File.Exists(filePath))
+            {
+                return null;
+            }
+            try
+            {
+                var image = new BitmapImage();
+                image.BeginInit();
+                image.CacheOption = BitmapCacheOption.OnLoad;
+                image.UriSource = new Uri(Path.GetFullPath(filePath), UriKind.Absolute);
+                image.EndInit();
+                image.Freeze();
+                return image;
+            }
+            catch (Exception)
+            {
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// Pixel width and height of a picture file (read from its header).
+        /// </summary>
+        public static Size GetImgFileSize(string filePath)
+        {
+            using (var stream = new FileStream(filePath, FileMode.Open, FileAccess.Read, FileShare.Read))
+            {
+                BitmapFrame frame = BitmapFrame.Create(stream, BitmapCreateOptions.DelayCreation, BitmapCacheOption.None);
+                return new Size(frame.PixelWidth, frame.PixelHeight);
+            }
+        }
+
+        /// <summary>
+        /// File size in bytes.
+        /// </summary>
+        public static long GetFileMemorySize(string filePath)
+        {
+            return new FileInfo(filePath).Length;
+        }
+
+        /// <summary>
+        /// A GDI+ bitmap of width × height holding the picture (the watermark of EMF exports).
+        /// </summary>
+        public static System.Drawing.Bitmap ImageSourceToBitmap(ImageSource source, float width, float height)
+        {
+            var bitmap = new System.Drawing.Bitmap(Math.Max(1, (int)width), Math.Max(1, (int)height));
+            if (!(source is BitmapSource bitmapSource))
+            {
+                return bitmap;
+            }
+            using (var stream = new MemoryStream())
+            {
+                var encoder = new PngBitmapEncoder();
+                encoder.Frames.Add(BitmapFrame.Create(bitmapSource));
+                encoder.Save(stream);
+                using (var picture = new System.Drawing.Bitmap(stream))
+                using (var graphics = System.Drawing.Graphics.FromImage(bitmap))
+                {
+                    graphics.DrawImage(picture, 0, 0, bitmap.Width, bitmap.Height);
+                }
+            }
+            return bitmap;
+        }
+    }
+}
