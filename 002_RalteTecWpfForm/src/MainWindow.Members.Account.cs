@@ -207,19 +207,18 @@ namespace RalteTec.WpfForm
 
         #region 文件管理-备份
         /// <summary>
-        /// Shows a backup state on the file's row of the page: the value of FileBackUpState,
-        /// the file JSON and a message.
+        /// Shows a backup state on the file's row of the page (file JSON, state name, message).
         /// </summary>
         private void UpdateBackUpState(string data, FileBackUpState state, ChromiumWebBrowser browser, string message)
         {
             this.Dispatcher.Invoke(() =>
             {
-                CefSharp.WebBrowserExtensions.ExecuteScriptAsync(browser, "window.setBackUpState", (int)state, data, message);
+                CefSharp.WebBrowserExtensions.ExecuteScriptAsync(browser, "window.setBackUpState", data, state.ToString(), message);
             });
         }
 
         /// <summary>
-        /// Clears the row's state after the given number of seconds.
+        /// Clears the row's state (an empty state) after the given number of seconds.
         /// </summary>
         private void PauseHideBackUpState(string data, ChromiumWebBrowser browser, int s)
         {
@@ -228,7 +227,7 @@ namespace RalteTec.WpfForm
                 Thread.Sleep(s * 1000);
                 this.Dispatcher.Invoke(() =>
                 {
-                    CefSharp.WebBrowserExtensions.ExecuteScriptAsync(browser, "window.hideBackUpState", data);
+                    CefSharp.WebBrowserExtensions.ExecuteScriptAsync(browser, "window.setBackUpState", data, "", "");
                 });
             }, "PauseHideBackUpState", true).Start();
         }
