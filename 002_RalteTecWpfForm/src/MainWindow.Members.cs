@@ -136,7 +136,7 @@ namespace RalteTec.WpfForm
                 ViewLogic.ShowMessage(this, (string)FindResource(StringKeyID.ImportFail));
                 if (!contentOnly)
                 {
-                    GetTabByGPalette(palette).Close();
+                    GetTabByGPalette(palette)?.Close();
                 }
                 return;
             }
@@ -152,9 +152,13 @@ namespace RalteTec.WpfForm
                 palette.FileName = Path.GetFileName(path);
                 palette.FileType = GetFileTypeByFileExtType(path);
                 palette.Title = palette.IsOLE ? Path.GetFileNameWithoutExtension(GetKdxoPath(path)) : Path.GetFileName(path);
-                GetTabByGPalette(palette).Title = palette.Title;
+                KDLayoutDocument tab = GetTabByGPalette(palette);
+                if (tab != null)
+                {
+                    tab.Title = palette.Title;
+                    tab.EditStar = "";
+                }
                 KDPaletteUtil.IsSaveFile(true, paletteId);
-                SetTabChangedState(false);
             }
             palette.IsFileLoad = true;
             if (addToRecent && !palette.IsOLE)
