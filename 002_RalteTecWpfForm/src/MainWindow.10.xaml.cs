@@ -369,7 +369,7 @@ namespace RalteTec.WpfForm
             UnCheckAllCanCheckedButton();
             if (elementButton.RelateParent != null)
             {
-                AtomWindow.GetInstance().ClearChooseAtom();
+                Windows.AtomWindow.GetInstance().ClearChooseAtom();
                 if (singalRow)
                 {
                     foreach (GElementButton elementContainer in panelElementContainer.Children)

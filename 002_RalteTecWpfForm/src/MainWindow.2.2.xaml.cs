@@ -77,7 +77,7 @@ namespace RalteTec.WpfForm
         /// Static, so every MainWindow instance shares one queue; ConcurrentQueue allows enqueue
         /// and dequeue from several threads without lockObj.
         /// </summary>
-        private static readonly ConcurrentQueue<MessageQueueItem> MessageQueue = new ConcurrentQueue<MessageQueueItem>();
+        private static readonly ConcurrentQueue<Logic.QueueMessage.MessageQueueItem> MessageQueue = new ConcurrentQueue<Logic.QueueMessage.MessageQueueItem>();
         /// <summary>
         /// Static field shared by all instances rather than held per window.
         /// </summary>

@@ -508,7 +508,7 @@ namespace RalteTec.WpfForm
             {
                 return false;
             }
-            if (Keyboard.FocusedElement is FileSearchBrowser)
+            if (Keyboard.FocusedElement is CSharpControl.FileSearchBrowser)
             {
                 return false;
             }

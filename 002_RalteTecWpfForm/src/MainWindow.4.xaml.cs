@@ -509,7 +509,7 @@ namespace RalteTec.WpfForm
         /// 添加一个消息
         /// </summary>
         /// <param name="newMessage"></param>
-        public static void AddNewMessage(MessageQueueItem newMessage)
+        public static void AddNewMessage(Logic.QueueMessage.MessageQueueItem newMessage)
         {
             // If the lock cannot be taken within one second, the message is silently dropped.
             if (Monitor.TryEnter(lockObj, 1000))

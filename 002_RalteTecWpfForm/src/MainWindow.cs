@@ -1,3 +1,4 @@
+using RalteTec.WpfForm.UserControls;
 using CefSharp;
 using RalteTec.Config;
 using RalteTec.WpfForm.Config;

@@ -1,3 +1,4 @@
+using RalteTec.WpfForm.UserControls;
 using System;
 using System.Collections.Generic;
 using System.IO;

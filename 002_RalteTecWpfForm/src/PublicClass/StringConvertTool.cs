@@ -20,7 +20,7 @@ namespace RalteTec.WpfForm.PublicClass
         /// </summary>
         /// <param name="ptr"></param>
         /// <returns></returns>
-        public static string IntPtrToStringUniString(IntPtr ptr)
+        public static string IntPtrToStringUniString(this IntPtr ptr)
         {
             string strUni = Marshal.PtrToStringUni(ptr);
             // The round trip through UTF-16 bytes returns the same text as strUni.
