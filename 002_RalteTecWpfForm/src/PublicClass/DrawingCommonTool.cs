@@ -66,7 +66,7 @@ namespace RalteTec.WpfForm.PublicClass
             return new KDRectangle(text.Point.X, text.Point.Y, text.Point.X + size.Width, text.Point.Y + size.Height);
         }
 
-        public static double GetTextDisplayWidth(string text, FontFamily fontFamily, FontStyle fontStyle, FontWeight fontWeight,
+        public static double GetTextDisplayWidth(string text, FontFamily fontFamily, System.Windows.FontStyle fontStyle, FontWeight fontWeight,
             FontStretch fontStretch, double fontSize, FlowDirection flowDirection)
         {
             var formatted = new FormattedText(text ?? "", CultureInfo.CurrentUICulture, flowDirection,
