@@ -1,18 +1,9 @@
 using CefSharp;
-using CefSharp.Structs;
 using CefSharp.Wpf;
 using RalteTec.Common;
-using RalteTec.Common._3DInterface;
 using RalteTec.Config;
-using RalteTec.Model.ChemDrawModel;
-using RalteTec.ModelConvert;
-using RalteTec.Utils.Mime;
-using RalteTec.WpfForm.DrawingObject;
 using RalteTec.WpfForm.PublicClass;
 using RalteTec.WpfForm.UserControls;
-using RalteTec.WpfForm.UserControls.PaletteChild;
-using RalteTec.WpfForm.UserControls.WindowControl;
-using RalteTec.WpfForm.Windows.SpecialInput;
 using TalleFen;
 using Microsoft.Win32;
 using Newtonsoft.Json;
@@ -31,11 +22,8 @@ using System.Windows.Automation.Peers;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Media;
-using RalteTec.WpfForm.CommonUtil;
 using RalteTec.WpfForm.CoreDataLibImpl;
 using System.Threading.Tasks;
-using RalteTec.WpfForm.ChemFileUtil;
-using RalteTec.Utils;
 using RalteTec.WpfForm.Logic;
 using RalteTec.WpfForm.Model;
 using RalteTec.WpfForm.WPFCanvasCore;
@@ -43,13 +31,7 @@ using System.Windows.Interop;
 using System.Windows.Media.Animation;
 using NLog;
 using RalteTec.WpfForm.Windows;
-using RalteTec.WpfForm.Windows.Management.PeriodTable;
-using RalteTec.WpfForm.Windows.Settings;
-using RalteTec.WpfForm.Windows.Management.UploadTask;
-using RalteTec.WpfForm.CustomControls.LoadingCircle;
-using RalteTec.WpfForm.Collabration.SandMessage;
 using RalteTec.Model;
-using MQTTnet.Client.Receiving;
 
 namespace RalteTec.WpfForm
 {

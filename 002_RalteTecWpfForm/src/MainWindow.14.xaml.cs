@@ -1,13 +1,9 @@
 using CefSharp;
-using CefSharp.WinForms;
 using HtmlAgilityPack;
 using RalteTec.Common;
 using RalteTec.Config;
-using RalteTec.LibInvokes;
-using RalteTec.Logger;
 using RalteTec.Model;
 using RalteTec.WpfForm.PublicClass;
-using RalteTec.Temple;
 using RalteTec.WpfForm.CoreDataLibImpl;
 using RalteTec.WpfForm.FetchData;
 using RalteTec.WpfForm.HelpToolClass;
@@ -17,14 +13,9 @@ using RalteTec.WpfForm.Model;
 using RalteTec.WpfForm.UserControls;
 using RalteTec.WpfForm.Windows.Account;
 using TalleFen;
-using RalteTecCSharpInterface;
-using RalteTecMarcro;
-using RalteTecMarcro.Library;
-using RalteTecMarcro.Markers;
 using Microsoft.Win32;
 using NPOI.HSSF.Model;
 using NPOI.HSSF.UserModel;
-using NSoup.Select;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -41,7 +32,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media.Imaging;
 using System.Windows.Threading;
-using WPFConvertHelper;
 using DebugBuildConfig = RalteTec.WpfForm.Config.DebugBuildConfig;
 using ImageConfig = RalteTec.WpfForm.Config.ImageConfig;
 
@@ -478,40 +468,6 @@ namespace RalteTec.WpfForm
             // This assumes the current palette id is present in allDrawPalettes. If it is not, the
             // indexer throws KeyNotFoundException.
             allDrawPalettes[RalteTecPalette.Instance.Pid].AuxiliaryLinesDrawingImpl.DrawMousePositionMark(mousePosition);
-        }
-        /// <summary>
-        /// 获得焦点的时，并且TextBox，焦点聚焦才算
-        /// </summary>
-        /// <param name="sender"></param>
-        /// <param name="e"></param>
-        private void cmbScale_GotKeyboardFocus(object sender, KeyboardFocusChangedEventArgs e)
-        {
-            // Only focus moving into the combo's editable TextBox counts as editing the scale.
-            // Focus moving to the drop-down does not.
-            if (e.NewFocus is TextBox)
-            {
-                scaleFocused = true;
-            }
-        }
-        /// <summary>
-        /// 失去焦点
-        /// </summary>
-        /// <param name="sender"></param>
-        /// <param name="e"></param>
-        private void cmbScale_LostKeyboardFocus(object sender, KeyboardFocusChangedEventArgs e)
-        {
-            // When editing ends, text that does not equal the palette's actual scale is reverted
-            // to it. For example, a scale of 1.5 shows as "150%".
-            if (e.OldFocus is TextBox && scaleFocused)
-            {
-                var originScale = KDPaletteUtil.GetPaletteScale(RalteTecPalette.Instance.Pid) * 100;
-                if (originScale + "%" != cmbScale.Text)
-                    cmbScale.Text = originScale + "%";
-            }
-
-            // The flag is cleared on every focus loss, including losses that did not start in the
-            // TextBox.
-            scaleFocused = false;
         }
 
         #region 程序主页面操作逻辑

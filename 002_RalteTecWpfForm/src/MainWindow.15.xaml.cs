@@ -1,13 +1,9 @@
 using AvalonDock.Layout;
-using AvalonDock.Layout.Serialization;
 using CefSharp;
 using CefSharp.Wpf;
-using ImageConvertorCpp;
 using RalteTec.Common;
 using RalteTec.Config;
 using RalteTec.Model;
-using RalteTec.Model.KDExtend;
-using RalteTec.PreviewFile;
 using RalteTec.WpfForm.Config;
 using RalteTec.WpfForm.DialogWindows;
 using RalteTec.WpfForm.Enums;
@@ -24,7 +20,6 @@ using Raltetec.ClipObject;
 using System.Windows.Threading;
 using PaletteToolModel = RalteTec.WpfForm.Model.PaletteToolModel;
 using System.Windows.Controls;
-using TalleFen.Backup.Model;
 using Formatting = Newtonsoft.Json.Formatting;
 using JsonConvert = Newtonsoft.Json.JsonConvert;
 

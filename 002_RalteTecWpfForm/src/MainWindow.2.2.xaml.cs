@@ -1,34 +1,17 @@
 #region
 
 using AvalonDock.Layout;
-using AvalonDock.Layout.Serialization;
 using CefSharp;
-using ImageConvertorCpp;
 using RalteTec.Common;
 using RalteTec.Config;
 using RalteTec.Model;
-using RalteTec.WpfForm.CustomControl;
 using RalteTec.WpfForm.DialogWindows;
-using RalteTec.WpfForm.Drag;
-using RalteTec.WpfForm.EditData;
-using RalteTec.WpfForm.Editor;
 using RalteTec.WpfForm.Folder;
-using RalteTec.WpfForm.Helpers;
-using RalteTec.WpfForm.Helpers.CommandHelp;
-using RalteTec.WpfForm.InformationUpdate;
 using RalteTec.WpfForm.KDData;
-using RalteTec.WpfForm.Manager;
-using RalteTec.WpfForm.MessageTip;
 using RalteTec.WpfForm.Model;
-using RalteTec.WpfForm.Model.FrameworkData;
-using RalteTec.WpfForm.MVVMBase;
 using RalteTec.WpfForm.OLE;
 using RalteTec.WpfForm.PublicClass;
-using RalteTec.WpfForm.ToolMenu;
-using RalteTec.WpfForm.Tools;
-using RalteTec.WpfForm.WPFCanvas.Canvas3DKing;
 using RalteTec.WpfForm.WPFCanvasCore;
-using RalteTec.WpfForm.WinterCurtain;
 using Microsoft.Win32;
 using SharpVectors.Converters;
 using System.Collections.Concurrent;

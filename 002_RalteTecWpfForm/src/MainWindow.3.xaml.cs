@@ -1,40 +1,22 @@
 using CefSharp;
 using CefSharp.Wpf;
 using HtmlAgilityPack;
-using hy.datacommon;
 using ICSharpCode.SharpZipLib.Zip;
-using KDGrammarChecker;
 using RalteTec.Common;
 using RalteTec.Config;
-using RalteTec.DAL.DALimpl;
-using RalteTec.Model.ElementModel;
-using RalteTec.WpfForm.ChemPrinting;
 using RalteTec.WpfForm.Logic;
 using RalteTec.WpfForm.Model;
-using RalteTec.WpfForm.Net;
-using RalteTec.WpfForm.Net.MQTTHelper;
 using RalteTec.WpfForm.PublicClass;
-using RalteTec.WpfForm.Register;
 using RalteTec.WpfForm.UserControls;
 using RalteTec.WpfForm.Windows;
-using RalteTec.WpfForm.Windows.ResolveWindows;
 using RalteTec.WpfForm.WinForms;
 using RalteTec.WpfForm.WPFCanvasCore;
 using TalleFen;
-using RalteTecLibraryCore;
 using Microsoft.VisualBasic;
 using Microsoft.Win32;
 using NLog;
-using NOPIDocConvertMgr;
-using NPOI.HWPF.Model;
 using NPOI.SS.UserModel;
 using NPOI.XSSF.UserModel;
-using NSoup;
-using NSoup.Nodes;
-using NSoup.Select;
-using WPFPrintLibrary;
-using SharpVectors.Renderers.Wpf;
-using SharpVectors.Runtime;
 using SharpVectors.Converters;
 using System;
 using System.Collections.Generic;
@@ -55,8 +37,6 @@ using System.Windows.Media.Animation;
 using System.Windows.Media.Effects;
 using System.Windows.Shapes;
 using System.Windows.Threading;
-using Xceed.Wpf.Toolkit.PropertyGrid.Attributes;
-using Xceed.Wpf.Toolkit.Primitives;
 using Path = System.IO.Path;
 using Point = System.Windows.Point;
 using System.Windows.Forms;
@@ -875,13 +855,6 @@ namespace RalteTec.WpfForm
             }
 
             return false;
-        }
-
-        private bool IsCapitalLetter(Key key)
-        {
-            // This reports the Caps Lock toggle whatever key is passed in, since the callers only
-            // pass letter keys and only Capital keeps a toggle state that matters here.
-            return Keyboard.IsKeyToggled(key);
         }
     }
 }

@@ -1089,7 +1089,7 @@ namespace RalteTec.WpfForm
                 fileManageBrowser.HorizontalAlignment = System.Windows.HorizontalAlignment.Stretch;
                 fileManageBrowser.VerticalAlignment = System.Windows.VerticalAlignment.Stretch;
 
-                FileManageObject fileManageObject = new FileManageObject(this);
+                JsObject.FileManageObject fileManageObject = new JsObject.FileManageObject(this);
                 fileManageBrowser.JavascriptObjectRepository.Register("FileManageJs", fileManageObject, isAsync: false, options: null);
 
                 // The control is added to the visual tree here, and it is made visible at the same

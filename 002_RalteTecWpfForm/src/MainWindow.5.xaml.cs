@@ -33,15 +33,12 @@ using RalteTec.WpfForm.FileMonitor;
 
 using Application = System.Windows.Forms.Application;
 using RalteTec.WpfForm.Enums;
-using SaveFileDialog = RalteTec.WpfForm.Enums.SaveFileDialog;
 using RalteTec.WpfForm.Model;
 using RalteTec.WpfForm.http;
 using Newtonsoft.Json;
 using RalteTec.Common;
 using System.Windows.Forms;
 using RalteTec.Model;
-using RalteTec.DataContract.FileMonitor;
-using RalteTec.WpfForm.FileWatch;
 
 namespace RalteTec.WpfForm
 {

@@ -11,10 +11,7 @@ namespace RalteTec.WpfForm
     using RalteTec.WpfForm.KDData;
     using RalteTec.WpfForm.PublicClass;
     using TalleFen;
-    using TalleFen.ServerDriver;
-    using Microsoft.ApplicationLib.Platform.DragDrop;
     using Newtonsoft.Json;
-    using PresentationControls;
     using System;
     using System.Collections.Generic;
     using System.Data;

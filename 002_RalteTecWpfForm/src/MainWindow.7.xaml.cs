@@ -1,6 +1,5 @@
 #region
 
-extern alias AppCoreWrapper;
 using CefSharp;
 using CefSharp.Wpf;
 using Newtonsoft.Json;
@@ -10,24 +9,14 @@ using System.Management;
 using System.Printing;
 using System.Windows;
 using System.Windows.Controls;
-using ImageConvertorCpp;
 using RalteTec.WpfForm.CoreDataLibImpl;
-using RalteTec.WpfForm.DataAccessLayer;
-using RalteTec.WpfForm.Dialog;
 using RalteTec.WpfForm.DialogWindows;
 using RalteTec.WpfForm.Logic;
 using RalteTec.WpfForm.Model;
 using RalteTec.WpfForm.PublicClass;
-using RalteTec.WpfForm.Sup;
 using System.Windows.Threading;
-using SelectionWindowManager = RalteTec.WpfForm.Logic.SelectionWindowManager;
 using TalleFen;
-using SelectWindowInputKeys = RalteTec.WpfForm.Logic.SelectedTemplateWindow.WindowCallback.SelectWindowInputKeys;
-using RalteTec.WpfForm.CustomMessage;
 using Microsoft.VisualBasic.Logging;
-using static RalteTec.WpfForm.Logic.ExportPPT;
-using RalteTec.WpfForm.Common;
-using RalteTec.WpfForm.SearchMolecule;
 using System.Windows.Controls.Primitives;
 using System.Windows.Media.Media3D;
 

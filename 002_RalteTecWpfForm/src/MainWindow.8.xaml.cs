@@ -8,15 +8,11 @@ namespace RalteTec.WpfForm
 	using RalteTec.Common;
 	using RalteTec.WpfForm.Config;
 	using RalteTec.WpfForm.CoreWPFImpl;
-	using RalteTec.WpfForm.DataUtils;
 	using RalteTec.WpfForm.Logic;
 	using RalteTec.WpfForm.PublicClass;
-	using RalteTec.WpfForm.SoftConfig;
 	using RalteTec.WpfForm.UserControls;
-	using RalteTec.WpfForm.UserControls.BioWare;
 	using RalteTec.WpfForm.UserControls.RichTextMenu;
 	using RalteTec.WpfForm.WPFCanvasCore;
-	using RalteTec.WpfForm.WPFCanvasCore.Helpers;
 	using RalteTec.WpfForm.Windows;
 	using TalleFen;
 	using Microsoft.Win32;
@@ -36,7 +32,6 @@ namespace RalteTec.WpfForm
 	using System.Windows.Input;
 	using System.Windows.Media;
 	using System.Windows.Threading;
-	using Xceed.Wpf.Toolkit;
 	using Cursors = System.Windows.Input.Cursors;
 	using Http = System.Net.Http.HttpClient;
 	using Timer = System.Timers.Timer;

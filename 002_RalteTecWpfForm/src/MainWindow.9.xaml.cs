@@ -16,10 +16,8 @@ using RalteTec.WpfForm.http;
 using RalteTec.WpfForm.Model;
 using RalteTec.WpfForm.PublicClass;
 using RalteTec.WpfForm.UserControls;
-using RalteTec.WpfForm.WindowApp;
 using TalleFen;
 using RalteTec.WpfForm.WPFCanvasCore;
-using Xceed.Wpf.Toolkit;
 using AvalonDock.Layout;
 
 namespace RalteTec.WpfForm

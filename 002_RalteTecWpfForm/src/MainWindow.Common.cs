@@ -19,8 +19,6 @@ namespace RalteTec.WpfForm
     using RalteTec.WpfForm.CSharpControl.CallBackHander;
     using RalteTec.WpfForm.DialogWindows;
     using System.Threading.Tasks;
-    using RalteTec.WpfForm.wkhttp;
-    using CefSharp.WinForms;
 
     public partial class MainWindow : Window, ILifeSpanHandler
     {

@@ -2,7 +2,6 @@ namespace RalteTec.WpfForm
 {
     using CefSharp;
     using CefSharp.Wpf;
-    using CefSharp.WinForms;
     using RalteTec.Config;
     using RalteTec.WpfForm.CSharpControl;
     using RalteTec.WpfForm.HelpToolClass;
