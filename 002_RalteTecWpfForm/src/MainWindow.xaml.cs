@@ -168,7 +168,7 @@ namespace RalteTec.WpfForm
         /// the result before sending to it.
         /// </summary>
         [DllImport("User32.dll", EntryPoint = "FindWindow", CharSet = CharSet.Unicode)]
-        private static extern IntPtr FindWindow(string lpClassName, string lpWindowName);
+        internal static extern IntPtr FindWindow(string lpClassName, string lpWindowName);
 
         /// <summary>
         /// This overload passes StartDataStruct by reference, so the struct is marshalled as a
@@ -176,7 +176,7 @@ namespace RalteTec.WpfForm
         /// the type of the last argument decides which one a call binds to.
         /// </summary>
         [DllImport("User32.dll", EntryPoint = "SendMessage")]
-        private static extern int SendMessage(
+        internal static extern int SendMessage(
         IntPtr hWnd,        // handle to destination window 
         int Msg,            // message
         int wParam,         // first message parameter
