@@ -79,7 +79,7 @@ namespace RalteTec.WpfForm
             if (!createdNew)
             {
                 // Another instance runs: it opens the files, this one ends.
-                IntPtr mainWindowHandle = MainWindow.FindWindow(null, MainWindowTitle);
+                IntPtr mainWindowHandle = RalteTec.WpfForm.MainWindow.FindWindow(null, MainWindowTitle);
                 if (mainWindowHandle != IntPtr.Zero)
                 {
                     string json = JsonHelper.Serializer(StartDataModel);
@@ -87,7 +87,7 @@ namespace RalteTec.WpfForm
                     data.dwData = IntPtr.Zero;
                     data.lpData = json;
                     data.cbData = Encoding.Default.GetBytes(json).Length + 1;
-                    MainWindow.SendMessage(mainWindowHandle, WM_COPYDATA, 0, ref data);
+                    RalteTec.WpfForm.MainWindow.SendMessage(mainWindowHandle, WM_COPYDATA, 0, ref data);
                 }
                 Shutdown();
                 return;
