@@ -1,6 +1,7 @@
 using CefSharp;
 using RalteTec.Config;
 using RalteTec.WpfForm.Config;
+using FixedConfigData = RalteTec.WpfForm.Config.FixedConfigData;
 using RalteTec.WpfForm.CoreDataLibImpl;
 using RalteTec.WpfForm.DialogWindows;
 using RalteTec.WpfForm.HelpToolClass;

@@ -5,6 +5,7 @@ using RalteTec.Common;
 using RalteTec.Config;
 using RalteTec.Model;
 using RalteTec.WpfForm.Config;
+using FixedConfigData = RalteTec.WpfForm.Config.FixedConfigData;
 using RalteTec.WpfForm.DialogWindows;
 using RalteTec.WpfForm.Enums;
 using RalteTec.WpfForm.Logic;
