@@ -1,5 +1,3 @@
-using CefSharp;
-using CefSharp.Wpf;
 using RalteTec.Common;
 using RalteTec.Config;
 using RalteTec.WpfForm.PublicClass;
@@ -7,7 +5,6 @@ using RalteTec.WpfForm.UserControls;
 using TalleFen;
 using Microsoft.Win32;
 using Newtonsoft.Json;
-using SharpVectors.Converters;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -29,7 +26,6 @@ using RalteTec.WpfForm.Model;
 using RalteTec.WpfForm.WPFCanvasCore;
 using System.Windows.Interop;
 using System.Windows.Media.Animation;
-using NLog;
 using RalteTec.WpfForm.Windows;
 using RalteTec.Model;
 

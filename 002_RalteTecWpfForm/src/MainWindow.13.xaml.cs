@@ -1,6 +1,4 @@
-using AvalonDock.Layout;
 using CefSharp;
-using CefSharp.Wpf;
 using RalteTec.Common;
 using RalteTec.Config;
 using RalteTec.DAL;
@@ -26,7 +24,6 @@ using RalteTec.WpfForm.Windows;
 using RalteTec.WpfForm.WPFCanvasCore;
 using Microsoft.Win32;
 using Newtonsoft.Json;
-using SharpVectors.Converters;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

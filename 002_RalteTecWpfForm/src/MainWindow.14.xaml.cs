@@ -1,5 +1,4 @@
 using CefSharp;
-using HtmlAgilityPack;
 using RalteTec.Common;
 using RalteTec.Config;
 using RalteTec.Model;
@@ -14,8 +13,6 @@ using RalteTec.WpfForm.UserControls;
 using RalteTec.WpfForm.Windows.Account;
 using TalleFen;
 using Microsoft.Win32;
-using NPOI.HSSF.Model;
-using NPOI.HSSF.UserModel;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;

@@ -1,6 +1,4 @@
-using AvalonDock.Layout;
 using CefSharp;
-using CefSharp.Wpf;
 using RalteTec.Common;
 using RalteTec.Config;
 using RalteTec.Model;
@@ -12,7 +10,6 @@ using RalteTec.WpfForm.Logic;
 using RalteTec.WpfForm.PublicClass;
 using RalteTec.WpfForm.UserControls;
 using TalleFen;
-using NLog;
 using Microsoft.Win32;
 using System;
 using System.Windows;

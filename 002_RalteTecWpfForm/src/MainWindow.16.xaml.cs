@@ -1,5 +1,4 @@
 using CefSharp;
-using CefSharp.Wpf;
 using GalaSoft.MvvmLight.Messaging;
 using RalteTec.WpfForm.CoreDataLibImpl;
 using RalteTec.WpfForm.Enums;

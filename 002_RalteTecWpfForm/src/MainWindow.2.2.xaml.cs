@@ -1,6 +1,5 @@
 #region
 
-using AvalonDock.Layout;
 using CefSharp;
 using RalteTec.Common;
 using RalteTec.Config;
@@ -13,7 +12,6 @@ using RalteTec.WpfForm.OLE;
 using RalteTec.WpfForm.PublicClass;
 using RalteTec.WpfForm.WPFCanvasCore;
 using Microsoft.Win32;
-using SharpVectors.Converters;
 using System.Collections.Concurrent;
 using System.IO.Compression;
 using System.Net.NetworkInformation;

@@ -6,7 +6,6 @@ using System.Windows.Threading;
 using System.Windows.Controls.Primitives;
 
 using CefSharp;
-using CefSharp.Wpf;
 using System.Windows.Media.Animation;
 using RalteTec.WpfForm.UserControls;
 using System.Windows.Shell;
@@ -15,7 +14,6 @@ using System.Net.Http.Headers;
 using System.Net.Http;
 using RalteTec.WpfForm.CSharpControl;
 using System.Media;
-using HtmlAgilityPack;
 using System.Linq.Expressions;
 using Async_Await = System.Threading.Tasks.Task;
 using Newtonsoft.Json;
@@ -26,7 +24,6 @@ using RalteTec.WpfForm.Windows.RecentFiles;
 using System.Windows.Automation.Peers;
 using System.Web.UI;
 using System.Windows.Media.Effects;
-using HtmlAgilityPack;
 
 namespace RalteTec.WpfForm
 {

@@ -1,6 +1,4 @@
 using CefSharp;
-using CefSharp.Wpf;
-using HtmlAgilityPack;
 using ICSharpCode.SharpZipLib.Zip;
 using RalteTec.Common;
 using RalteTec.Config;
@@ -14,10 +12,6 @@ using RalteTec.WpfForm.WPFCanvasCore;
 using TalleFen;
 using Microsoft.VisualBasic;
 using Microsoft.Win32;
-using NLog;
-using NPOI.SS.UserModel;
-using NPOI.XSSF.UserModel;
-using SharpVectors.Converters;
 using System;
 using System.Collections.Generic;
 using System.Drawing.Imaging;

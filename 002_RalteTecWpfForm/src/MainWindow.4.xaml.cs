@@ -20,7 +20,6 @@ using Newtonsoft.Json;
 using RalteTec.WpfForm.JsObject;
 using RalteTec.WpfForm.Logic;
 using CefSharp;
-using CefSharp.Wpf;
 using RalteTec.WpfForm.CSharpControl;
 using System.Windows.Media;
 using System.Threading.Tasks;

@@ -1,7 +1,5 @@
 namespace RalteTec.WpfForm
 {
-    using CefSharp;
-    using CefSharp.Wpf;
     using RalteTec.Config;
     using RalteTec.DAL;
     using RalteTec.Model;

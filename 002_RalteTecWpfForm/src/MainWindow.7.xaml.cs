@@ -1,7 +1,6 @@
 #region
 
 using CefSharp;
-using CefSharp.Wpf;
 using Newtonsoft.Json;
 using System;
 using System.Data.SQLite;

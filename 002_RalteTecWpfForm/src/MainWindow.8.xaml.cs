@@ -1,10 +1,6 @@
 namespace RalteTec.WpfForm
 {
-	using AvalonDock;
 	using AvalonDock.Layout;
-	using CefSharp;
-	using CefSharp.Wpf;
-	using HtmlAgilityPack;
 	using RalteTec.Common;
 	using RalteTec.WpfForm.Config;
 	using RalteTec.WpfForm.CoreWPFImpl;

@@ -1,7 +1,6 @@
 namespace RalteTec.WpfForm
 {
     using CefSharp;
-    using CefSharp.Wpf;
     using RalteTec.Config;
     using RalteTec.WpfForm.CSharpControl;
     using RalteTec.WpfForm.HelpToolClass;

@@ -10,8 +10,6 @@ using System.Windows.Media.TextFormatting;
 using System.Management;
 using System.IO;
 using System.Xml.Serialization;
-using CefSharp;
-using CefSharp.Wpf;
 using RalteTec.WpfForm.PublicClass;
 using RalteTec.WpfForm.CoreWPFImpl;
 using System.Windows.Interop;

@@ -32,7 +32,6 @@ using Visibility = System.Windows.Visibility;
 using Microsoft.Win32;
 using Size = System.Drawing.Size;
 using CefSharp;
-using CefSharp.Wpf;
 using DataFormats = System.Windows.DataFormats;
 using TreeView = System.Windows.Controls.TreeView;
 using TreeViewItem = System.Windows.Controls.TreeViewItem;
