@@ -20,7 +20,6 @@ using Newtonsoft.Json;
 using RalteTec.WpfForm.JsObject;
 using RalteTec.WpfForm.Logic;
 using CefSharp;
-using CefSharp.Wpf;
 using RalteTec.WpfForm.CSharpControl;
 using System.Windows.Media;
 using System.Threading.Tasks;
@@ -1089,7 +1088,7 @@ namespace RalteTec.WpfForm
                 fileManageBrowser.HorizontalAlignment = System.Windows.HorizontalAlignment.Stretch;
                 fileManageBrowser.VerticalAlignment = System.Windows.VerticalAlignment.Stretch;
 
-                FileManageObject fileManageObject = new FileManageObject(this);
+                JsObject.FileManageObject fileManageObject = new JsObject.FileManageObject(this);
                 fileManageBrowser.JavascriptObjectRepository.Register("FileManageJs", fileManageObject, isAsync: false, options: null);
 
                 // The control is added to the visual tree here, and it is made visible at the same

@@ -1,7 +1,5 @@
 namespace RalteTec.WpfForm
 {
-    using CefSharp;
-    using CefSharp.Wpf;
     using RalteTec.Config;
     using RalteTec.DAL;
     using RalteTec.Model;
@@ -11,10 +9,7 @@ namespace RalteTec.WpfForm
     using RalteTec.WpfForm.KDData;
     using RalteTec.WpfForm.PublicClass;
     using TalleFen;
-    using TalleFen.ServerDriver;
-    using Microsoft.ApplicationLib.Platform.DragDrop;
     using Newtonsoft.Json;
-    using PresentationControls;
     using System;
     using System.Collections.Generic;
     using System.Data;
