@@ -17,8 +17,6 @@ using System.Media;
 using System.Linq.Expressions;
 using Async_Await = System.Threading.Tasks.Task;
 using Newtonsoft.Json;
-using AvalonDock;
-using AvalonDock.Layout;
 using RalteTec.WpfForm.Windows;
 using RalteTec.WpfForm.Windows.RecentFiles;
 using System.Windows.Automation.Peers;

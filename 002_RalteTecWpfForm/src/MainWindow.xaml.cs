@@ -45,9 +45,6 @@ using Label = System.Windows.Controls.Label;
 using ProgressBar = System.Windows.Controls.ProgressBar;
 using ToolBar = System.Windows.Controls.ToolBar;
 using Image = System.Windows.Controls.Image;
-using SharpVectors.Converters;
-using AvalonDock;
-using AvalonDock.Layout;
 
 namespace RalteTec.WpfForm
 {
