@@ -18,7 +18,6 @@ using System.Linq.Expressions;
 using Async_Await = System.Threading.Tasks.Task;
 using Newtonsoft.Json;
 using RalteTec.WpfForm.Windows;
-using RalteTec.WpfForm.Windows.RecentFiles;
 using System.Windows.Automation.Peers;
 using System.Web.UI;
 using System.Windows.Media.Effects;
