@@ -88,6 +88,30 @@ namespace CefSharp
 
     public interface IDragHandler
     {
+        void OnDraggableRegionsChanged(IWebBrowser chromiumWebBrowser, IBrowser browser, IFrame frame, System.Collections.Generic.IList<DraggableRegion> regions);
+    }
+
+    /// <summary>An area of a page, marked by CSS as draggable or not.</summary>
+    public struct DraggableRegion
+    {
+        public DraggableRegion(int width, int height, int x, int y, bool draggable)
+        {
+            Width = width;
+            Height = height;
+            X = x;
+            Y = y;
+            Draggable = draggable;
+        }
+
+        public int Width { get; }
+
+        public int Height { get; }
+
+        public int X { get; }
+
+        public int Y { get; }
+
+        public bool Draggable { get; }
     }
 
     public interface IRenderProcessMessageHandler
