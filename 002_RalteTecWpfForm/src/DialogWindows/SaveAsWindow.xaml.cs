@@ -1,5 +1,6 @@
 using RalteTec.Model.FileMonitor;
 using RalteTec.WpfForm.Config;
+using FixedConfigData = RalteTec.WpfForm.Config.FixedConfigData;
 using RalteTec.WpfForm.FileMonitor.Impl;
 using RalteTec.WpfForm.Folder;
 using RalteTec.WpfForm.Logic;

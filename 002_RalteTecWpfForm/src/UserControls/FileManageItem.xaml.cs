@@ -11,6 +11,7 @@ using System.Windows.Media;
 using System.Windows.Threading;
 using RalteTec.Model.FileMonitor;
 using RalteTec.WpfForm.Config;
+using FixedConfigData = RalteTec.WpfForm.Config.FixedConfigData;
 using RalteTec.WpfForm.Enums;
 using RalteTec.WpfForm.FetchData;
 using RalteTec.WpfForm.FileMonitor.Impl;

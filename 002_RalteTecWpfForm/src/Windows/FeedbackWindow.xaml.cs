@@ -1,6 +1,7 @@
 using CefSharp;
 using RalteTec.Config;
 using RalteTec.WpfForm.Logic;
+using RalteTec.WpfForm.Model;
 using RalteTec.WpfForm.PublicClass;
 using System.Windows;
 

@@ -246,14 +246,14 @@ namespace RalteTec.WpfForm.Windows
         /// <param name="e">事件参数</param>
         private void BtnAddNewFolder_Click(object sender, RoutedEventArgs e)
         {
-            var dialog = new WinForms.FolderBrowserDialog
+            var dialog = new WinForms::FolderBrowserDialog
             {
                 Description = (string)FindResource("wkdirCodeChoseWorkFolder")
             };
             using (var folderBrowserDialog = dialog)
             {
 
-                if (folderBrowserDialog.ShowDialog() == WinForms.DialogResult.OK)
+                if (folderBrowserDialog.ShowDialog() == WinForms::DialogResult.OK)
                 {
                     string selectedFolder = "";
                     try
@@ -550,11 +550,11 @@ namespace RalteTec.WpfForm.Windows
         /// <param name="itemId">编辑控键TAG的目录ID</param>
         private void SetNewWorkFolderPath(int itemId)
         {
-            WinForms.FolderBrowserDialog dialog = new WinForms.FolderBrowserDialog
+            WinForms::FolderBrowserDialog dialog = new WinForms::FolderBrowserDialog
             {
                 Description = (string)FindResource("wkdirCodeChoseWorkFolder")
             };
-            if (dialog.ShowDialog() == WinForms.DialogResult.OK)
+            if (dialog.ShowDialog() == WinForms::DialogResult.OK)
             {
                 var selectedFolder = "";
                 try

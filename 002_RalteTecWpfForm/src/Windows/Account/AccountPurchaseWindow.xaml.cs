@@ -9,6 +9,7 @@ using System.Windows.Controls;
 using RalteTec.WpfForm.Model;
 using RalteTec.WpfForm.http;
 using Newtonsoft.Json.Linq;
+using RalteTecNativeHander = RalteTec.WpfForm.CSharpControl.CallBackHander.RalteTecNativeHander;
 
 namespace RalteTec.WpfForm.Windows.Account
 {

@@ -172,7 +172,7 @@ namespace RalteTec.WpfForm.Windows.Account
                 // into CloudImageDownloadUrl. Full URLs are used as they are.
                 if (!(userheadStr.StartsWith("http")))
                 {
-                    userheadStr = string.Format(Config.UrlConfig.CloudImageDownloadUrl, userheadStr);
+                    userheadStr = string.Format(UrlConfig.CloudImageDownloadUrl, userheadStr);
                 }
                 // IgnoreImageCache forces a fresh decode, while the request policy still lets the
                 // HTTP layer answer from its cache.
