@@ -162,7 +162,7 @@ namespace RalteTec.WpfForm
 		/// 隐藏富文本菜单
 		/// </summary>
 		/// <param name="InputCallBack">是否清除富文本内容（当输入未完成调用时出现）</param>
-		public void HideRichText(bool InputCallBack)
+		public void HideRichText(bool InputCallBack = false)
 		{
 			// May be called from a non-UI thread, so the work is marshalled to the dispatcher.
 			// When InputCallBack is true, RichtTextCallBack runs instead of a plain collapse.

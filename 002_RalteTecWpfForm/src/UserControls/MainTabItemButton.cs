@@ -8,5 +8,13 @@ namespace RalteTec.WpfForm.UserControls
     /// </summary>
     public class MainTabItemButton : ToggleButton
     {
+        /// <summary>
+        /// The callers read the checked state as a plain bool.
+        /// </summary>
+        public new bool IsChecked
+        {
+            get { return base.IsChecked == true; }
+            set { base.IsChecked = value; }
+        }
     }
 }

@@ -17,14 +17,14 @@ namespace RalteTec.WpfForm.Windows
         {
             InitializeComponent();
             string language = LanguageConfigHelper.GetUILanguage();
-            Config.LanguageCode languageCode = Config.LanguageCode.ZhCh;
+            RalteTec.Config.LanguageCode languageCode = RalteTec.Config.LanguageCode.ZhCh;
             if (!string.IsNullOrEmpty(language))
             {
                 // The stored value is the numeric form of LanguageCode; a value that is not a
                 // number throws here and stops startup.
-                languageCode = (Config.LanguageCode)int.Parse(language);
+                languageCode = (RalteTec.Config.LanguageCode)int.Parse(language);
             }
-            if (languageCode == Config.LanguageCode.En)
+            if (languageCode == RalteTec.Config.LanguageCode.En)
             {
                 StartPageImg.Source = new BitmapImage(new Uri("../Images/star_bg_en.png", UriKind.Relative));
                 infoText.Text = "Loading...";
