@@ -9,7 +9,7 @@ namespace RalteTec.WpfForm.UserControls
     public class MainTabItemButton : ToggleButton
     {
         /// <summary>
-        /// The callers read the checked state as a plain bool.
+        /// MainWindow reads the check state as a plain bool.
         /// </summary>
         public new bool IsChecked
         {
