@@ -10,6 +10,7 @@ using RalteTec.Model;
 using RalteTec.Model.FileMonitor;
 using RalteTec.WpfForm.DBUpdate;
 using RalteTec.WpfForm.FileMonitor.Impl;
+using RalteTec.WpfForm.Folder;
 using RalteTec.WpfForm.KDData;
 using RalteTec.WpfForm.Logic;
 using RalteTec.WpfForm.Model;
@@ -63,6 +64,28 @@ namespace RalteTec.Tests
 
             db.UpdateDownloadMarks("/work", "c.kdx");
             Assert.Equal((long)FileBackUpState.Success, SqliteHelper.ExecuteScalar(conn, "select BackupState from LocalFile where ID = 1"));
+        }
+
+        [Fact]
+        public void WorkFolderIsAddedAndItsFilesFollowTheDisk()
+        {
+            var conn = ShippedDatabase("LocalWorkFolder.db3", DBConfig.LocalWorkFolderDB);
+            string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(Path.Combine(folder, "a.kdx"), "a");
+            File.WriteAllText(Path.Combine(folder, "b.mol"), "b");
+            File.WriteAllText(Path.Combine(folder, "c.txt"), "c");
+            var folders = new LocalWorkFolderDBImpl();
+
+            Assert.True(folders.Add(new LocalWorkFolderModel { Name = "Work", FolderPath = folder, CreateTime = DateTime.Now }));
+            Assert.Throws<ArgumentException>(() => folders.Add(new LocalWorkFolderModel { Name = "Again", FolderPath = folder }));
+            new Folder().UpdateFolderAndFileBasicInfomation(folder);
+            Assert.Equal(2L, SqliteHelper.ExecuteScalar(conn, "select count(*) from LocalFile where IsRecycle = 1"));
+
+            File.Delete(Path.Combine(folder, "b.mol"));
+            new Folder().UpdateFolderAndFileBasicInfomation(folder);
+            Assert.Equal("a.kdx", SqliteHelper.ExecuteScalar(conn, "select FileName from LocalFile where IsRecycle = 1"));
+            Assert.Equal(1L, folders.GetNoAll().Single().FileCount);
         }
 
         [Fact]
