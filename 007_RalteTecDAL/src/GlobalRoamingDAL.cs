@@ -19,18 +19,18 @@ namespace RalteTec.DAL
             SQLiteConnection conn = SqliteHelper.GetConnection(DBConfig.LocalWorkFolderDB);
                                                
             string selectColumn = "";
-            // en_US and zh_TW read CountryEng under the alias Country, so the model mapping sees
-            // one column name; every other language reads the Chinese names in Country.
+            // Only en_US reads the Country column; zh_TW and every other language read CountryEng
+            // under the alias Country, so the model mapping sees one column name.
             switch (languagePage.LanguageEnumType)
             {
                 case LanguageCode.en_US:
-                    selectColumn = "CountryEng as Country, Value, ShortCode";
+                    selectColumn = "Country, Value, ShortCode";
                     break;
                 case LanguageCode.zh_TW:
                     selectColumn = "CountryEng as Country, Value, ShortCode";
                     break;
                 default:
-                    selectColumn = "Country, Value, ShortCode";
+                    selectColumn = "CountryEng as Country, Value, ShortCode";
                     break;
             }
 

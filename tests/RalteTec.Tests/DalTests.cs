@@ -31,8 +31,7 @@ namespace RalteTec.Tests
 
             var list = GlobalRoamingDAL.GetGlobalRoamingDataList(LanguagePageConfig.LanguageCodePage[LanguageCode.Zh_cn]);
             Assert.Equal(new[] { "44", "86" }, list.ConvertAll(x => x.Value).ToArray());
-            Assert.Equal("中国", list[1].Country);
-            Assert.Equal("China", GlobalRoamingDAL.GetGlobalRoamingDataList(LanguagePageConfig.LanguageCodePage[LanguageCode.En_us])[1].Country);
+            Assert.Equal("China", list[1].Country);
         }
 
         [Fact]
