@@ -78,8 +78,14 @@ namespace RalteTec.WpfForm
             singleInstanceMutex = new Mutex(true, "RalteTec.WpfForm.SingleInstance", out bool createdNew);
             if (!createdNew)
             {
-                // Another instance runs: it opens the files, this one ends.
+                // Another instance runs: it opens the files, this one ends. While the other one
+                // still shows its start-up window, its main window is looked for again for a while.
                 IntPtr mainWindowHandle = RalteTec.WpfForm.MainWindow.FindWindow(null, MainWindowTitle);
+                for (int i = 0; i < 30 && mainWindowHandle == IntPtr.Zero && StartDataModel.Files.Count > 0; i++)
+                {
+                    Thread.Sleep(500);
+                    mainWindowHandle = RalteTec.WpfForm.MainWindow.FindWindow(null, MainWindowTitle);
+                }
                 if (mainWindowHandle != IntPtr.Zero)
                 {
                     string json = JsonHelper.Serializer(StartDataModel);

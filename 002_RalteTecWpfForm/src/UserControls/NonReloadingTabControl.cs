@@ -78,7 +78,7 @@ namespace RalteTec.WpfForm.UserControls
                 var presenter = new ContentPresenter
                 {
                     Content = tab != null ? tab.Content : selected,
-                    ContentTemplate = tab != null ? tab.ContentTemplate : SelectedContentTemplate,
+                    ContentTemplate = tab?.ContentTemplate ?? SelectedContentTemplate ?? ContentTemplate,
                     Tag = selected
                 };
                 itemsHolder.Children.Add(presenter);
