@@ -38,6 +38,16 @@ namespace RalteTec.Tests
             return conn;
         }
 
+        // PermissionDBHelper creates its tables once, in the database it meets first.
+        private static void SystemConfigDatabase()
+        {
+            if (!SqliteHelper.ConnDict.ContainsKey(DBConfig.SystemConfigDB))
+            {
+                var path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + "-SystemConfig.db");
+                SqliteHelper.ConnDict[DBConfig.SystemConfigDB] = new SQLiteConnection("Data Source=" + path).OpenAndReturn();
+            }
+        }
+
         private static SQLiteConnection WorkFolderWithTwoFiles()
         {
             var conn = ShippedDatabase("LocalWorkFolder.db3", DBConfig.LocalWorkFolderDB);
@@ -120,8 +130,7 @@ namespace RalteTec.Tests
         [Fact]
         public void PermissionConfigIsStoredEncryptedAndRejectsAnotherKey()
         {
-            var path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + "-SystemConfig.db");
-            SqliteHelper.ConnDict[DBConfig.SystemConfigDB] = new SQLiteConnection("Data Source=" + path).OpenAndReturn();
+            SystemConfigDatabase();
             var store = PermissionDBHelper.GetInstance();
 
             var encrypted = KDCryHelper.inCrypto(new KDCryptoModel { localFileNum = 20, printSetting = 1, timeStamp = 1234567 });
@@ -134,6 +143,22 @@ namespace RalteTec.Tests
             Assert.Equal(1234567ul, config.timeStamp);
             Assert.Null(KDCryHelper.deCrypto(row.value, row.key + 1));
             Assert.Null(store.GetConfigByType(1));
+        }
+
+        [Fact]
+        public void StoredLoginPermissionsHoldForTwoDaysOffline()
+        {
+            SystemConfigDatabase();
+            var start = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1));
+            foreach (var (daysAgo, valid) in new[] { (1.0, true), (3.0, false), (-1.0, false) })
+            {
+                PermissionManager.ClearLoginStatusConfig();
+                var saved = KDCryHelper.inCrypto(new KDCryptoModel { localFileNum = -1, timeStamp = (ulong)(DateTime.Now.AddDays(-daysAgo) - start).TotalMilliseconds });
+                PermissionDBHelper.GetInstance().AddOrUpdata(new PermissionDBModel { key = saved.key, value = saved.result, type = 1 });
+                Assert.Equal(valid, PermissionManager.IsConfigTimeValid());
+            }
+            PermissionManager.ClearLoginStatusConfig();
+            Assert.False(PermissionManager.IsConfigTimeValid());
         }
 
         [Fact]
