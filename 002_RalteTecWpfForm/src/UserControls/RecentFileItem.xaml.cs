@@ -8,30 +8,23 @@ namespace RalteTec.WpfForm.UserControls
     public delegate void RecentFileItemClickedHandler(object sender, string path);
 
     /// <summary>
-    /// A tile of the start page's recent files (thumbnail, type, name, date); a click reports the
-    /// file's path.
+    /// What the start page's recent-file tile and row share: the file's type, name, path and date,
+    /// and a click that reports the file's path.
     /// </summary>
-    public partial class RecentFileItem : UserControl
+    public class RecentFileItemBase : UserControl
     {
         public static readonly DependencyProperty FileTypeTextBackgroundProperty =
-            DependencyProperty.Register("FileTypeTextBackground", typeof(Brush), typeof(RecentFileItem));
+            DependencyProperty.Register("FileTypeTextBackground", typeof(Brush), typeof(RecentFileItemBase));
         public static readonly DependencyProperty FileNameProperty =
-            DependencyProperty.Register("FileName", typeof(string), typeof(RecentFileItem));
+            DependencyProperty.Register("FileName", typeof(string), typeof(RecentFileItemBase));
         public static readonly DependencyProperty FilePathProperty =
-            DependencyProperty.Register("FilePath", typeof(string), typeof(RecentFileItem));
+            DependencyProperty.Register("FilePath", typeof(string), typeof(RecentFileItemBase));
         public static readonly DependencyProperty FileTypeTextProperty =
-            DependencyProperty.Register("FileTypeText", typeof(string), typeof(RecentFileItem));
+            DependencyProperty.Register("FileTypeText", typeof(string), typeof(RecentFileItemBase));
         public static readonly DependencyProperty FileDateTimeProperty =
-            DependencyProperty.Register("FileDateTime", typeof(string), typeof(RecentFileItem));
-        public static readonly DependencyProperty ThumbNailProperty =
-            DependencyProperty.Register("ThumbNail", typeof(ImageSource), typeof(RecentFileItem));
+            DependencyProperty.Register("FileDateTime", typeof(string), typeof(RecentFileItemBase));
 
         public event RecentFileItemClickedHandler ItemClicked;
-
-        public RecentFileItem()
-        {
-            InitializeComponent();
-        }
 
         public Brush FileTypeTextBackground
         {
@@ -63,15 +56,29 @@ namespace RalteTec.WpfForm.UserControls
             set { SetValue(FileDateTimeProperty, value); }
         }
 
+        protected void Item_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
+        {
+            ItemClicked?.Invoke(this, FilePath);
+        }
+    }
+
+    /// <summary>
+    /// A tile of the start page's recent files (thumbnail, type, name, date).
+    /// </summary>
+    public partial class RecentFileItem : RecentFileItemBase
+    {
+        public static readonly DependencyProperty ThumbNailProperty =
+            DependencyProperty.Register("ThumbNail", typeof(ImageSource), typeof(RecentFileItem));
+
+        public RecentFileItem()
+        {
+            InitializeComponent();
+        }
+
         public ImageSource ThumbNail
         {
             get { return (ImageSource)GetValue(ThumbNailProperty); }
             set { SetValue(ThumbNailProperty, value); }
-        }
-
-        private void Item_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
-        {
-            ItemClicked?.Invoke(this, FilePath);
         }
     }
 }
