@@ -56,8 +56,6 @@ namespace AvalonDock
             }
         }
 
-        public ILayoutUpdateStrategy LayoutUpdateStrategy { get; set; }
-
         /// <summary>Opened from a tab header, with a LayoutDocumentItem of that document as DataContext.</summary>
         public ContextMenu DocumentContextMenu { get; set; }
 

@@ -48,6 +48,7 @@ namespace KDDataLib
         public static IntPtr Mol2dTo3D(string mol) => NotAvailable();
         public static IntPtr Convert3DJson2Json(string json) => NotAvailable();
         public static IntPtr TFJson2KDJson(string json) => NotAvailable();
+        public static IntPtr ChemFormulaParse(string formula) => NotAvailable();
         public static bool IsMolV2000(string text) => false;
         public static bool IsMolV3000(string text) => false;
         public static bool IsSmiles(string text) => false;

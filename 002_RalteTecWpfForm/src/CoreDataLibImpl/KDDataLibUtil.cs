@@ -43,6 +43,7 @@ namespace RalteTec.WpfForm.CoreDataLibImpl
         public static IntPtr Mol2dTo3D(string mol) => KDDataLibNative.Mol2dTo3D(mol);
         public static IntPtr Convert3DJson2Json(string json) => KDDataLibNative.Convert3DJson2Json(json);
         public static IntPtr TFJson2KDJson(string json) => KDDataLibNative.TFJson2KDJson(json);
+        public static IntPtr ChemFormulaParse(string formula) => KDDataLibNative.ChemFormulaParse(formula);
         public static bool IsMolV2000(string text) => KDDataLibNative.IsMolV2000(text);
         public static bool IsMolV3000(string text) => KDDataLibNative.IsMolV3000(text);
         public static bool IsSmiles(string text) => KDDataLibNative.IsSmiles(text);

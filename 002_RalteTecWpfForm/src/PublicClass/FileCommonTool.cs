@@ -1,8 +1,10 @@
 using Newtonsoft.Json;
 using RalteTec.Config;
 using RalteTec.WpfForm.CoreDataLibImpl;
+using SharpVectors.Converters;
 using System;
 using System.IO;
+using System.Runtime.InteropServices;
 using System.Windows;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
@@ -70,21 +72,44 @@ namespace RalteTec.WpfForm.PublicClass
         }
 
         /// <summary>
-        /// A formula as structure needs the native chemistry library, which offers no formula
-        /// parser: the answer is a failing Code, which the engine callback turns into "".
+        /// The chemistry data library's answer for a formula, as KDDataJsonModel JSON.
         /// </summary>
         public static string ChemFormulaParse(string formula)
         {
-            return JsonConvert.SerializeObject(new KDDataJsonModel { Code = -1, Content = "" });
+            IntPtr ptr = KDDataLibUtil.ChemFormulaParse(formula);
+            string json = StringConvertTool.IntPtrToStringUniString(ptr);
+            Marshal.FreeHGlobal(ptr);
+            return json;
         }
 
         /// <summary>
-        /// A PNG of an SVG picture needs an SVG renderer, which this build has not (SharpVectors is a
-        /// stand-in that draws nothing): "" tells the engine that no picture is available.
+        /// Renders the SVG picture through the SVG viewer into a PNG of the given size in the temporary
+        /// folder and returns its path; "" when the file is missing or the size is empty.
         /// </summary>
         public static string GetPngFileForSVGFile(string svgPath, float width, float height)
         {
-            return "";
+            if (!File.Exists(svgPath) || width < 1 || height < 1)
+            {
+                return "";
+            }
+            return Application.Current.Dispatcher.Invoke(() =>
+            {
+                var view = new SvgViewbox { Source = new Uri(Path.GetFullPath(svgPath)), Width = width, Height = height };
+                view.Measure(new Size(width, height));
+                view.Arrange(new Rect(0, 0, width, height));
+                var bitmap = new RenderTargetBitmap((int)Math.Ceiling(width), (int)Math.Ceiling(height), 96, 96, PixelFormats.Pbgra32);
+                bitmap.Render(view);
+                var encoder = new PngBitmapEncoder();
+                encoder.Frames.Add(BitmapFrame.Create(bitmap));
+                string folder = PathConfig.GetTempMediaPath();
+                Directory.CreateDirectory(folder);
+                string path = Path.Combine(folder, Guid.NewGuid().ToString("N") + ".png");
+                using (var stream = File.Create(path))
+                {
+                    encoder.Save(stream);
+                }
+                return path;
+            });
         }
 
         /// <summary>

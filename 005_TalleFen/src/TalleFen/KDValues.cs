@@ -102,8 +102,4 @@ namespace TalleFen
         public ArrayList Options { get; set; }
         public KDSDKRect Frame { get; set; }
     }
-
-    public class GElement
-    {
-    }
 }
