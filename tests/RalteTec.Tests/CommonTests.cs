@@ -38,9 +38,10 @@ namespace RalteTec.Tests
         [Fact]
         public void ListBecomesTableOfItsProperties()
         {
-            var dt = new List<LocalFileMarksModel> { new LocalFileMarksModel() }.ToDataTable();
-            Assert.Single(dt.Rows);
+            var dt = new List<LocalFileMarksModel> { new LocalFileMarksModel { ID = 1, FileId = 2, MarkID = 3 } }.ToDataTable();
             Assert.Equal(typeof(LocalFileMarksModel).GetProperties().Length, dt.Columns.Count);
+            Assert.Equal("2", dt.Rows[0]["FileId"]);
+            Assert.Equal("3", dt.Rows[0]["MarkID"]);
         }
 
         [Fact]
