@@ -174,6 +174,7 @@ namespace RalteTec.WpfForm
             }
             else
             {
+                popLoginUserInfo.SetLanguage();
                 popLoginUserInfo.IsOpen = false;
                 popLoginUserInfo.IsOpen = true;
             }
