@@ -6,12 +6,12 @@ namespace RalteTec.WpfForm.UserControls
 {
     /// <summary>
     /// A colour swatch of the colour pop-ups; Tag holds the colour code, Color the brush shown
-    /// (KDColorButtonTemp draws it), IsChecked the chosen swatch.
+    /// (KDColorButtonTemp draws it; null is an empty swatch), IsChecked the chosen swatch.
     /// </summary>
     public class GColorButton : Button
     {
         public static readonly DependencyProperty ColorProperty =
-            DependencyProperty.Register("Color", typeof(SolidColorBrush), typeof(GColorButton), new PropertyMetadata(Brushes.Black));
+            DependencyProperty.Register("Color", typeof(SolidColorBrush), typeof(GColorButton), new PropertyMetadata(null));
 
         public static readonly DependencyProperty IsCheckedProperty =
             DependencyProperty.Register("IsChecked", typeof(bool), typeof(GColorButton), new PropertyMetadata(false));
