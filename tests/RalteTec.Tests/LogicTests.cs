@@ -99,6 +99,34 @@ namespace RalteTec.Tests
         }
 
         [Fact]
+        public void SecondPassOverAWorkFolderAddsNoRows()
+        {
+            var conn = ShippedDatabase("LocalWorkFolder.db3", DBConfig.LocalWorkFolderDB);
+            string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(Path.Combine(folder, "a.kdx"), "a");
+            var folders = new LocalWorkFolderDBImpl();
+            var model = new LocalWorkFolderModel { Name = "Work", FolderPath = folder, CreateTime = DateTime.Now };
+
+            folders.Add(model);
+            folders.AddFolder(model);
+            folders.AddFolder(model);
+            Assert.Equal(1L, SqliteHelper.ExecuteScalar(conn, "select count(*) from LocalFile"));
+        }
+
+        [Fact]
+        public void MissingWorkFolderIsMarkedInvalidAndBack()
+        {
+            var conn = WorkFolderWithTwoFiles();
+            var folders = new LocalWorkFolderDBImpl();
+
+            folders.SetFolderIsInvalid(1);
+            Assert.Equal("0 2", SqliteHelper.ExecuteScalar(conn, "select (select IsValid from LocalWorkFolder) || ' ' || max(IsRecycle) from LocalFile"));
+            folders.SetFolderNotInvalid(1);
+            Assert.Equal("1 1", SqliteHelper.ExecuteScalar(conn, "select (select IsValid from LocalWorkFolder) || ' ' || max(IsRecycle) from LocalFile"));
+        }
+
+        [Fact]
         public void LocalFileListFiltersByNameAndTag()
         {
             var conn = WorkFolderWithTwoFiles();

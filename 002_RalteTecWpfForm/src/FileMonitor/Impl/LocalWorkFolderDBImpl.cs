@@ -99,11 +99,17 @@ namespace RalteTec.WpfForm.FileMonitor.Impl
                 // The extension is taken without its dot, for example "cdx" for "x.cdx". The
                 // filter guarantees a non-empty extension, so Remove(0, 1) cannot fail.
                 string fileType = Path.GetExtension(p).Remove(0, 1);
+                // A file that already has a live row in this folder (a second pass over it) is
+                // left as it is.
+                if (modelFileInfoList.Any(s => s.PathId == model.ID && s.FileType == fileType && fileName == s.FileName && s.IsRecycle != 0))
+                {
+                    continue;
+                }
                 var existing = modelFileInfoList.FirstOrDefault(s => s.FileType == fileType && fileName == s.FileName);
                 // A file counts as already recorded only if a LocalFile row has the same name and
                 // type, the same creation stamp, and IsRecycle 0. A renamed file, a recreated file
-                // or a row whose flag is already non-zero goes to newPathList and gets a fresh
-                // row.
+                // or a row of another folder whose flag is non-zero goes to newPathList and gets a
+                // fresh row.
                 if (existing!=null&& existing.IdentityCode==model1.IdentityCode&&existing.IsRecycle==0)
                 {
                     oldPathList.Add(p);
@@ -410,7 +416,7 @@ where lf.PathId=@id", new SQLiteParameter[] {
             {
                 var sqlite_conn = Common.KDSqliteHelper.GetConnection(RalteTec.Config.DBConfig.LocalWorkFolderDB);
                 Common.KDSqliteHelper.Execute(sqlite_conn, "update LocalWorkFolder set IsValid = 0 where ID = @ID", new SQLiteParameter[] {
-                Common.KDSqliteHelper.CreateInParameter("@id",DbType.Int32,id),
+                Common.KDSqliteHelper.CreateInParameter("@ID",DbType.Int32,id),
                 });
                 // Only files at IsRecycle 1 move to 2. That marks them as belonging to a disabled
                 // folder, and files at 0 are left alone.
@@ -427,13 +433,13 @@ where lf.PathId=@id", new SQLiteParameter[] {
         {
             var sqlite_conn = Common.KDSqliteHelper.GetConnection(RalteTec.Config.DBConfig.LocalWorkFolderDB);
             Common.KDSqliteHelper.ExcuteNonQuery(sqlite_conn, "update LocalWorkFolder set IsValid = 1 where ID = @ID", new SQLiteParameter[] {
-                Common.KDSqliteHelper.CreateInParameter("@id",DbType.Int32,id)
+                Common.KDSqliteHelper.CreateInParameter("@ID",DbType.Int32,id)
             });
 
             // This reverses SetFolderIsInvalid: only rows at 2 go back to 1. Rows at 0 or 1 are
             // unchanged.
             Common.KDSqliteHelper.ExcuteNonQuery(sqlite_conn, "update LocalFile set IsRecycle = 1 where PathID = @ID and IsRecycle=2", new SQLiteParameter[] {
-                Common.KDSqliteHelper.CreateInParameter("@id",DbType.Int32,id)
+                Common.KDSqliteHelper.CreateInParameter("@ID",DbType.Int32,id)
             });
         }
 
