@@ -4,13 +4,13 @@ using System.Threading;
 namespace RalteTec.Common
 {
     /// <summary>
-    /// 带名称的线程，线程内未处理的异常写到控制台而不结束程序
+    /// 带名称的线程，线程内未处理的异常写到控制台而不结束程序；默认是后台线程，不让程序在窗口关闭后继续运行
     /// </summary>
     public class KDThread
     {
         private readonly Thread thread;
 
-        public KDThread(ThreadStart start, string name = null, bool isBackground = false)
+        public KDThread(ThreadStart start, string name = null, bool isBackground = true)
         {
             thread = new Thread(() =>
             {

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.IO;
+using System.Threading;
 using RalteTec.Common;
 using RalteTec.Model.FileMonitor;
 using Xunit;
@@ -73,6 +74,16 @@ namespace RalteTec.Tests
             Assert.True("a.b@c.com".CheckEmail());
             Assert.False("a@b".CheckEmail());
             Assert.Equal("900150983cd24fb0d6963f7d28e17f72", "abc".LongMD5());
+        }
+
+        [Fact]
+        public void KDThreadsDoNotKeepTheProcessAlive()
+        {
+            bool background = false;
+            var done = new ManualResetEventSlim();
+            new KDThread(() => { background = Thread.CurrentThread.IsBackground; done.Set(); }, "test").Start();
+            Assert.True(done.Wait(5000));
+            Assert.True(background);
         }
 
         [Fact]
