@@ -59,7 +59,6 @@ namespace RalteTec.WpfForm
             base.OnStartup(e);
             LanguageConfigHelper.InitUILanguageResourceFileAndApplicationLanguageStatus(LanguageConfigHelper.GetUILanguage());
             PathConfig.SetDbFileName(AtomDataConfig.SupDBFileName, AtomDataConfig.AtomDBFileName);
-            KDDataInitial.CopyNewDataToAppDataDB();
 
             StartDataModel = new StartDataModel { DataType = (int)StartDataType.OpenWindow };
             foreach (string arg in e.Args)
@@ -98,6 +97,8 @@ namespace RalteTec.WpfForm
                 Shutdown();
                 return;
             }
+
+            KDDataInitial.CopyNewDataToAppDataDB();
 
             // StartupWindow opens MainWindow when the start-up data is ready.
             new StartupWindow().Show();

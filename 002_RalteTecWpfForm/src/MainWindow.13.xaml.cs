@@ -281,6 +281,10 @@ namespace RalteTec.WpfForm
         alignTWindow = new AlignToolWindow(this, otherUIConfig);
         alignTWindow.IsVisibleChanged += AlignTWindow_IsVisibleChanged;
 
+        // The menu headers set in code (tab, canvas and abbreviation menus) take the saved UI
+        // language; it runs after the tool windows exist, as ChangeLanguage updates them too.
+        InitUILanguage(LanguageConfigHelper.GetUILanguage());
+
         StartShowQueueMessageThread();
 
         FolderAndFileLogic.SetInvalidItems();
