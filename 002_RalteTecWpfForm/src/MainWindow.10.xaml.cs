@@ -729,6 +729,12 @@ namespace RalteTec.WpfForm
         /// <param name="newFile"></param>
         private void ShowTemplateEditPanel(bool newFile = true)
         {
+            // The tab is opened while the pane is still hidden: selecting it with the pane shown
+            // would call this method again from the tab selection handler.
+            if (newFile)
+            {
+                OpenTemplateTab();
+            }
             SupRightEditPane.Visibility = Visibility.Collapsed;
             // Splits the content area 60:40 between the palette and the template pane, with the
             // right side held at its minimum width.
@@ -832,11 +838,6 @@ namespace RalteTec.WpfForm
                     {
                         model = currentSectionItemData[0];
                     }
-                    if (newFile)
-                    {
-                        OpenTemplateTab();
-                    }
-
                     DrawTemplatePalette(sectionModel.name, model);
                 }
                 else
