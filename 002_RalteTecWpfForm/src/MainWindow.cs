@@ -151,7 +151,8 @@ namespace RalteTec.WpfForm
     {
 
       Raltetec.ClipObject.ClipObjectType clipobj = Raltetec.ClipObject.ClipObjectTool.CheckData();
-      if (Raltetec.ClipObject.ClipObjectRule.CheckHasAvailableData(clipobj))
+      this.IsPasteAvailable = Raltetec.ClipObject.ClipObjectRule.CheckHasAvailableData(clipobj);
+      if (this.IsPasteAvailable)
       {
         this.btnPaste.IsEnabled = true;
         this.mEditPaste.IsEnabled = true;

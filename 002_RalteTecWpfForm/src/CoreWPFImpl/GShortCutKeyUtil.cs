@@ -204,6 +204,7 @@ namespace RalteTec.WpfForm.CoreWPFImpl
                             {
                                 OLEUtil.Copy(clonedData.KdJson);
                             }
+                            ClipObjectTool.SetCopied();
                             result = true;
 
                         }

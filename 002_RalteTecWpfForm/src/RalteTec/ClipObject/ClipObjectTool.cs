@@ -3,6 +3,7 @@ using RalteTec.WpfForm.Model;
 using System;
 using System.Collections.Specialized;
 using System.IO;
+using System.Runtime.InteropServices;
 using System.Text;
 using System.Windows;
 using System.Windows.Media.Imaging;
@@ -12,7 +13,8 @@ namespace Raltetec.ClipObject
     /// <summary>
     /// Reads and writes the clipboard in the forms the editor pastes: CDX data, the editor's own
     /// rich text, King text, files, pictures, plain text, and the last structure copied in the
-    /// program (RalteTecClipboard) when the clipboard holds nothing else.
+    /// program (RalteTecClipboard): that structure until someone else changes the clipboard after
+    /// the copy, and later when the clipboard holds nothing else.
     /// </summary>
     public static class ClipObjectTool
     {
@@ -29,10 +31,32 @@ namespace Raltetec.ClipObject
 
         private const string KingHeader = "Begin Header";
 
+        /// <summary>
+        /// The clipboard's sequence number right after the program's last copy or cut of a
+        /// structure.
+        /// </summary>
+        private static uint copiedSequence;
+
+        [DllImport("user32")]
+        private static extern uint GetClipboardSequenceNumber();
+
+        /// <summary>
+        /// Called after a copy or cut has set RalteTecClipboard.ContentKdJson and written the
+        /// clipboard.
+        /// </summary>
+        public static void SetCopied()
+        {
+            copiedSequence = GetClipboardSequenceNumber();
+        }
+
         public static ClipObjectType CheckData()
         {
             try
             {
+                if (!string.IsNullOrEmpty(RalteTecClipboard.ContentKdJson) && GetClipboardSequenceNumber() == copiedSequence)
+                {
+                    return ClipObjectType.ClipKDJson;
+                }
                 IDataObject data = Clipboard.GetDataObject();
                 if (data == null)
                 {
