@@ -19,18 +19,19 @@ namespace RalteTec.DAL
             SQLiteConnection conn = SqliteHelper.GetConnection(DBConfig.LocalWorkFolderDB);
                                                
             string selectColumn = "";
-            // Only en_US reads the Country column; zh_TW and every other language read CountryEng
-            // under the alias Country, so the model mapping sees one column name.
+            // en_US and zh_TW read the English names (CountryEng) under the alias Country, so the
+            // model mapping sees one column name; every other language reads the Chinese names in
+            // Country.
             switch (languagePage.LanguageEnumType)
             {
                 case LanguageCode.en_US:
-                    selectColumn = "Country, Value, ShortCode";
+                    selectColumn = "CountryEng as Country, Value, ShortCode";
                     break;
                 case LanguageCode.zh_TW:
                     selectColumn = "CountryEng as Country, Value, ShortCode";
                     break;
                 default:
-                    selectColumn = "CountryEng as Country, Value, ShortCode";
+                    selectColumn = "Country, Value, ShortCode";
                     break;
             }
 
@@ -58,10 +59,14 @@ namespace RalteTec.DAL
             return result;
         }
 
-        public static GlobalRoamingModel GetCountryNameByCountry(string countryShortCode)   //根据简码获取国家名称
+        public static GlobalRoamingModel GetCountryNameByCountry(string countryShortCode, LanguagePageConfig languagePage)   //根据简码获取国家名称
         {
             SQLiteConnection conn = SqliteHelper.GetConnection(DBConfig.LocalWorkFolderDB);
-            string commandText = "select Country, Value, ShortCode from GlobalRoaming" + " where ShortCode = @shortCode";
+            // The name is read from the column that GetGlobalRoamingDataList lists for this
+            // language, so it is one of that list's entries.
+            string commandText = languagePage.LanguageEnumType == LanguageCode.en_US || languagePage.LanguageEnumType == LanguageCode.zh_TW
+                ? "select CountryEng as Country, Value, ShortCode from GlobalRoaming where ShortCode = @shortCode"
+                : "select Country, Value, ShortCode from GlobalRoaming" + " where ShortCode = @shortCode";
 
             System.Data.DataTable dtablevalue = SqliteHelper.ExecuteDataTable(conn, commandText, SqliteHelper.CreateInParameter("@shortCode", System.Data.DbType.String, countryShortCode));
 

@@ -26,12 +26,17 @@ namespace RalteTec.Tests
 
             Assert.Equal("86", GlobalRoamingDAL.GetGlobalRoamingCodeByCountry("CN", "1"));
             Assert.Equal("1", GlobalRoamingDAL.GetGlobalRoamingCodeByCountry("XX", "1"));
-            Assert.Equal("中国", GlobalRoamingDAL.GetCountryNameByCountry("CN").Country);
-            Assert.Null(GlobalRoamingDAL.GetCountryNameByCountry("XX"));
+            var zh = LanguagePageConfig.LanguageCodePage[LanguageCode.Zh_cn];
+            var en = LanguagePageConfig.LanguageCodePage[LanguageCode.En_us];
+            Assert.Null(GlobalRoamingDAL.GetCountryNameByCountry("XX", zh));
 
-            var list = GlobalRoamingDAL.GetGlobalRoamingDataList(LanguagePageConfig.LanguageCodePage[LanguageCode.Zh_cn]);
+            // Each interface lists names in its language, and the preselected country is one of them.
+            var list = GlobalRoamingDAL.GetGlobalRoamingDataList(zh);
             Assert.Equal(new[] { "44", "86" }, list.ConvertAll(x => x.Value).ToArray());
-            Assert.Equal("China", list[1].Country);
+            Assert.Equal("中国", list[1].Country);
+            Assert.Equal("中国", GlobalRoamingDAL.GetCountryNameByCountry("CN", zh).Country);
+            Assert.Equal("China", GlobalRoamingDAL.GetGlobalRoamingDataList(en)[1].Country);
+            Assert.Equal("China", GlobalRoamingDAL.GetCountryNameByCountry("CN", en).Country);
         }
 
         [Fact]

@@ -436,7 +436,7 @@ namespace RalteTec.WpfForm.Logic
                                 //匹配国外 0
                                 areType = 0;
                             }
-                            GlobalRoamingModel model = GlobalRoamingDAL.GetCountryNameByCountry(sortCode);
+                            GlobalRoamingModel model = GlobalRoamingDAL.GetCountryNameByCountry(sortCode, PublicClass.ApplicationStatus.CurrentLanguagePage);
                             if (model != null)
                             {
                                 // The stored short code comes from the local roaming table, not

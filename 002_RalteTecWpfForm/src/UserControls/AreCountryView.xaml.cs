@@ -51,7 +51,7 @@ namespace RalteTec.WpfForm.UserControls
                 InternetCheckHelper.CanConnectInternet();
                 // Preselects the stored country only when the lookup finds it. Otherwise the text
                 // and currentCountry are left as they were.
-                GlobalRoamingModel globalRoaming = GlobalRoamingDAL.GetCountryNameByCountry(countryShortCode);
+                GlobalRoamingModel globalRoaming = GlobalRoamingDAL.GetCountryNameByCountry(countryShortCode, ApplicationStatus.CurrentLanguagePage);
                 if (globalRoaming != null)
                 {
                     currentCountry = globalRoaming;
