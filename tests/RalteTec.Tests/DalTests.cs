@@ -43,8 +43,12 @@ namespace RalteTec.Tests
         public void TransactionsCommitOrRollBack()
         {
             var conn = NewDatabase();
+            var other = new SQLiteConnection(conn.ConnectionString);
+            other.Open();
             using (var tran = SqliteHelper.GetTransaction(conn))
             {
+                // A command carries the transaction, which belongs to another connection than other's.
+                Assert.ThrowsAny<Exception>(() => SqliteHelper.Execute(other, tran, "select count(*) from GlobalRoaming"));
                 SqliteHelper.Execute(conn, tran, "delete from GlobalRoaming where ShortCode = @c", SqliteHelper.CreateInParameter("@c", DbType.String, "GB"));
                 Assert.Single(SqliteHelper.ExecuteDataTable(conn, tran, "select * from GlobalRoaming").Rows);
                 tran.Rollback();
