@@ -293,12 +293,8 @@ namespace RalteTec.WpfForm
 			// Selecting the new last tab raises IsSelectedChanged, which sticks the engine to this
 			// palette.
 			paletteDocumentTabPanel.SelectedContentIndex = paletteDocumentTabPanel.Children.Count - 1;
-			// Only new files get the configured page model. Files being opened keep the page model
-			// they were loaded with.
-			if (newFile)
-			{
-				allDrawPalettes[paletteID].PageDrawingImpl.SetPageModel(otherUIConfig.pageModel);
-			}
+			// New and opened files alike get the configured page model; print and page setup read it.
+			allDrawPalettes[paletteID].PageDrawingImpl.SetPageModel(otherUIConfig.pageModel);
 			return (myLayoutDocument, paletteID);
 		}
 		/// <summary>
@@ -384,9 +380,10 @@ namespace RalteTec.WpfForm
 			actualDrawCanvas.LostMouseCapture += DrawControlCanvas_LostMouseCapture;
 			actualDrawCanvas.MouseWheel += DrawPanelCanvas_MouseWheel;
 			actualDrawCanvas.MouseMove += DrawPanelCanvas_MouseMove;
-			// These handlers are attached to the window again every time a tab is created. Each
-			// tab therefore adds another key handler subscription.
+			// The window's key handlers serve every tab; detaching first keeps them attached once.
+			this.PreviewKeyDown -= DrawPanelCanvas_KeyDown;
 			this.PreviewKeyDown += DrawPanelCanvas_KeyDown;
+			this.PreviewKeyUp -= DrawPanelCanvas_KeyUp;
 			this.PreviewKeyUp += DrawPanelCanvas_KeyUp;
 			#endregion
 

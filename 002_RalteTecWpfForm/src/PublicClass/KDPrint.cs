@@ -1,3 +1,4 @@
+using RalteTec.WpfForm.HelpToolClass;
 using RalteTec.WpfForm.Pages;
 using RalteTec.WpfForm.WPFCanvasCore;
 using System;
@@ -26,6 +27,7 @@ namespace RalteTec.WpfForm.PublicClass
             if (page != null && !page.Infinite)
             {
                 dialog.PrintTicket.PageOrientation = page.LandScape ? PageOrientation.Landscape : PageOrientation.Portrait;
+                dialog.PrintTicket.PageMediaSize = new PageMediaSize(DensityTool.cm2pt(page.Width), DensityTool.cm2pt(page.Height));
             }
             if (dialog.ShowDialog() != true)
             {
