@@ -111,8 +111,9 @@ namespace RalteTec.WpfForm
 
         /// <summary>
         /// Reads a drawing file and puts its content into the palette. The .kdx file stays locked
-        /// while it is open (FileHandleOperateProxy). addToRecent records the file in the recent
-        /// list; contentOnly loads the drawing without tying the tab to the file (templates).
+        /// while it is open (FileHandleOperateProxy), except an OLE document, which its saves
+        /// rewrite. addToRecent records the file in the recent list; contentOnly loads the drawing
+        /// without tying the tab to the file (templates).
         /// </summary>
         private async Task OpenFile(string path, string paletteId, bool addToRecent, bool contentOnly)
         {
@@ -140,7 +141,10 @@ namespace RalteTec.WpfForm
                 }
                 return;
             }
-            FileHandleOperateProxy.LockOpenedKdxFile(path);
+            if (!palette.IsOLE)
+            {
+                FileHandleOperateProxy.LockOpenedKdxFile(path);
+            }
             if (contentOnly)
             {
                 KDPaletteUtil.UpdateFileContent(model.KDJson, KDPaletteUtil.GetFormatValue(paletteId), paletteId);

@@ -174,10 +174,14 @@ namespace RalteTec.Tests
             var created = new KdxObjStream(uuid, emf, kdx, kdxo);
             created.Flush();
             created.Close();
+            File.SetLastWriteTimeUtc(kdxo, new DateTime(2000, 1, 1));
 
             var opened = new KdxObjStream(kdxo);
+            opened.ExportKdxData(Path.Combine(folder, "out"));
+            Assert.Equal(new DateTime(2000, 1, 1), File.GetLastWriteTimeUtc(kdxo));
             File.WriteAllBytes(kdx, new byte[] { 9, 8, 7 });
             opened.WriteRawData(KDXODefine.KDXO_DATA_TYPE.KDX, kdx);
+            opened.Flush();
             string exported = opened.ExportKdxData(Path.Combine(folder, "out"));
             opened.Close();
 

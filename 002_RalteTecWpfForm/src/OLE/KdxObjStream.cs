@@ -109,11 +109,10 @@ namespace RalteTec.WpfForm.OLE
         }
 
         /// <summary>
-        /// 导出kdx数据到目录，返回kdx文件路径
+        /// 导出kdx数据到目录，返回kdx文件路径（不写kdxo文件）
         /// </summary>
         public string ExportKdxData(string folder)
         {
-            Flush();
             return OLEFileTool.ExportKdxFromKdxo(stream, folder);
         }
 
