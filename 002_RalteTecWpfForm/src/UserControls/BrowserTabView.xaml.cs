@@ -351,10 +351,16 @@ namespace RalteTec.WpfForm.UserControls
 
         /// <summary>
         /// Runs whenever the view model is swapped. A tab that is not full screen is fixed at 800
-        /// wide, and the model gets this tab's offline control.
+        /// wide, the model gets this tab's offline control and browser, and the browser loads the
+        /// model's address and each later change of it.
         /// </summary>
         private void DependencyPropertyChangedEventHandler(object sender, System.Windows.DependencyPropertyChangedEventArgs e)
         {
+            if (e.OldValue is BrowserTabViewModel old)
+            {
+                old.PropertyChanged -= ModelAddressChanged;
+                old.JSCallbackLoaded -= SwithLang;
+            }
             if (DataContext != null)
             {
                 var dat = (BrowserTabViewModel)DataContext;
@@ -365,7 +371,20 @@ namespace RalteTec.WpfForm.UserControls
                         browser.Width = 800;
                     }
                     dat.NoWifiControl = noWifiBrowser;
+                    dat.WebBrowser = browser.cefsharp;
+                    dat.PropertyChanged += ModelAddressChanged;
+                    // Subscribed once, before the model's browser can be asked to switch language.
+                    dat.JSCallbackLoaded += SwithLang;
+                    browser.loadUrl(dat.Address);
                 }
+            }
+        }
+
+        private void ModelAddressChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName == "Address")
+            {
+                browser.loadUrl(((BrowserTabViewModel)sender).Address);
             }
         }
 
@@ -424,6 +443,9 @@ namespace RalteTec.WpfForm.UserControls
 
                 if (this.DataContext is BrowserTabViewModel obj)
                 {
+                    // The model follows the page the browser ended on, so Home and a later
+                    // address of the model navigate again.
+                    obj.Address = browser.Address;
                     if (!obj.TitleLock)
                         SetTitle(name);
                 }
@@ -529,9 +551,6 @@ namespace RalteTec.WpfForm.UserControls
         {
             if (this.DataContext is BrowserTabViewModel obj)
             {
-                // This subscribes again on every title set, so SwithLang can run once per
-                // subscription.
-                obj.JSCallbackLoaded += SwithLang;
                 obj.Title = title;
             }
         }
