@@ -827,18 +827,18 @@ namespace RalteTec.WpfForm
                     if (data.IsRepeat == 0)
                     {
                         var (FetchBackUpResult, FetchBackUpData) = await FetchData.LocalFileHelper.HttpSingleBackup(Model.FileBackupMode.Overwrite, fileInfoModel, fileName);
-                        if (FetchBackUpResult.IsSuccess && FetchBackUpData.Code == 200)
+                        if (FetchBackUpResult.IsSuccess && FetchBackUpData != null && FetchBackUpData.Code == 200)
                         {
                             UpdateBackUpState(fileInfodata, FileBackUpState.success, browser, "");
                             PauseHideBackUpState(fileInfodata, browser, 3);
                         }
                         else
                         {
-                            UpdateBackUpState(fileInfodata, FileBackUpState.error, browser, FetchBackUpData.Message);
+                            UpdateBackUpState(fileInfodata, FileBackUpState.error, browser, FetchBackUpData?.Message ?? "");
                             PauseHideBackUpState(fileInfodata, browser, 3);
                             // Code 521 means the cloud file count limit has been exceeded. The
                             // permission warning is shown in addition to the error state.
-                            if (FetchBackUpData.Code == 521)
+                            if (FetchBackUpData?.Code == 521)
                             {
                                 string message = (string)FindResource("permissionvip_cloud_filecount_exceeds_limit");
                                 PermissionManager.ShowPermissionWarnAlter(this, message);

@@ -273,6 +273,11 @@ namespace RalteTec.WpfForm
                 UpdateBackUpState(fileInfodata, FileBackUpState.error, browser, backupData?.Message ?? "");
             }
             PauseHideBackUpState(fileInfodata, browser, 3);
+            // Code 521: the cloud file count limit is exceeded, as in StartLocalFileBackup.
+            if (backupData?.Code == 521)
+            {
+                PermissionManager.ShowPermissionWarnAlter(this, (string)FindResource("permissionvip_cloud_filecount_exceeds_limit"));
+            }
         }
         #endregion
 
