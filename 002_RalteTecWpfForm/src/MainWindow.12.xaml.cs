@@ -375,13 +375,13 @@ namespace RalteTec.WpfForm
                 {
                     // The browser receives the serialized device data and the API URL, not the
                     // token itself. The token is used only to log whether one was present.
-                    fileSearchBrowser.ExecuteScriptAsync("window.setToken", jsonData, UrlConfig.KDPWebApiUrl);
+                    fileSearchBrowser.ExecuteScriptAsync("window.setToken", jsonData, UrlConfig.RalteTecAPPWebApiUrl);
 
                 }
                 catch (Exception e)
                 {
                     KDLogger.Error("MainWindow", "setBrowserCloudToken", string.IsNullOrEmpty(token) ? "no token" : "token set");
-                    KDLogger.Error("MainWindow", "setBrowserCloudToken", UrlConfig.KDPWebApiUrl);
+                    KDLogger.Error("MainWindow", "setBrowserCloudToken", UrlConfig.RalteTecAPPWebApiUrl);
                     KDLogger.Error("MainWindow", "setBrowserCloudToken", e);
                 }
             }

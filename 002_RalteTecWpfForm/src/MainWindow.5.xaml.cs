@@ -162,7 +162,7 @@ namespace RalteTec.WpfForm
                 {
                     try
                     {
-                        CefSharp.WebBrowserExtensions.ExecuteScriptAsync(this.fileManageBrowser, "window.setToken", msgHeader, UrlConfig.KDPWebApiUrl);
+                        CefSharp.WebBrowserExtensions.ExecuteScriptAsync(this.fileManageBrowser, "window.setToken", msgHeader, UrlConfig.RalteTecAPPWebApiUrl);
                     }
                     catch (Exception ex)
                     {
@@ -172,7 +172,7 @@ namespace RalteTec.WpfForm
                 {
                     try
                     {
-                        CefSharp.WebBrowserExtensions.ExecuteScriptAsync(this.fileSearchBrowser, "window.setToken", msgHeader, UrlConfig.KDPWebApiUrl);
+                        CefSharp.WebBrowserExtensions.ExecuteScriptAsync(this.fileSearchBrowser, "window.setToken", msgHeader, UrlConfig.RalteTecAPPWebApiUrl);
                     }
                     catch (Exception ex)
                     {
@@ -192,11 +192,11 @@ namespace RalteTec.WpfForm
             {
                 if (this.fileManageBrowser != null)
                 {
-                    CefSharp.WebBrowserExtensions.ExecuteScriptAsync(this.fileManageBrowser, "window.setToken", "", UrlConfig.KDPWebApiUrl);
+                    CefSharp.WebBrowserExtensions.ExecuteScriptAsync(this.fileManageBrowser, "window.setToken", "", UrlConfig.RalteTecAPPWebApiUrl);
                 }
                 if (this.fileSearchBrowser != null)
                 {
-                    CefSharp.WebBrowserExtensions.ExecuteScriptAsync(this.fileSearchBrowser, "window.setToken", "", UrlConfig.KDPWebApiUrl);
+                    CefSharp.WebBrowserExtensions.ExecuteScriptAsync(this.fileSearchBrowser, "window.setToken", "", UrlConfig.RalteTecAPPWebApiUrl);
                 }
 
             }
