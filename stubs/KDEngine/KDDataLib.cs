@@ -47,7 +47,8 @@ namespace KDDataLib
         public static IntPtr GetChirlityFromKDJson(string kdJson) => NotAvailable();
         public static IntPtr Mol2dTo3D(string mol) => NotAvailable();
         public static IntPtr Convert3DJson2Json(string json) => NotAvailable();
-        public static IntPtr TFJson2KDJson(string json) => NotAvailable();
+        /// <summary>The answer is the document itself, not a result: "" when nothing could be converted.</summary>
+        public static IntPtr TFJson2KDJson(string json) => Marshal.StringToHGlobalUni("");
         public static bool IsMolV2000(string text) => false;
         public static bool IsMolV3000(string text) => false;
         public static bool IsSmiles(string text) => false;

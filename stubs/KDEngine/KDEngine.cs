@@ -26,6 +26,7 @@ namespace KDCore
         public abstract void BackStep(bool available);
         public abstract void ForwardStep(bool available);
         public abstract void ElementChanged(bool isEmpty);
+        public abstract void OleChanged(bool isEmpty);
         public abstract void SelectElementsChanged(bool selected);
         public abstract void CopyAvailable(bool available);
         public abstract void CutAvailable(bool available);
@@ -49,7 +50,7 @@ namespace KDCore
         {
             public KDCanvas Canvas;
             public KDActionsCallBack CallBack;
-            public string Format, ForwardFormat, Tool = "", ToolParam = "", SelectedColor = "";
+            public string Format, ForwardFormat, Tool = "", ToolParam = "", SelectedColor = "#FF000000";
             public GKDConfigValue Config;
             public float[] Matrix = { 1, 0, 0, 1, 0, 0 };
             public float Scale = 1;
@@ -84,6 +85,23 @@ namespace KDCore
         }
 
         public static void SetActionBack(KDPalette* palette, KDActionsCallBack callBack) => Get(palette).CallBack = callBack;
+
+        /// <summary>The palette becomes the one the UI works on: its state is raised again for the UI.</summary>
+        public static void StickPalette(KDPalette* palette)
+        {
+            Palette p = Get(palette);
+            KDActionsCallBack cb = p.CallBack;
+            if (cb == null)
+            {
+                return;
+            }
+            cb.BackStep(p.Step > 0);
+            cb.ForwardStep(p.Step < p.Steps.Count - 1);
+            cb.CopyAvailable(p.AllSelected);
+            cb.CutAvailable(p.AllSelected);
+            cb.SaveAvailable(p.Step != p.SavedStep);
+        }
+
         public static void DetachClient(KDPalette* palette)
         {
             if (palettes.TryGetValue(palette->Id, out Palette p))
@@ -162,10 +180,11 @@ namespace KDCore
         public static string GetSelectedElementsJson(KDPalette* palette) => Get(palette).AllSelected ? Get(palette).Document : "";
         public static bool Empty(KDPalette* palette) => Get(palette).Document == "";
 
-        /// <summary>Loads a document: it becomes the only step and counts as saved.</summary>
-        public static bool SetFileContent(KDPalette* palette, string json)
+        /// <summary>Loads a document: it becomes the only step and counts as saved. A format given is kept as the palette's.</summary>
+        public static bool SetFileContent(KDPalette* palette, string json, string format)
         {
             Palette p = Get(palette);
+            KeepFormat(p, format);
             p.Steps.Clear();
             p.Steps.Add(json ?? "");
             p.Step = p.SavedStep = 0;
@@ -174,14 +193,23 @@ namespace KDCore
         }
 
         /// <summary>Replaces the document as a new undoable step.</summary>
-        public static bool UpdateFileContent(KDPalette* palette, string json)
+        public static bool UpdateFileContent(KDPalette* palette, string json, string format)
         {
             Palette p = Get(palette);
+            KeepFormat(p, format);
             p.Steps.RemoveRange(p.Step + 1, p.Steps.Count - p.Step - 1);
             p.Steps.Add(json ?? "");
             p.Step++;
             Changed(p);
             return true;
+        }
+
+        static void KeepFormat(Palette p, string format)
+        {
+            if (!string.IsNullOrEmpty(format))
+            {
+                p.Format = format;
+            }
         }
 
         public static bool BackStep(KDPalette* palette) => MoveStep(Get(palette), -1);
@@ -215,10 +243,13 @@ namespace KDCore
                 return;
             }
             cb.ElementChanged(p.Document == "");
+            cb.OleChanged(p.Document == "");
             cb.SelectElementsChanged(false);
             cb.BackStep(p.Step > 0);
             cb.ForwardStep(p.Step < p.Steps.Count - 1);
             cb.SaveAvailable(p.Step != p.SavedStep);
+            cb.CopyAvailable(false);
+            cb.CutAvailable(false);
         }
 
         /// <summary>The stand-in has no geometry, so a redraw draws nothing between start and end.</summary>
@@ -239,7 +270,7 @@ namespace KDCore
             return p.AllSelected;
         }
         public static bool IsSelectedElements(KDPalette* palette) => Get(palette).AllSelected;
-        public static bool DeleteSelect(KDPalette* palette) => IsSelectedElements(palette) && UpdateFileContent(palette, "");
+        public static bool DeleteSelect(KDPalette* palette) => IsSelectedElements(palette) && UpdateFileContent(palette, "", "");
         public static string CloneSelected(KDPalette* palette) => IsSelectedElements(palette) ? Newtonsoft.Json.JsonConvert.SerializeObject(new { json = Get(palette).Document, text = "", texthtml = "" }) : "";
         public static string CutSelected(KDPalette* palette)
         {
@@ -247,14 +278,17 @@ namespace KDCore
             DeleteSelect(palette);
             return cloned;
         }
-        /// <summary>A structure is taken only into an empty document; merging needs geometry.</summary>
-        public static void PasteStruct(KDPalette* palette, string kdjson)
+        /// <summary>A structure is taken only into an empty document, where it stays as given; merging needs geometry.</summary>
+        public static void PasteStruct(KDPalette* palette, string kdjson, bool applyFormat, bool isGroup)
         {
-            if (Empty(palette))
+            if (Empty(palette) && !string.IsNullOrEmpty(kdjson))
             {
-                UpdateFileContent(palette, kdjson);
+                UpdateFileContent(palette, kdjson, "");
             }
         }
+        public static void PasteStruct(KDPalette* palette, string kdjson, float x, float y, bool applyFormat) => PasteStruct(palette, kdjson, applyFormat, false);
+        public static void PasteText(KDPalette* palette, float x, float y, string text, bool html) { }
+        public static void PasteImg(KDPalette* palette, float x, float y, string imgPath, float width, float height) { }
 
         // Settings kept and handed back
         public static void SetScaleConfigure(float max, float min, float step)
@@ -276,12 +310,20 @@ namespace KDCore
         public static void SetPageSettings(KDPalette* palette, bool infinite, float left, float top, float right, float bottom, float smallChange) { }
         public static void OnThreadEnd(int threadId) { }
 
-        // Off-screen image palettes: no geometry, so a drawing has no paths and an empty frame
+        // Off-screen image palettes: no geometry, so a document that is not empty gives a blank
+        // picture of a fixed size, one element without paths; an empty one gives no picture
+        static readonly KDOption* blankElement = (KDOption*)Marshal.AllocHGlobal(sizeof(KDOption));
         public static KDPalette* GenerateImagePalette(KDCanvas canvas, string formatJson, float width, float height) => GeneratePalette(canvas, formatJson, default(GKDConfigValue), width, height);
         public static KDOption*[] Draw(KDPalette* palette, string kdJson, string formatJson, out KDGraph.KRectangle frame)
         {
-            frame = default(KDGraph.KRectangle);
-            return new KDOption*[0];
+            if (string.IsNullOrEmpty(kdJson) || kdJson == EmptyDocument)
+            {
+                frame = default(KDGraph.KRectangle);
+                return new KDOption*[0];
+            }
+            frame = new KDGraph.KRectangle { right = 100, bottom = 100 };
+            *blankElement = default(KDOption);
+            return new[] { blankElement };
         }
         public static KDOption*[] GetAllOptions(KDPalette* palette, bool limit, KDGraph.KRectangle bounds) => new KDOption*[0];
 
@@ -293,9 +335,14 @@ namespace KDCore
         public static void SetGestureAtom(KDPalette* palette, string atomName) { }
         public static void SetGestureSup(KDPalette* palette, string supName) { }
         public static bool GShortCut(KDPalette* palette, string kind, string value) => false;
-        public static bool Available(KDPalette* palette, string function) => false;
+        /// <summary>Of the functions asked about, only copying as another format is there (for the selection); the conversion then fails in the data library.</summary>
+        public static bool Available(KDPalette* palette, string function) => function == "CopyAsCdx" && Get(palette).AllSelected;
+        public static bool AvailableAt(KDPalette* palette, string function, float x, float y) => false;
         public static bool Edit(KDPalette* palette, string function) => false;
-        public static void EditAt(KDPalette* palette, string function, float x, float y) { }
+        public static bool EditAt(KDPalette* palette, string function, float x, float y) => false;
+        public static bool Name2Struct(KDPalette* palette, string json) => false;
+        public static bool Name2Struct(KDPalette* palette, string json, float x, float y) => false;
+        public static void AddChemPropertyText(KDPalette* palette, bool formula, bool exactMass, bool molWt, bool elemAnal, bool mz, int decimalCount) { }
         public static int GetNodeDirect(KDPalette* palette, float x, float y) => -1;
         public static string Analysis(KDPalette* palette, bool all) => "";
         public static string Struct2Name(KDPalette* palette) => "";

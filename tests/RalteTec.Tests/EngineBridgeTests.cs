@@ -1,12 +1,17 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Drawing.Drawing2D;
 using System.Runtime.InteropServices;
 using KDCore;
 using Newtonsoft.Json;
+using RalteTec.WpfForm;
+using RalteTec.WpfForm.CoreDataLibImpl;
 using RalteTec.WpfForm.CoreWPFImpl;
 using RalteTec.WpfForm.Enums;
 using RalteTec.WpfForm.KDMathHelper;
+using RalteTec.WpfForm.ExportPalette;
+using RalteTec.WpfForm.PublicClass;
 using TalleFen;
 using Xunit;
 
@@ -105,6 +110,57 @@ namespace RalteTec.Tests
             Assert.Equal(new[] { AvailableChangedFunctions.Save + " False", "config Hidden False" }, events.ToArray());
             Assert.True(CorePaletteUtil.GetAtomNormalColor(pid));
             CorePaletteUtil.DeletePalette(pid);
+        }
+
+        [Fact]
+        public void AfterATabIsStuckAPastedStructureIsUnsavedAndCopyAsFollowsTheSelection()
+        {
+            var callBack = new GActionsCallBackImpl();
+            var events = new List<string>();
+            callBack.FunctionAvailableStatusChanged += (function, available) => events.Add(function + " " + available);
+            callBack.OLEChanged += isEmpty => events.Add("ole " + isEmpty);
+            string pid = NewPalette(new RecordingCanvas(), callBack);
+            // as a new tab: saved, then selected (the selection's Save callback clears IsTabChanging)
+            KDPaletteUtil.IsSaveFile(true, pid);
+            events.Clear();
+            Assert.True(KDPaletteUtil.StickPalette(pid));
+            Assert.Equal(AvailableChangedFunctions.Save + " False", events[events.Count - 1]);
+
+            // a recognition that found nothing pastes nothing
+            KDPaletteUtil.PasteStruct(StringConvertTool.IntPtrToStringUniString(KDDataLibUtil.TFJson2KDJson("{}")), true, false, pid);
+            Assert.True(KDPaletteUtil.Empty(pid));
+
+            events.Clear();
+            KDPaletteUtil.PasteStruct(new KDPoint(10, 20, 0), "{\"nodes\":[{}]}", true, pid);
+            Assert.Contains("ole False", events);
+            Assert.Contains(AvailableChangedFunctions.Save + " True", events);
+
+            Assert.True(KDPaletteUtil.SelectAll(pid));
+            Assert.True(KDPaletteUtil.CopyAsCdxIsAvailability(pid));
+            events.Clear();
+            KDPaletteUtil.BackStep(pid);
+            Assert.Contains(AvailableChangedFunctions.Copy + " False", events);
+            Assert.False(KDPaletteUtil.CopyAsCdxIsAvailability(pid));
+            CorePaletteUtil.DeletePalette(pid);
+        }
+
+        [Fact]
+        public void ADocumentRendersAsABlankPictureAndAMissingPreviewConvertsToNothing()
+        {
+            string pid = NewPalette(new RecordingCanvas());
+            string image = CoreImagePaletteUtil.GenerateImagePalette(new KDImageCanvas(), "{}", 0, 0);
+            Assert.Empty(CoreImagePaletteUtil.Draw(KDPaletteUtil.GetAllElementsJsonWhetherNull(pid), "{}", image).Options);
+            KDPaletteUtil.PasteStruct("{\"nodes\":[{}]}", true, false, pid);
+            KDImageResult result = CoreImagePaletteUtil.Draw(KDPaletteUtil.GetAllElementsJson(pid), "{}", image);
+            Assert.Single(result.Options);
+            Assert.True(result.Frame.right > 0 && result.Frame.bottom > 0);
+            CoreImagePaletteUtil.DeleteImagePalette(image);
+            CorePaletteUtil.DeletePalette(pid);
+
+            // a preview PNG that was not written: the save of a .kdx goes on without its JPEG and thumbnail
+            string missing = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".png");
+            Assert.False(ImageConvertBindCpp.Png2Jpeg(missing, missing + ".jpg"));
+            Assert.False(ImageConvertBindCpp.Png2Thumb(missing, missing + ".thumb.png", 300, 300));
         }
 
         [Fact]

@@ -52,7 +52,15 @@ namespace TalleFen
             KDEngine.DeletePalette(palette.Native);
         }
 
-        public static bool StickPalette(string pid) => RalteTecPalette.Stick(pid);
+        public static bool StickPalette(string pid)
+        {
+            if (!RalteTecPalette.Stick(pid))
+            {
+                return false;
+            }
+            KDEngine.StickPalette(P(pid));
+            return true;
+        }
         public static void SetActionBack(GActionsCallBack actionBack, string pid) => KDEngine.SetActionBack(P(pid), new CallBackAdapter { Target = actionBack });
         public static void SetCanvasRealBounds(KDRectangle bounds, string pid) => KDEngine.SetCanvasRealBounds(P(pid), new KDGraph.KRectangle { left = bounds.Left, top = bounds.Top, right = bounds.Right, bottom = bounds.Bottom });
         public static void SetPageSettings(bool infinite, float left, float top, float right, float bottom, float smallChange, string pid) => KDEngine.SetPageSettings(P(pid), infinite, left, top, right, bottom, smallChange);
@@ -110,11 +118,11 @@ namespace TalleFen
         }
 
         // Document
-        public static void Clear(string pid) => KDEngine.UpdateFileContent(P(pid), "");
+        public static void Clear(string pid) => KDEngine.UpdateFileContent(P(pid), "", "");
         public static bool Empty(string pid) => KDEngine.Empty(P(pid));
         public static bool HaveStruct(string pid) => !KDEngine.Empty(P(pid));
-        public static bool SetFileContent(string json, string format, string pid) => KDEngine.SetFileContent(P(pid), json);
-        public static bool UpdateFileContent(string json, string format, string pid) => KDEngine.UpdateFileContent(P(pid), json);
+        public static bool SetFileContent(string json, string format, string pid) => KDEngine.SetFileContent(P(pid), json, format);
+        public static bool UpdateFileContent(string json, string format, string pid) => KDEngine.UpdateFileContent(P(pid), json, format);
         public static string GetAllElementsJson(string pid) => KDEngine.GetAllElementsJson(P(pid));
         public static string GetAllElementsJsonWhetherNull(string pid) => KDEngine.GetAllElementsJsonWhetherNull(P(pid));
         public static string GetSelectedElementsJson(string pid) => KDEngine.GetSelectedElementsJson(P(pid));
@@ -129,12 +137,12 @@ namespace TalleFen
         public static bool IsSelectedElements(string pid) => KDEngine.IsSelectedElements(P(pid));
         public static bool SelectAll(string pid) => KDEngine.SelectAll(P(pid));
         public static bool DeleteSelect(string pid) => KDEngine.DeleteSelect(P(pid));
-        public static bool SelectMolecule(KDPoint point, string pid) => KDEngine.Edit(P(pid), "SelectMolecule");
-        public static bool SelectMoleculeAvailability(KDPoint point, string pid) => KDEngine.Available(P(pid), "SelectMolecule");
-        public static bool EditTextAvailability(KDPoint point, string pid) => KDEngine.Available(P(pid), "EditText");
+        public static bool SelectMolecule(KDPoint point, string pid) => KDEngine.EditAt(P(pid), "SelectMolecule", point.X, point.Y);
+        public static bool SelectMoleculeAvailability(KDPoint point, string pid) => KDEngine.AvailableAt(P(pid), "SelectMolecule", point.X, point.Y);
+        public static bool EditTextAvailability(KDPoint point, string pid) => KDEngine.AvailableAt(P(pid), "EditText", point.X, point.Y);
         public static void EditText(KDPoint point, string pid) => KDEngine.EditAt(P(pid), "EditText", point.X, point.Y);
         public static void SetAlignType(KDAlignType alignType, string pid) => KDEngine.Edit(P(pid), "Align" + alignType);
-        public static bool SetNodeDirect(KDAutoNodeDirect direct, KDPoint point, string pid) => KDEngine.Edit(P(pid), "NodeDirect" + direct);
+        public static bool SetNodeDirect(KDAutoNodeDirect direct, KDPoint point, string pid) => KDEngine.EditAt(P(pid), "NodeDirect" + direct, point.X, point.Y);
         public static int GetNodeDirect(KDPoint point, string pid) => KDEngine.GetNodeDirect(P(pid), point.X, point.Y);
         public static bool Join(string pid) => KDEngine.Edit(P(pid), "Join");
         public static bool JoinAvailability(string pid) => KDEngine.Available(P(pid), "Join");
@@ -154,22 +162,22 @@ namespace TalleFen
         public static string CutSelected(string pid) => KDEngine.CutSelected(P(pid));
         public static bool CopyAsIsAvailability(string pid) => KDEngine.IsSelectedElements(P(pid));
         public static bool CopyAsCdxIsAvailability(string pid) => KDEngine.Available(P(pid), "CopyAsCdx");
-        public static void PasteStruct(KDPoint point, string kdjson, bool applyFormat, string pid) => KDEngine.PasteStruct(P(pid), kdjson);
-        public static void PasteStruct(string kdjson, bool applyFormat, bool isGroup, string pid) => KDEngine.PasteStruct(P(pid), kdjson);
-        public static void PasteText(KDPoint point, string text, string pid) => KDEngine.EditAt(P(pid), "PasteText", point.X, point.Y);
-        public static void PasteHtml(KDPoint point, string text, string pid) => KDEngine.EditAt(P(pid), "PasteHtml", point.X, point.Y);
-        public static void PasteImg(KDPoint point, string imgPath, float width, float height, string pid) => KDEngine.EditAt(P(pid), "PasteImg", point.X, point.Y);
+        public static void PasteStruct(KDPoint point, string kdjson, bool applyFormat, string pid) => KDEngine.PasteStruct(P(pid), kdjson, point.X, point.Y, applyFormat);
+        public static void PasteStruct(string kdjson, bool applyFormat, bool isGroup, string pid) => KDEngine.PasteStruct(P(pid), kdjson, applyFormat, isGroup);
+        public static void PasteText(KDPoint point, string text, string pid) => KDEngine.PasteText(P(pid), point.X, point.Y, text, false);
+        public static void PasteHtml(KDPoint point, string text, string pid) => KDEngine.PasteText(P(pid), point.X, point.Y, text, true);
+        public static void PasteImg(KDPoint point, string imgPath, float width, float height, string pid) => KDEngine.PasteImg(P(pid), point.X, point.Y, imgPath, width, height);
 
         // Chemistry
         public static string ChemisAnalysis(string pid) => KDEngine.Analysis(P(pid), false);
         public static string AllChemisAnalysis(string pid) => KDEngine.Analysis(P(pid), true);
-        public static void AddChemPropertyText(ChemPropertyPasteConfig config, string pid) => KDEngine.Edit(P(pid), "AddChemPropertyText");
+        public static void AddChemPropertyText(ChemPropertyPasteConfig config, string pid) => KDEngine.AddChemPropertyText(P(pid), config.EnableFormula, config.EnableExactMass, config.EnableMolWt, config.EnableElemAnal, config.EnableMz, config.DecimalCount);
         public static bool CleanUp(string pid) => KDEngine.Edit(P(pid), "CleanUp");
         public static string Struct2Name(string pid) => KDEngine.Struct2Name(P(pid));
         public static void Struct2NameCallBack(string json, string pid) => KDEngine.Struct2NameCallBack(P(pid), json, false);
         public static void DynamicStruct2NameCallBack(string json, string pid) => KDEngine.Struct2NameCallBack(P(pid), json, true);
-        public static bool Name2Struct(string json, string pid) => KDEngine.Edit(P(pid), "Name2Struct");
-        public static bool Name2Struct(string json, float cx, float cy, string pid) => KDEngine.Edit(P(pid), "Name2Struct");
+        public static bool Name2Struct(string json, string pid) => KDEngine.Name2Struct(P(pid), json);
+        public static bool Name2Struct(string json, float cx, float cy, string pid) => KDEngine.Name2Struct(P(pid), json, cx, cy);
         public static int HaveR(string pid) => KDEngine.HaveR(P(pid));
         public static bool MoleculeWrong(string pid) => KDEngine.Available(P(pid), "MoleculeWrong");
         public static ChirlityAvailable FindChirlityAvailability(string pid) => (ChirlityAvailable)KDEngine.FindChirlityAvailability(P(pid));

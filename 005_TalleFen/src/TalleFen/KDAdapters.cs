@@ -82,6 +82,7 @@ namespace TalleFen
         public override void BackStep(bool available) => Target.BackStepCallBack(available);
         public override void ForwardStep(bool available) => Target.ForwardStepCallBack(available);
         public override void ElementChanged(bool isEmpty) => Target.OnElementChanged(isEmpty);
+        public override void OleChanged(bool isEmpty) => Target.OnOleChanged(isEmpty);
         public override void SelectElementsChanged(bool selected) => Target.OnSelectElementsChanged(selected);
         public override void CopyAvailable(bool available) => Target.CopyAvailable(available);
         public override void CutAvailable(bool available) => Target.CutAvailable(available);
