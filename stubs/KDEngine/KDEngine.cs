@@ -243,13 +243,14 @@ namespace KDCore
                 return;
             }
             cb.ElementChanged(p.Document == "");
-            cb.OleChanged(p.Document == "");
             cb.SelectElementsChanged(false);
             cb.BackStep(p.Step > 0);
             cb.ForwardStep(p.Step < p.Steps.Count - 1);
             cb.SaveAvailable(p.Step != p.SavedStep);
             cb.CopyAvailable(false);
             cb.CutAvailable(false);
+            // last, as the OLE save-back then marks the save as done
+            cb.OleChanged(p.Document == "");
         }
 
         /// <summary>The stand-in has no geometry, so a redraw draws nothing between start and end.</summary>
