@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Drawing.Drawing2D;
+using System.IO;
 using System.Runtime.InteropServices;
 using KDCore;
 using Newtonsoft.Json;
@@ -9,8 +9,8 @@ using RalteTec.WpfForm;
 using RalteTec.WpfForm.CoreDataLibImpl;
 using RalteTec.WpfForm.CoreWPFImpl;
 using RalteTec.WpfForm.Enums;
-using RalteTec.WpfForm.KDMathHelper;
 using RalteTec.WpfForm.ExportPalette;
+using RalteTec.WpfForm.KDMathHelper;
 using RalteTec.WpfForm.PublicClass;
 using TalleFen;
 using Xunit;
