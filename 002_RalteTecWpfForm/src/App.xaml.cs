@@ -51,6 +51,10 @@ namespace RalteTec.WpfForm
                 CachePath = PathConfig.BrowserLocalStoragePath,
                 Locale = LanguageConfigHelper.GetAppLanguage(),
             };
+            if (OtherUIConfigHelper.ProxyEnable())
+            {
+                settings.CefCommandLineArgs.Add("proxy-server", OtherUIConfigHelper.ProxyAddress());
+            }
             Cef.Initialize(settings);
         }
 

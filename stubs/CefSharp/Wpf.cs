@@ -2,6 +2,7 @@
 // The control is an empty WPF Control: it keeps the settings and handlers it is given, creates no
 // browser, loads no page and raises no page event.
 using System;
+using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -20,6 +21,11 @@ namespace CefSharp.Wpf
         public string CachePath { get; set; }
 
         public string Locale { get; set; }
+
+        /// <summary>
+        /// Chromium switches, such as "proxy-server"; kept, nothing reads them.
+        /// </summary>
+        public IDictionary<string, string> CefCommandLineArgs { get; } = new Dictionary<string, string>();
     }
 
     public class ChromiumWebBrowser : Control, IWpfWebBrowser

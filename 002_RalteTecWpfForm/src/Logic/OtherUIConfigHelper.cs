@@ -3,6 +3,7 @@ using RalteTec.WpfForm.Model;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using System.IO;
+using System.Net;
 using RalteTec.WpfForm.Pages;
 
 
@@ -96,6 +97,27 @@ namespace RalteTec.WpfForm.Logic
             else
             {
                 return false;
+            }
+        }
+
+        /// <summary>
+        /// "host:port" of the saved proxy.
+        /// </summary>
+        public static string ProxyAddress()
+        {
+            ProxySetModel proxy = GetOtherUIConfigFromConfigFile().ProxyData;
+            return proxy.Host + ":" + proxy.Port;
+        }
+
+        /// <summary>
+        /// Called at start: with the saved proxy enabled, the program's HttpClient and WebClient
+        /// requests go through it (the browser gets it in App.InitCefSharpSetting).
+        /// </summary>
+        public static void ApplyProxy()
+        {
+            if (ProxyEnable())
+            {
+                WebRequest.DefaultWebProxy = new WebProxy(ProxyAddress());
             }
         }
     }

@@ -31,6 +31,7 @@ namespace RalteTec.WpfForm.Windows
             }
             // The end year comes from the system clock when the window opens.
             CopyRight.Text = "@2018-" + DateTime.Now.Year + " RalteTec All rights reserved.";
+            OtherUIConfigHelper.ApplyProxy();
             // The whitelist loads on its own thread, apart from AppDataIniter, and opening the
             // main window does not wait for it.
             InitDatas();
