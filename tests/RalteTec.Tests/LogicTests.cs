@@ -39,7 +39,7 @@ namespace RalteTec.Tests
         }
 
         // PermissionDBHelper creates its tables once, in the database it meets first.
-        private static void SystemConfigDatabase()
+        internal static void SystemConfigDatabase()
         {
             if (!SqliteHelper.ConnDict.ContainsKey(DBConfig.SystemConfigDB))
             {

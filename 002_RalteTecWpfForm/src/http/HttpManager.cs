@@ -312,7 +312,7 @@ namespace RalteTec.WpfForm.http
                     else
                     { 
                         response.IsSuccess = false;
-                        response.errorMsg = (string)Application.Current.FindResource("loginStatusNetworkError");
+                        response.errorMsg = NetworkErrorText();
                     }
                 }
             }
@@ -324,9 +324,18 @@ namespace RalteTec.WpfForm.http
             catch (Exception e)
             { 
                 response.IsSuccess = false;
-                response.errorMsg = (string)Application.Current.FindResource("loginStatusNetworkError");
+                response.errorMsg = NetworkErrorText();
             }
             return (response, default);
+        }
+
+        /// <summary>
+        /// The interface's "network connection failed" text. A method of its own, so that
+        /// HttpRequest also runs where no WPF assembly is at hand (the tests under Mono).
+        /// </summary>
+        private static string NetworkErrorText()
+        {
+            return (string)Application.Current.FindResource("loginStatusNetworkError");
         }
 
         /// <summary>
