@@ -90,11 +90,15 @@ namespace KDCore
         public static void StickPalette(KDPalette* palette)
         {
             Palette p = Get(palette);
-            KDActionsCallBack cb = p.CallBack;
-            if (cb == null)
+            if (p.CallBack != null)
             {
-                return;
+                RaiseState(p, p.CallBack);
             }
+        }
+
+        /// <summary>Back/forward, copy/cut and save availability as the palette's state gives them.</summary>
+        static void RaiseState(Palette p, KDActionsCallBack cb)
+        {
             cb.BackStep(p.Step > 0);
             cb.ForwardStep(p.Step < p.Steps.Count - 1);
             cb.CopyAvailable(p.AllSelected);
@@ -244,11 +248,7 @@ namespace KDCore
             }
             cb.ElementChanged(p.Document == "");
             cb.SelectElementsChanged(false);
-            cb.BackStep(p.Step > 0);
-            cb.ForwardStep(p.Step < p.Steps.Count - 1);
-            cb.SaveAvailable(p.Step != p.SavedStep);
-            cb.CopyAvailable(false);
-            cb.CutAvailable(false);
+            RaiseState(p, cb);
             // last, as the OLE save-back then marks the save as done
             cb.OleChanged(p.Document == "");
         }

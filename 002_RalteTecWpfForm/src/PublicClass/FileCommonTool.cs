@@ -61,14 +61,20 @@ namespace RalteTec.WpfForm.PublicClass
         /// </summary>
         public static string SaveTempCdxFileInStream(MemoryStream data)
         {
-            string folder = PathConfig.GetTempMediaPath();
-            if (!Directory.Exists(folder))
-            {
-                Directory.CreateDirectory(folder);
-            }
-            string path = Path.Combine(folder, Guid.NewGuid().ToString("N") + ".cdx");
+            string path = NewTempMediaPath(".cdx");
             File.WriteAllBytes(path, data.ToArray());
             return path;
+        }
+
+        /// <summary>
+        /// A new file path with the given extension in the temporary media folder, which is created
+        /// when missing.
+        /// </summary>
+        private static string NewTempMediaPath(string extension)
+        {
+            string folder = PathConfig.GetTempMediaPath();
+            Directory.CreateDirectory(folder);
+            return Path.Combine(folder, Guid.NewGuid().ToString("N") + extension);
         }
 
         /// <summary>
@@ -99,17 +105,23 @@ namespace RalteTec.WpfForm.PublicClass
                 view.Arrange(new Rect(0, 0, width, height));
                 var bitmap = new RenderTargetBitmap((int)Math.Ceiling(width), (int)Math.Ceiling(height), 96, 96, PixelFormats.Pbgra32);
                 bitmap.Render(view);
-                var encoder = new PngBitmapEncoder();
-                encoder.Frames.Add(BitmapFrame.Create(bitmap));
-                string folder = PathConfig.GetTempMediaPath();
-                Directory.CreateDirectory(folder);
-                string path = Path.Combine(folder, Guid.NewGuid().ToString("N") + ".png");
-                using (var stream = File.Create(path))
-                {
-                    encoder.Save(stream);
-                }
-                return path;
+                return SaveTempPng(bitmap);
             });
+        }
+
+        /// <summary>
+        /// Writes the picture as a PNG in the temporary media folder and returns its path.
+        /// </summary>
+        public static string SaveTempPng(BitmapSource image)
+        {
+            string path = NewTempMediaPath(".png");
+            using (var stream = File.Create(path))
+            {
+                var encoder = new PngBitmapEncoder();
+                encoder.Frames.Add(BitmapFrame.Create(image));
+                encoder.Save(stream);
+            }
+            return path;
         }
 
         /// <summary>

@@ -173,23 +173,7 @@ namespace Raltetec.ClipObject
         private static string SaveClipboardImage()
         {
             BitmapSource image = Clipboard.GetImage();
-            if (image == null)
-            {
-                return null;
-            }
-            string folder = PathConfig.GetTempMediaPath();
-            if (!Directory.Exists(folder))
-            {
-                Directory.CreateDirectory(folder);
-            }
-            string path = Path.Combine(folder, Guid.NewGuid().ToString("N") + ".png");
-            using (var file = new FileStream(path, FileMode.Create))
-            {
-                var encoder = new PngBitmapEncoder();
-                encoder.Frames.Add(BitmapFrame.Create(image));
-                encoder.Save(file);
-            }
-            return path;
+            return image == null ? null : RalteTec.WpfForm.PublicClass.FileCommonTool.SaveTempPng(image);
         }
     }
 
