@@ -71,6 +71,7 @@ namespace RalteTec.Tests
             Assert.True(UserAccountMemoryHelper.IsLogin());
             await LocalFileHelper.CheckRepeatByFileNameUrl("Lab-a.kdx");
             Assert.False(UserAccountMemoryHelper.IsLogin());
+            PermissionManager.ClearLoginStatusConfig();
         }
 
         [Fact]
