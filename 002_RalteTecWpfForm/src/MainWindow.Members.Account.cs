@@ -48,10 +48,8 @@ namespace RalteTec.WpfForm
             LocalFileInfoModel model = JsonHelper.Deserializer<LocalFileInfoModel>(data);
             this.Dispatcher.Invoke(() =>
             {
-                // An open file is locked by its tab and cannot be moved.
-                if (allDrawPalettes.Any(s => s.Value.FilePath == model.Path))
+                if (IsOpenInTab(model.Path))
                 {
-                    ShowMessage((string)FindResource(StringKeyID.saveFileInUseNotReplace));
                     return;
                 }
                 var dialog = new RenameWindow(model.Name, model.Path, false) { Owner = this };
@@ -73,6 +71,19 @@ namespace RalteTec.WpfForm
                     }
                 }
             });
+        }
+
+        /// <summary>
+        /// An open file is locked by its tab and cannot be moved or deleted: says so and answers true.
+        /// </summary>
+        private bool IsOpenInTab(string path)
+        {
+            if (allDrawPalettes.Any(s => s.Value.FilePath == path))
+            {
+                ShowMessage((string)FindResource(StringKeyID.saveFileInUseNotReplace));
+                return true;
+            }
+            return false;
         }
 
         /// <summary>
@@ -114,9 +125,8 @@ namespace RalteTec.WpfForm
             LocalFileInfoModel model = JsonHelper.Deserializer<LocalFileInfoModel>(data);
             this.Dispatcher.Invoke(() =>
             {
-                if (allDrawPalettes.Any(s => s.Value.FilePath == model.Path))
+                if (IsOpenInTab(model.Path))
                 {
-                    ShowMessage((string)FindResource(StringKeyID.saveFileInUseNotReplace));
                     return;
                 }
                 var dialog = new ConfirmWindow(string.Format((string)FindResource("cldfmDeleteConfirmContet"), model.Name)) { Owner = this };

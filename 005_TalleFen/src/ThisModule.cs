@@ -46,7 +46,11 @@ internal static unsafe class Module1
 
     internal static float KRectangleBottom(KDGraph.KRectangle* rect) => rect->bottom;
 
-    internal static KDGraph.KRectangle* ConstructKRectangle(KDGraph.KRectangle* rect, float left, float top, float right, float bottom) { *rect = new KDGraph.KRectangle { left = left, top = top, right = right, bottom = bottom }; return rect; }
+    internal static KDGraph.KRectangle* ConstructKRectangle(KDGraph.KRectangle* rect, float left, float top, float right, float bottom)
+    {
+        *rect = new KDGraph.KRectangle { left = left, top = top, right = right, bottom = bottom };
+        return rect;
+    }
 
     // KDCanvasBase
 

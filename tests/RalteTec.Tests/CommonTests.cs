@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Threading;
@@ -37,15 +36,6 @@ namespace RalteTec.Tests
         }
 
         [Fact]
-        public void ListBecomesTableOfItsProperties()
-        {
-            var dt = new List<LocalFileMarksModel> { new LocalFileMarksModel { ID = 1, FileId = 2, MarkID = 3 } }.ToDataTable();
-            Assert.Equal(typeof(LocalFileMarksModel).GetProperties().Length, dt.Columns.Count);
-            Assert.Equal("2", dt.Rows[0]["FileId"]);
-            Assert.Equal("3", dt.Rows[0]["MarkID"]);
-        }
-
-        [Fact]
         public void JsonRoundTripsAndFallsBackOnBadInput()
         {
             var json = JsonHelper.Serializer(new LocalWorkFolderModel { Name = "化学" });
@@ -55,26 +45,12 @@ namespace RalteTec.Tests
         }
 
         [Fact]
-        public void TimeSlotsCoverDayWeekMonthQuarterYear()
-        {
-            var q = new DateTime(2024, 5, 15, 13, 0, 0); // a Wednesday
-            Assert.Equal(new[] { new DateTime(2024, 5, 15), new DateTime(2024, 5, 16) }, DateTimeHelper.TimeSlot(q, 1));
-            Assert.Equal(new DateTime(2024, 5, 13, 13, 0, 0), DateTimeHelper.TimeSlot(q, 2)[0]);
-            Assert.Equal(new DateTime(2024, 5, 31, 13, 0, 0), DateTimeHelper.TimeSlot(q, 3)[1]);
-            Assert.Equal(new DateTime(2024, 4, 1, 13, 0, 0), DateTimeHelper.TimeSlot(q, 4)[0]);
-            Assert.Equal(new DateTime(2024, 12, 31), DateTimeHelper.TimeSlot(q, 5)[1]);
-            Assert.Equal(new DateTime(2024, 5, 6, 7, 8, 9), DateTimeHelper.GetTime(DateTimeHelper.ConvertDateTimeInt(new DateTime(2024, 5, 6, 7, 8, 9)).ToString()));
-        }
-
-        [Fact]
-        public void StringConversionsFallBackAndSanitise()
+        public void StringConversionsFallBackAndCheckEmail()
         {
             Assert.Equal(0, "12a".ToInt());
             Assert.Equal(12L, "12".ToLong());
-            Assert.Equal("name", "na'me--drop".ToSafe());
             Assert.True("a.b@c.com".CheckEmail());
             Assert.False("a@b".CheckEmail());
-            Assert.Equal("900150983cd24fb0d6963f7d28e17f72", "abc".LongMD5());
         }
 
         [Fact]

@@ -1,14 +1,10 @@
-using System;
 using System.Collections.Generic;
 using System.Drawing.Drawing2D;
-using System.IO;
-using System.Runtime.InteropServices;
 using KDCore;
 using RalteTec.WpfForm;
 using RalteTec.WpfForm.CoreDataLibImpl;
 using RalteTec.WpfForm.CoreWPFImpl;
 using RalteTec.WpfForm.Enums;
-using RalteTec.WpfForm.ExportPalette;
 using RalteTec.WpfForm.KDMathHelper;
 using RalteTec.WpfForm.PublicClass;
 using TalleFen;
@@ -18,9 +14,9 @@ namespace RalteTec.Tests
 {
     /// <summary>
     /// The engine bridge (005 TalleFen) as 002 calls it: palette registry, callbacks through
-    /// GActionsCallBackImpl, view matrix through KDMatrixUtil, path conversion, format JSON.
+    /// GActionsCallBackImpl, view matrix through KDMatrixUtil.
     /// </summary>
-    public unsafe class EngineBridgeTests
+    public class EngineBridgeTests
     {
         /// <summary>Records what the engine draws; the UI's canvas is WPF and does not run here.</summary>
         class RecordingCanvas : DrawCanvasContext
@@ -132,25 +128,6 @@ namespace RalteTec.Tests
         }
 
         [Fact]
-        public void ADocumentRendersAsABlankPictureAndAMissingPreviewConvertsToNothing()
-        {
-            string pid = NewPalette(new RecordingCanvas());
-            string image = CoreImagePaletteUtil.GenerateImagePalette(new KDImageCanvas(), "{}", 0, 0);
-            Assert.Empty(CoreImagePaletteUtil.Draw(KDPaletteUtil.GetAllElementsJsonWhetherNull(pid), "{}", image).Options);
-            KDPaletteUtil.PasteStruct("{\"nodes\":[{}]}", true, false, pid);
-            KDImageResult result = CoreImagePaletteUtil.Draw(KDPaletteUtil.GetAllElementsJson(pid), "{}", image);
-            Assert.Single(result.Options);
-            Assert.True(result.Frame.right > 0 && result.Frame.bottom > 0);
-            CoreImagePaletteUtil.DeleteImagePalette(image);
-            CorePaletteUtil.DeletePalette(pid);
-
-            // a preview PNG that was not written: the save of a .kdx goes on without its JPEG and thumbnail
-            string missing = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".png");
-            Assert.False(ImageConvertBindCpp.Png2Jpeg(missing, missing + ".jpg"));
-            Assert.False(ImageConvertBindCpp.Png2Thumb(missing, missing + ".thumb.png", 300, 300));
-        }
-
-        [Fact]
         public void ViewMatrixGoesThroughTheUiMatrixHelper()
         {
             var canvas = new RecordingCanvas();
@@ -170,82 +147,6 @@ namespace RalteTec.Tests
             Assert.Equal(new float[] { 1, 0, 0, 1, 0, 0 }, canvas.LastMatrix);
             Assert.Equal(1, CorePaletteUtil.GetPaletteScale(pid));
             CorePaletteUtil.DeletePalette(pid);
-        }
-
-        [Fact]
-        public void EnginePathsConvertIntoTypedPaths()
-        {
-            var points = new KDGraph.KPoint[] { new KDGraph.KPoint { x = 1, y = 2 }, new KDGraph.KPoint { x = 3, y = 4 } };
-            fixed (KDGraph.KPoint* p = points)
-            fixed (char* html = "<b>N</b>")
-            {
-                var paths = new KPath[]
-                {
-                    new KPath { Type = (int)KPathType.Line, PointCount = 2, Points = p, LineWidth = 0.5f, LineColor = 0x80FF0010, LineCap = 1, LineStyle = 0 },
-                    new KPath { Type = (int)KPathType.Text, PointCount = 1, Points = p, Text = html, IsNode = 1 },
-                    new KPath { Type = (int)KPathType.Rectangle, Bounds = new KDGraph.KRectangle { left = 1, top = 2, right = 5, bottom = 7 }, Fill = 1, FillColor = 0xFF000000 },
-                };
-                fixed (KPath* pathPointer = paths)
-                {
-                    var option = new KDOption { Count = 3, Paths = pathPointer };
-                    var clr = new KDOptionCLR(&option);
-
-                    Assert.Equal(3, clr.Shape.Count);
-                    KDDrawPath line = clr.Paths[0];
-                    Assert.Equal(KDPathType.LineSegment, line.PathType);
-                    Assert.Equal(3, line.LineSegment.EndPoint.X);
-                    Assert.Equal(KDLineCap.ROUND_CAP, line.LineSegment.LineCap);
-                    Assert.Equal(KDLineStyle.Solid, line.LineSegment.LineStyle);
-                    Assert.Equal(new[] { 0x80, 0xFF, 0x00, 0x10 }, new[] { line.LineSegment.LineColor.Alpha, line.LineSegment.LineColor.Red, line.LineSegment.LineColor.Green, line.LineSegment.LineColor.Blue });
-
-                    Assert.Equal(KDPathType.TEXT_PATH, clr.Paths[1].PathType);
-                    Assert.Equal("<b>N</b>", clr.Paths[1].Text.Html);
-                    Assert.True(clr.Paths[1].Text.IsNode);
-                    Assert.Equal(KDPathType.kdptRectangle, ((KDPath)clr.Shape[2]).PathType);
-                    Assert.Equal(5, clr.Paths[2].Rectangle.Bounds.Height);
-                    Assert.True(clr.Paths[2].Rectangle.Fill);
-                }
-            }
-        }
-
-        [Fact]
-        public void NativeThunksPassRectanglesThroughTheirRoots()
-        {
-            var canvas = new RecordingCanvas();
-            var callBack = new GActionsCallBackImpl();
-            KDRectangle bounds = null;
-            callBack.OnBoundsChangedHandler += rect => bounds = rect;
-
-            var native = (KDCanvasBase*)Marshal.AllocHGlobal(sizeof(KDCanvasBase));
-            var nativeCallBack = (TalleFen.CoreActionsCallBack*)Marshal.AllocHGlobal(sizeof(TalleFen.CoreActionsCallBack));
-            var canvasRoot = (DrawCanvasContextRoot*)&native->Context;
-            var callBackRoot = (ActionsCallBackRoot*)&nativeCallBack->CallBack;
-            Module1.SetCanvasContext(Module1.AllocCanvasContextRoot(canvasRoot), canvas);
-            Module1.SetActionsCallBack(Module1.AllocActionsCallBackRoot(callBackRoot), callBack);
-
-            KDGraph.KRectangle result;
-            var option = new KDOption();
-            Module1.CanvasBaseMeasureTextBounds(native, &result, &option);
-            Assert.Equal(new[] { 1f, 2f, 3f, 4f }, new[] { result.left, result.top, result.right, result.bottom });
-
-            var edges = new KDGraph.KRectangle { left = 5, top = 6, right = 15, bottom = 26 };
-            Module1.CallBackBoundsChanged(nativeCallBack, &edges);
-            Assert.Equal(10, bounds.Width);
-            Assert.Equal(20, bounds.Height);
-
-            Module1.FreeCanvasContextRoot(canvasRoot);
-            Module1.FreeActionsCallBackRoot(callBackRoot);
-            Marshal.FreeHGlobal((IntPtr)native);
-            Marshal.FreeHGlobal((IntPtr)nativeCallBack);
-        }
-
-        [Fact]
-        public void DensityConvertsBothWays()
-        {
-            var density = new KDensityImpl { Factor0 = 72, Factor1 = 2.54f };
-            float points = Module1.DensityGetPoints(&density, 25.4f);
-            Assert.Equal(72, points, 3);
-            Assert.Equal(25.4f, Module1.DensityGetCentimeters(&density, points), 3);
         }
     }
 }

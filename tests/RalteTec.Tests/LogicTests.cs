@@ -238,7 +238,8 @@ namespace RalteTec.Tests
             Assert.Empty(table.getCustomSections());
             Assert.Equal(10, table.GetMaxSection());
         }
-            [Fact]
+
+        [Fact]
         public void RecentFilesKeepTheLatestOpenFirst()
         {
             ShippedDatabase("LocalWorkFolder.db3", DBConfig.LocalWorkFolderDB);

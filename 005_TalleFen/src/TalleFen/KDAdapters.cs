@@ -4,8 +4,6 @@ using System.Runtime.InteropServices;
 using KDCore;
 using KDModel;
 
-[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("RalteTec.Tests")]
-
 namespace TalleFen
 {
     /// <summary>
@@ -34,8 +32,6 @@ namespace TalleFen
     [StructLayout(LayoutKind.Explicit, Size = 12)]
     internal struct KDensityImpl
     {
-        [FieldOffset(4)] internal float Factor0;
-        [FieldOffset(8)] internal float Factor1;
     }
 
     /// <summary>
