@@ -851,13 +851,13 @@ namespace RalteTec.WpfForm
         }
 
         /// <summary>
-        /// arg2 is a 1-based row number. It clears the stored image and file of that row and
-        /// empties the palette, but only when the row exists in the table. The in-memory model is
-        /// changed too, because it is the same object.
+        /// arg2 is the square's Tag, a 0-based index: square 0 holds row 1. It clears the stored
+        /// image and file of that row and empties the palette, but only when the row exists in the
+        /// table. The in-memory model is changed too, because it is the same object.
         /// </summary>
         private void ListView_DeleteMenuButton(KDTempSectionModel arg1, int arg2)
         {
-            KDTemplateModel model = CustomTemplateDatas[arg1.section][arg2 - 1];
+            KDTemplateModel model = CustomTemplateDatas[arg1.section][arg2];
             KDTemplateTable tableHandler = new KDTemplateTable();
             if (tableHandler.HaveTemplateModelByRow(model.section, model.row))
             {
@@ -934,7 +934,7 @@ namespace RalteTec.WpfForm
                         List<KDTemplateModel> datas = CustomTemplateDatas[currentSectionModel.section];
                         listView.ChangeVisibility(Visibility.Visible);
                         listView.ChangeData(datas, true);
-                        TemplateButton_Click(sectionModel, 1);
+                        TemplateButton_Click(sectionModel, 0);
                     }
                     else
                     {
@@ -1010,7 +1010,7 @@ namespace RalteTec.WpfForm
                     TemplateEditList editList = (TemplateEditList)TempEditList.Children[0];
                     editList.ChangeVisibility(Visibility.Visible);
                     currentSectionModel = editList.GetSectionModel();
-                    TemplateButton_Click(currentSectionModel, 1);
+                    TemplateButton_Click(currentSectionModel, 0);
                     currentListView = editList;
                 }
                 else
@@ -1025,9 +1025,9 @@ namespace RalteTec.WpfForm
         /// </summary>
         private void TemplateButton_Click(KDTempSectionModel sectionModel, int tag)
         {
-            // tag is a 1-based row number. Row 1 must exist, which FillTemplateSectionData
-            // guarantees.
-            KDTemplateModel model = CustomTemplateDatas[sectionModel.section][tag - 1];
+            // tag is the square's Tag, a 0-based index: square 0 holds row 1. Row 1 must exist,
+            // which FillTemplateSectionData guarantees.
+            KDTemplateModel model = CustomTemplateDatas[sectionModel.section][tag];
             DrawTemplatePalette(sectionModel.name, model);
         }
 
