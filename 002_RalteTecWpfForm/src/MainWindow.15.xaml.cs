@@ -169,6 +169,7 @@ namespace RalteTec.WpfForm
             {
                 // Setting IsOpen to false first makes sure that setting it to true opens the popup
                 // again, even when it is already open.
+                popVipLoginUserInfo.SetLanguage();
                 popVipLoginUserInfo.IsOpen = false;
                 popVipLoginUserInfo.IsOpen = true;
             }

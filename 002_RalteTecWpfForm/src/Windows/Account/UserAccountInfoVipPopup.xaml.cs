@@ -26,6 +26,22 @@ namespace RalteTec.WpfForm.Windows.Account
         }
 
         /// <summary>
+        /// Rereads every menu label from resources so the menu follows a language switch made
+        /// after construction.
+        /// </summary>
+        public void SetLanguage()
+        {
+            btnAccountInfo.Text = (string)this.FindResource("us_account_info");
+            btnAccountSafe.Text = (string)this.FindResource("us_safety");
+            btnSysSet.Text = (string)this.FindResource("us_system_set");
+            btnFeedBack.Text = (string)this.FindResource("us_feedback");
+            btnHelp.Text = (string)this.FindResource("us_help_center");
+            btnDownLoad.Text = (string)this.FindResource("us_raltetec_download");
+            btnAbout.Text = (string)this.FindResource("us_raltetec_about");
+            btnLoginOut.Text = (string)this.FindResource("us_login_out");
+        }
+
+        /// <summary>
         /// This is the fallback when the avatar download fails. The image is chosen by VipState, as
         /// in PopupEx_Opened: 0 is the non-member header, 1 is active membership, and anything else
         /// is expired.
