@@ -210,9 +210,9 @@ namespace RalteTec.WpfForm
             InitializeComponent();
             ConnectLayoutEvents();
             this.btnCSNumber.Visibility = Visibility.Hidden;
+            BrowserTabs = new ObservableCollection<BrowserTabViewModel>();
             this.DataContext = this;
             InitTagTitleConfigDictionary();
-            BrowserTabs = new ObservableCollection<BrowserTabViewModel>();
             this.CommandBindings.Add(new CommandBinding(ApplicationCommands.New, OpenNewTabHander));
             this.CommandBindings.Add(new CommandBinding(ApplicationCommands.Close, CloseTabHander));
             this.CommandBindings.Add(

@@ -1,7 +1,8 @@
 // Stand-in for AvalonDock's DockingManager (namespace AvalonDock), which NuGet does not serve here.
 // It shows the documents of the first document pane of its layout as tabs: the tab header holds
-// the title and a close button and opens DocumentContextMenu; the tab body is the document's
-// Content. Docking, floating and tool panes are not rebuilt.
+// the title (or DocumentHeaderTemplate applied to the document) and a close button and opens
+// DocumentContextMenu; the tab body is the document's Content. Docking, floating and tool panes
+// are not rebuilt.
 using System;
 using System.Collections.Specialized;
 using System.Linq;
@@ -58,6 +59,9 @@ namespace AvalonDock
 
         /// <summary>Opened from a tab header, with a LayoutDocumentItem of that document as DataContext.</summary>
         public ContextMenu DocumentContextMenu { get; set; }
+
+        /// <summary>Shows the document (its DataContext) in the tab header in place of its title.</summary>
+        public DataTemplate DocumentHeaderTemplate { get; set; }
 
         protected override int VisualChildrenCount => 1;
 
@@ -162,7 +166,7 @@ namespace AvalonDock
                 }
             };
             StackPanel header = new StackPanel { Orientation = Orientation.Horizontal, Background = Brushes.Transparent };
-            header.Children.Add(title);
+            header.Children.Add(DocumentHeaderTemplate == null ? (UIElement)title : new ContentPresenter { Content = content, ContentTemplate = DocumentHeaderTemplate, VerticalAlignment = VerticalAlignment.Center });
             header.Children.Add(close);
             header.ContextMenuOpening += (s, e) =>
             {

@@ -127,6 +127,30 @@ namespace RalteTec.Tests
         }
 
         [Fact]
+        public void ReAddedWorkFolderKeepsItsRowAndFiles()
+        {
+            var conn = ShippedDatabase("LocalWorkFolder.db3", DBConfig.LocalWorkFolderDB);
+            var folders = new LocalWorkFolderDBImpl();
+            // As WorkFolderManagerWindow adds a folder: the row, then its files.
+            void AddWorkFolder(string name, string path)
+            {
+                var model = new LocalWorkFolderModel { Name = name, FolderPath = path, CreateTime = DateTime.Now };
+                folders.Add(model);
+                folders.AddFolder(model);
+                new Folder().UpdateFolderAndFileBasicInfomation(path);
+            }
+            string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(Path.Combine(folder, "a.kdx"), "a");
+
+            AddWorkFolder("Work", folder);
+            AddWorkFolder("Other", Directory.CreateDirectory(folder + "-other").FullName);
+            folders.SetFolderIsInvalid(1);
+            AddWorkFolder("Work (2)", folder);
+            Assert.Equal("1 1", SqliteHelper.ExecuteScalar(conn, "select (select IsValid from LocalWorkFolder where ID = 1) || ' ' || group_concat(PathId) from LocalFile"));
+        }
+
+        [Fact]
         public void LocalFileListFiltersByNameAndTag()
         {
             var conn = WorkFolderWithTwoFiles();

@@ -10,6 +10,12 @@ namespace RalteTec.WpfForm.WPFCanvasCore
     {
         public PaletteWrapper PaletteWrapper { get; set; }
 
-        public string EditStar { get; set; }
+        private string editStar;
+
+        public string EditStar
+        {
+            get { return editStar; }
+            set { editStar = value; OnPropertyChanged(nameof(EditStar)); }
+        }
     }
 }

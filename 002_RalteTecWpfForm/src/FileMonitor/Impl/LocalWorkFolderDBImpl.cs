@@ -40,11 +40,12 @@ namespace RalteTec.WpfForm.FileMonitor.Impl
             if (CheckPathIsDuplicate(Convert.ToInt32(model.ID), model.FolderPath))
             {
                 // If the path is already recorded but disabled (IsValid 0), that row is re-enabled
-                // instead of adding a second row for the same path.
+                // instead of adding a second row for the same path. Its name is read from the row
+                // taken by its path, as the new model may carry another (e.g. "Work (2)").
                 if (CheckPathIsValid(Convert.ToInt32(model.ID), model.FolderPath) == 0)
                 {
                     Common.KDSqliteHelper.ExcuteNonQuery(sqlite_conn, "update LocalWorkFolder set IsValid=1 where Name=@Name and FolderPath=@FolderPath", new SQLiteParameter[] {
-                        Common.KDSqliteHelper.CreateInParameter("@Name",DbType.String,model.Name),
+                        Common.KDSqliteHelper.CreateInParameter("@Name",DbType.String,GetLocalWorkInfo(GetWordFolderID(model.FolderPath)).Name),
                         Common.KDSqliteHelper.CreateInParameter("@FolderPath",DbType.String,model.FolderPath),
                     });
                 }
@@ -81,10 +82,9 @@ namespace RalteTec.WpfForm.FileMonitor.Impl
 
             var sqlite_conn = Common.KDSqliteHelper.GetConnection(RalteTec.Config.DBConfig.LocalWorkFolderDB);
 
-            // This replaces the caller's model with the row that has the highest ID. It relies on
-            // the folder row for this path having been inserted just before, so every PathId below
-            // points at that row.
-            model = Common.DtConverToList.ConvertToEntity<LocalWorkFolderModel>(Common.KDSqliteHelper.ExecuteDataTable(sqlite_conn, " select * from LocalWorkFolder order by id desc limit 1 "));
+            // This replaces the caller's model with the folder's row, taken by its path, so every
+            // PathId below points at that row.
+            model = GetLocalWorkInfo(GetWordFolderID(model.FolderPath));
             var modelFileInfoList = Common.DtConverToList.DataTableToList<LocalFileModel>(Common.KDSqliteHelper.ExecuteDataTable(sqlite_conn, " select * from LocalFile "));
             var fileLocal = new LocalFileDBImpl();
 
