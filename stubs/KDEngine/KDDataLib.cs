@@ -32,9 +32,17 @@ namespace KDDataLib
         public static IntPtr ConvertKDJson2FileContent(string kdJson, int type) => type == King ? Result(0, kdJson) : NotAvailable();
         public static IntPtr ConvertFileContent2Json(string content, int type) => type == King || type == 1 ? FromDocument(content) : NotAvailable();
 
+        /// <summary>A file held by another program or read-only is not written: a failing Code.</summary>
         public static IntPtr ConvertKDJson2KDXFile(string kdJson, string path)
         {
-            File.WriteAllText(path, kdJson);
+            try
+            {
+                File.WriteAllText(path, kdJson);
+            }
+            catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
+            {
+                return Result(1);
+            }
             return Result(0);
         }
 

@@ -5,6 +5,7 @@
 // available": false, empty, or its input unchanged.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Runtime.InteropServices;
 using KDModel;
 
@@ -66,21 +67,38 @@ namespace KDCore
         static float maxScale = float.MaxValue, minScale = 0;
         static bool proof, baseLine;
 
-        static Palette Get(KDPalette* palette) => palettes[palette->Id];
+        /// <summary>No palette (null) is answered as a palette with nothing set.</summary>
+        static Palette Get(KDPalette* palette)
+        {
+            if (palette == null)
+            {
+                return new Palette();
+            }
+            lock (palettes)
+            {
+                return palettes[palette->Id];
+            }
+        }
 
         public static void InitCore(KDMatrix util) => matrixUtil = util;
 
         public static KDPalette* GeneratePalette(KDCanvas canvas, string formatJson, GKDConfigValue config, float width, float height)
         {
             KDPalette* palette = (KDPalette*)Marshal.AllocHGlobal(sizeof(KDPalette));
-            palette->Id = ++lastId;
-            palettes[palette->Id] = new Palette { Canvas = canvas, Format = formatJson, ForwardFormat = formatJson, Config = config };
+            lock (palettes)
+            {
+                palette->Id = ++lastId;
+                palettes[palette->Id] = new Palette { Canvas = canvas, Format = formatJson, ForwardFormat = formatJson, Config = config };
+            }
             return palette;
         }
 
         public static void DeletePalette(KDPalette* palette)
         {
-            palettes.Remove(palette->Id);
+            lock (palettes)
+            {
+                palettes.Remove(palette->Id);
+            }
             Marshal.FreeHGlobal((IntPtr)palette);
         }
 
@@ -108,10 +126,13 @@ namespace KDCore
 
         public static void DetachClient(KDPalette* palette)
         {
-            if (palettes.TryGetValue(palette->Id, out Palette p))
+            lock (palettes)
             {
-                p.Canvas = null;
-                p.CallBack = null;
+                if (palettes.TryGetValue(palette->Id, out Palette p))
+                {
+                    p.Canvas = null;
+                    p.CallBack = null;
+                }
             }
         }
 
@@ -311,8 +332,8 @@ namespace KDCore
         public static void SetPageSettings(KDPalette* palette, bool infinite, float left, float top, float right, float bottom, float smallChange) { }
         public static void OnThreadEnd(int threadId) { }
 
-        // Off-screen image palettes: no geometry, so a document that is not empty gives a blank
-        // picture of a fixed size, one element without paths; an empty one gives no picture
+        // Off-screen image palettes and SVG: no geometry, so a document that is not empty gives a
+        // blank picture of a fixed size, one element without paths; an empty one gives no picture
         static readonly KDOption* blankElement = (KDOption*)Marshal.AllocHGlobal(sizeof(KDOption));
         public static KDPalette* GenerateImagePalette(KDCanvas canvas, string formatJson, float width, float height) => GeneratePalette(canvas, formatJson, default(GKDConfigValue), width, height);
         public static KDOption*[] Draw(KDPalette* palette, string kdJson, string formatJson, out KDGraph.KRectangle frame)
@@ -327,6 +348,23 @@ namespace KDCore
             return new[] { blankElement };
         }
         public static KDOption*[] GetAllOptions(KDPalette* palette, bool limit, KDGraph.KRectangle bounds) => new KDOption*[0];
+        /// <summary>A blank SVG of the size Draw gives; for an empty document, or a file that cannot be written, false.</summary>
+        public static bool SaveSVGFile(KDPalette* palette, string filePath, bool transparency)
+        {
+            if (Draw(palette, Get(palette).Document, Get(palette).Format, out KDGraph.KRectangle frame).Length == 0)
+            {
+                return false;
+            }
+            try
+            {
+                File.WriteAllText(filePath, FormattableString.Invariant($"<svg xmlns=\"http://www.w3.org/2000/svg\" width=\"{frame.right - frame.left}\" height=\"{frame.bottom - frame.top}\"/>"));
+                return true;
+            }
+            catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
+            {
+                return false;
+            }
+        }
 
         // Not available: input by mouse, gestures and text, editing that needs geometry, chemistry
         public static bool OnTouchEvent(KDPalette* palette, int status, float x, float y, bool shift, bool ctrl, bool alt) => false;
@@ -352,7 +390,6 @@ namespace KDCore
         /// <summary>0 = RS, 1 = RSClosed, 2 = none.</summary>
         public static int FindChirlityAvailability(KDPalette* palette) => 2;
         public static void FindChirlityCallback(KDPalette* palette, string json) { }
-        public static bool SaveSVGFile(KDPalette* palette, string filePath, bool transparency) => false;
         public static bool GetAtomHPre(GAtom* atom) => false;
     }
 }

@@ -78,6 +78,15 @@ namespace RalteTec.Tests
         }
 
         [Fact]
+        public void WithEveryTabClosedTheWorkFolderQueueGetsNoFormatInsteadOfAnError()
+        {
+            CorePaletteUtil.DeletePalette(NewPalette(new RecordingCanvas()));
+            Assert.Null(RalteTecPalette.Instance);
+            // as Folder.UpdatePicAndSmiles asks for the current format
+            Assert.Null(KDPaletteUtil.GetFormatValue(""));
+        }
+
+        [Fact]
         public void EngineCallbacksReachTheUiHandlers()
         {
             var callBack = new GActionsCallBackImpl();

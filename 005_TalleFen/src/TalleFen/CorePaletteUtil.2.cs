@@ -11,7 +11,15 @@ namespace TalleFen
     /// </summary>
     public unsafe partial class CorePaletteUtil
     {
-        static KDPalette* P(string pid) => RalteTecPalette.Find(pid).Native;
+        /// <summary>
+        /// The engine palette of pid; null when there is none, which the engine answers as a
+        /// palette with nothing set.
+        /// </summary>
+        static KDPalette* P(string pid)
+        {
+            RalteTecPalette palette = RalteTecPalette.Find(pid);
+            return palette == null ? null : palette.Native;
+        }
 
         static KDGraph.KPoint ToKPoint(KDPoint point) => new KDGraph.KPoint { x = point.X, y = point.Y, z = point.Z };
 
