@@ -144,12 +144,13 @@ namespace RalteTec.WpfForm
             bool? result = new ConfirmWindow(FindResource("tmLogoutConfirm").ToString()) { Owner = this }.ShowDialog();
             if (result.HasValue && result.Value)
             {
-                // The local session is cleared first, then the login state is checked again, and
-                // then the server is told about the sign-out. After that, the mini window and the
-                // cloud file manager switch to the signed-out look.
+                // The server is told about the sign-out first, while the request still carries the
+                // session's token; then the local session is cleared and the login state checked
+                // again. After that, the mini window and the cloud file manager switch to the
+                // signed-out look.
+                UserAccountMemoryHelper.RequestLoginOut();//请求退出登录接口
                 UserAccountMemoryHelper.LoginOut();//退出
                 UserAccountMemoryHelper.CheckLoginStatus();
-                UserAccountMemoryHelper.RequestLoginOut();//请求退出登录接口
                 SetMinWindowLogoutStatus();
                 SetCloudFileManageLogoutStatus();
             }

@@ -597,9 +597,9 @@ namespace RalteTec.WpfForm
                     {
                         if (UserAccountMemoryHelper.IsLogin())
                         {
+                            UserAccountMemoryHelper.RequestLoginOut();
                             UserAccountMemoryHelper.LoginOut();
                             UserAccountMemoryHelper.CheckLoginStatus();
-                            UserAccountMemoryHelper.RequestLoginOut();
                         }
                     });
                     ShowLoginWindow();

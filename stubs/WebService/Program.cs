@@ -42,21 +42,32 @@ namespace WebService
             return listener;
         }
 
+        /// <summary>
+        /// A connection the caller drops (the program quitting with a request in flight) ends
+        /// only its own request.
+        /// </summary>
         private static void Serve(TcpClient client)
         {
             using (client)
             using (NetworkStream stream = client.GetStream())
             {
-                Request request = Request.Read(stream);
-                if (request == null)
+                try
                 {
-                    return;
+                    Request request = Request.Read(stream);
+                    if (request == null)
+                    {
+                        return;
+                    }
+                    (int status, string type, byte[] body) = Service.Answer(request);
+                    byte[] head = Encoding.ASCII.GetBytes("HTTP/1.1 " + status + (status == 200 ? " OK" : " Error") + "\r\nContent-Type: " + type +
+                        "\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n");
+                    stream.Write(head, 0, head.Length);
+                    stream.Write(body, 0, body.Length);
                 }
-                (int status, string type, byte[] body) = Service.Answer(request);
-                byte[] head = Encoding.ASCII.GetBytes("HTTP/1.1 " + status + (status == 200 ? " OK" : " Error") + "\r\nContent-Type: " + type +
-                    "\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n");
-                stream.Write(head, 0, head.Length);
-                stream.Write(body, 0, body.Length);
+                catch (IOException e)
+                {
+                    Console.WriteLine("Connection dropped: " + e.Message);
+                }
             }
         }
     }

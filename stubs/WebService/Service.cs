@@ -2,24 +2,34 @@
 // (002_RalteTecWpfForm: Logic/UserAccountLogic, PermissionManager, AppDataIniter, WorkComponyLogic,
 // FetchData/LocalFileHelper, CloudFileResultHelper, Html/common/files.js, the update check and
 // the upload helpers). Accounts, tokens and cloud file records live in memory; uploaded bytes are
-// kept as files in DataFolder beside the exe. Sign-in is plain (the "sent" codes are printed on
-// the console) and billing answers unpaid: every user gets the level of an account that has not
-// paid. Name-to-structure and image recognition can't be computed here and answer failure.
+// kept as files in DataFolder beside the exe, which may also list accounts, the country and the
+// builds on offer. Sign-in is plain (the "sent" codes are printed on the console) and billing
+// answers unpaid: every user gets the level of an account that has not paid. Name-to-structure and
+// image recognition can't be computed here and answer failure.
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using RalteTec.Common;
 using RalteTec.Config;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Security.Cryptography;
 using System.Text;
+using System.Text.RegularExpressions;
 
 namespace WebService
 {
     public static class Service
     {
         public static readonly string DataFolder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "WebServiceData");
+
+        /// <summary>
+        /// The builds on offer, named by their version ("2.1.0.exe"), and unavailable.txt, the
+        /// versions no longer allowed (one a line, as the program sends it: "2.0.0").
+        /// </summary>
+        private static readonly string UpdateFolder = Path.Combine(DataFolder, "update");
 
         /// <summary>
         /// The level of an account that has not paid, in the fields of the program's
@@ -43,7 +53,7 @@ namespace WebService
         private class User
         {
             public int id;
-            public string nickName, headImgs, sex, industry, phone, eMail, uuid, countryArea, vipExpiryTime = "";
+            public string nickName, headImgs = "", sex = "", industry = "", suffix = "", phone, eMail, uuid, countryArea, CountryName, userCode = "", userType = "", vipExpiryTime = "";
             public int VipState;
             [JsonIgnore] public string Name, Password;
             [JsonIgnore] public List<CloudFile> Files = new List<CloudFile>();
@@ -62,18 +72,20 @@ namespace WebService
         {
             [PathOf(UrlConfig.GetUDIDUrl)] = r => Ok(new { udid = Guid.NewGuid().ToString("N") }),
             [PathOf(UrlConfig.RecordAppStartWithConfig)] = Keep,
-            // The stand-in can't place a loopback address in a country; the program keeps its default.
-            [PathOf(UrlConfig.GetCountryCodeByIP)] = r => Fail(500, "unknown"),
+            // The request carries nothing to place it by but the loopback address: the country in
+            // WebServiceData/country.txt ("US"), or else the region of this machine.
+            [PathOf(UrlConfig.GetCountryCodeByIP)] = r => Ok(File.Exists(Path.Combine(DataFolder, "country.txt"))
+                ? File.ReadAllText(Path.Combine(DataFolder, "country.txt")).Trim() : RegionInfo.CurrentRegion.TwoLetterISORegionName),
             [PathOf(UrlConfig.GetApplyBgSetting)] = Permissions,
             [PathOf(UrlConfig.SendCodeNew)] = SendCode,
             [PathOf(UrlConfig.SendCode)] = SendCode,
             [PathOf(UrlConfig.ResultCodeNext)] = r => CodeMatches(r, "code") ? Ok(null) : Fail(500, L(r, "验证码错误", "Wrong verification code")),
             [PathOf(UrlConfig.Register)] = Register,
-            [PathOf(UrlConfig.UserLogin)] = r => Users.TryGetValue(r.Field("userName") ?? "", out User u) && u.Password == r.Field("password")
+            [PathOf(UrlConfig.UserLogin)] = r => Account(NameOf(r)) is User u && u.Password == r.Field("password")
                 ? Ok(new { token = NewToken(u) }) : Fail(500, L(r, "账号或密码错误", "Wrong account or password")),
             [PathOf(UrlConfig.ForgetPassword)] = r =>
             {
-                if (!CodeMatches(r, "smsCode") || !Users.TryGetValue(r.Field("userName"), out User u))
+                if (!CodeMatches(r, "smsCode") || !(Account(NameOf(r)) is User u))
                 {
                     return Fail(500, L(r, "验证码错误", "Wrong verification code"));
                 }
@@ -110,9 +122,12 @@ namespace WebService
             [PathOf(UrlConfig.CloudFileRenameUrl)] = r => Signed(r, u => Edit(r, u, f => (f.fileName, f.fileExtension) = (r.Field("FileName"), r.Field("FileExtension")))),
             [PathOf(UrlConfig.SetMarksListUrl)] = r => Signed(r, u => Edit(r, u, f => f.marksArray = r.Json["Marks"].Values<string>().ToList())),
             [PathOf(UrlConfig.DeleteCloudFileUrl)] = r => Signed(r, u => Edit(r, u, f => u.Files.Remove(f))),
-            [PathOf(UrlConfig.CheckVersionIsNotAvailable)] = r => Ok(new { checkResult = false }),
-            // No build newer than the one asking.
-            [PathOf(UrlConfig.WindowUpdateUrl)] = r => Ok(new { versionCode = r.Header("appVersion"), fileUrl = "" }),
+            [PathOf(UrlConfig.CheckVersionIsNotAvailable)] = r => File.Exists(Path.Combine(UpdateFolder, "unavailable.txt"))
+                && File.ReadAllLines(Path.Combine(UpdateFolder, "unavailable.txt")).Any(v => v.Trim() == r.Header("appVersion"))
+                ? new { code = 200, data = new { checkResult = true }, message = L(r, "此版本已停止使用，请安装新版本", "This version is no longer available; please install the new one") }
+                : Ok(new { checkResult = false }),
+            [PathOf(UrlConfig.WindowUpdateUrl)] = Newest,
+            ["/Service/Update/File"] = r => File.ReadAllBytes(Path.Combine(UpdateFolder, Path.GetFileName(r.Query("name")))),
             [PathOf(UrlConfig.PostErrorLogUrl)] = Keep,
             [PathOf(UrlConfig.Name2Struct)] = r => Fail(500, L(r, "无法解析该名称", "The name can't be converted here")),
             [PathOf(UrlConfig.UploadAppUnrecognisedImage)] = Keep,
@@ -186,11 +201,42 @@ namespace WebService
             return Ok(AESUtils.Encrypt(AESUtils.Encrypt(JsonConvert.SerializeObject(Unpaid), key), key));
         }
 
+        /// <summary>
+        /// The user name without the area code that the phone register and reset pages put before
+        /// it ("86-13800000000"); the other calls send the number alone.
+        /// </summary>
+        private static string NameOf(Request r) => Regex.Replace(r.Field("userName") ?? "", @"^\d+-(\d+)$", "$1");
+
+        /// <summary>
+        /// The user of that name: one made here, or one listed in WebServiceData/accounts.json
+        /// (<c>{"user name": {"password": "as typed", "country": "US"}}</c>), kept from then on.
+        /// </summary>
+        private static User Account(string name)
+        {
+            string path = Path.Combine(DataFolder, "accounts.json");
+            JToken listed = !Users.ContainsKey(name) && File.Exists(path) ? JObject.Parse(File.ReadAllText(path))[name] : null;
+            if (listed != null)
+            {
+                string password = Convert.ToBase64String(SHA256.Create().ComputeHash(Encoding.UTF8.GetBytes((string)listed["password"])));
+                NewUser(name, password, (string)listed["country"], name.Contains("@"), "");
+            }
+            return Users.TryGetValue(name, out User user) ? user : null;
+        }
+
+        private static User NewUser(string name, string password, string country, bool email, string suffix)
+        {
+            return Users[name] = new User
+            {
+                id = ++lastId, Name = name, Password = password, nickName = name, uuid = Guid.NewGuid().ToString("N"),
+                phone = email ? "" : name, eMail = email ? name : "", suffix = suffix, countryArea = country, CountryName = new RegionInfo(country).EnglishName,
+            };
+        }
+
         private static object SendCode(Request r)
         {
-            string name = r.Field("userName") ?? "";
+            string name = NameOf(r);
             bool register = r.Field("wayType") == "0";
-            if (register == Users.ContainsKey(name))
+            if (register == (Account(name) != null))
             {
                 return Fail(500, register ? L(r, "该账号已注册", "This account is already registered") : L(r, "该账号未注册", "This account is not registered"));
             }
@@ -199,22 +245,37 @@ namespace WebService
             return Ok(null);
         }
 
-        private static bool CodeMatches(Request r, string field) => Codes.TryGetValue(r.Field("userName") ?? "", out string code) && code == r.Field(field);
+        private static bool CodeMatches(Request r, string field) => Codes.TryGetValue(NameOf(r), out string code) && code == r.Field(field);
 
         private static object Register(Request r)
         {
-            string name = r.Field("userName");
-            if (!CodeMatches(r, "smsCode") || Users.ContainsKey(name))
+            string name = NameOf(r);
+            if (!CodeMatches(r, "smsCode") || Account(name) != null)
             {
                 return Fail(500, L(r, "验证码错误", "Wrong verification code"));
             }
-            bool email = r.Field("regType") == "email";
-            var user = Users[name] = new User
-            {
-                id = ++lastId, Name = name, Password = r.Field("password"), nickName = name, uuid = Guid.NewGuid().ToString("N"),
-                phone = email ? "" : name, eMail = email ? name : "", countryArea = r.Field("CountryArea"),
-            };
+            User user = NewUser(name, r.Field("password"), r.Field("CountryArea"), r.Field("regType") == "email", Regex.Match(r.Field("userName"), @"^(\d+)-\d+$").Groups[1].Value);
             return Ok(new { token = NewToken(user), accountResume = 0 });
+        }
+
+        /// <summary>
+        /// The newest build in UpdateFolder, with a URL here to fetch it and its MD5; with none, the
+        /// version of the one asking, so no update is offered.
+        /// </summary>
+        private static object Newest(Request r)
+        {
+            string build = Directory.Exists(UpdateFolder) ? Directory.GetFiles(UpdateFolder, "*.exe")
+                .Where(f => Version.TryParse(Path.GetFileNameWithoutExtension(f), out _)).OrderBy(f => new Version(Path.GetFileNameWithoutExtension(f))).LastOrDefault() : null;
+            if (build == null)
+            {
+                return Ok(new { versionCode = r.Header("appVersion"), fileUrl = "" });
+            }
+            return Ok(new
+            {
+                versionCode = Path.GetFileNameWithoutExtension(build),
+                fileUrl = UrlConfig.RalteTecAPPWebApiUrl + "/Service/Update/File?name=" + Uri.EscapeDataString(Path.GetFileName(build)),
+                FileMD5 = BitConverter.ToString(MD5.Create().ComputeHash(File.ReadAllBytes(build))).Replace("-", "").ToLowerInvariant(),
+            });
         }
 
         /// <summary>

@@ -31,16 +31,17 @@ namespace RalteTec.Tests
         }
 
         /// <summary>
-        /// Registers a new phone account with the code the stand-in prints; Register keeps its token.
+        /// Registers a new phone account with the code the stand-in prints, under the name the
+        /// register page gives it ("86-13800000000"); Register keeps its token.
         /// </summary>
         private static async Task<string> SignUp()
         {
-            string phone = "1" + Guid.NewGuid().ToString("N").Substring(0, 10);
+            string phone = "1" + ((uint)Guid.NewGuid().GetHashCode()).ToString("D10");
             var console = new StringWriter();
             Console.SetOut(console);
             Assert.True((await GetSendCodeNew(SendType.PHONE, WayType.REGISTER, phone, "86", "", "", "", "")).Item2.IsOk());
             string code = Regex.Match(console.ToString(), phone + @": (\d+)").Groups[1].Value;
-            Assert.True((await Register(RegType.PHONE, phone, "secret", code, "CN")).Item2.IsOk());
+            Assert.True((await Register(RegType.PHONE, "86-" + phone, "secret", code, "CN")).Item2.IsOk());
             return phone;
         }
 
@@ -49,15 +50,18 @@ namespace RalteTec.Tests
         {
             LogicTests.SystemConfigDatabase();
             APPUtils.SaveUUID(Guid.NewGuid().ToString("N"));
-            string phone = await SignUp();
+            // An account listed in the stand-in's accounts file.
+            string mail = Guid.NewGuid().ToString("N") + "@lab.example";
+            Directory.CreateDirectory(WebService.Service.DataFolder);
+            File.WriteAllText(Path.Combine(WebService.Service.DataFolder, "accounts.json"), "{\"" + mail + "\": {\"password\": \"secret\", \"country\": \"US\"}}");
 
-            var (_, wrong) = await Login(LoginType.PHONE, phone, "wrong", "86");
+            var (_, wrong) = await Login(LoginType.EMAIL, mail, "wrong", "");
             Assert.False(wrong.IsOk());
             Assert.NotEmpty(wrong.Message);
-            Assert.True((await Login(LoginType.PHONE, phone, "secret", "86")).Item2.IsOk());
+            Assert.True((await Login(LoginType.EMAIL, mail, "secret", "")).Item2.IsOk());
             PermissionManager.ClearLoginStatusConfig();
             Assert.True((await GetUserInfo()).Item2.IsOk());
-            Assert.Equal(phone, UserAccountMemoryHelper.GetUserAccount().phone);
+            Assert.Equal(mail, UserAccountMemoryHelper.GetUserAccount().eMail);
 
             // GetUserInfo asks for the level; the unpaid one (decoded with this device's key) puts
             // the watermark on exports, which the program's own defaults do not.

@@ -246,9 +246,9 @@ namespace RalteTec.WpfForm.UserControls
                             // either way.
                             if (UserAccountMemoryHelper.IsLogin())
                             {
+                                UserAccountMemoryHelper.RequestLoginOut();
                                 UserAccountMemoryHelper.LoginOut();
                                 UserAccountMemoryHelper.CheckLoginStatus();
-                                UserAccountMemoryHelper.RequestLoginOut();
                             }
                         });
                         var dat = (BrowserTabViewModel)DataContext;
