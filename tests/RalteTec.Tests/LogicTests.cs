@@ -94,7 +94,7 @@ namespace RalteTec.Tests
 
             File.Delete(Path.Combine(folder, "b.mol"));
             new Folder().UpdateFolderAndFileBasicInfomation(folder);
-            Assert.Equal("a.kdx", SqliteHelper.ExecuteScalar(conn, "select FileName from LocalFile where IsRecycle = 1"));
+            Assert.Equal("a.kdx", SqliteHelper.ExecuteScalar(conn, "select group_concat(FileName) from LocalFile where IsRecycle = 1"));
             Assert.Equal(1L, folders.GetNoAll().Single().FileCount);
         }
 

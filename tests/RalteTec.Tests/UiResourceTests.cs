@@ -10,6 +10,7 @@ namespace RalteTec.Tests
     /// <summary>
     /// The windows look their texts up by key (FindResource, DynamicResource) in the language
     /// dictionary that ApplicationStatus merges; a key missing there throws or shows nothing.
+    /// A StringKeyID constant is its own key.
     /// </summary>
     public class UiResourceTests
     {
@@ -43,9 +44,9 @@ namespace RalteTec.Tests
             var used = new HashSet<string>();
             foreach (string cs in Directory.GetFiles(Path.Combine(form, "src"), "*.cs", SearchOption.AllDirectories))
             {
-                foreach (Match m in Regex.Matches(File.ReadAllText(cs), "FindResource\\(\"([^\"]+)\"\\)"))
+                foreach (Match m in Regex.Matches(File.ReadAllText(cs), "FindResource\\((?:\\(object\\))?\"([^\"]+)\"\\)|StringKeyID\\.(\\w+)"))
                 {
-                    used.Add(m.Groups[1].Value);
+                    used.Add(m.Groups[1].Success ? m.Groups[1].Value : m.Groups[2].Value);
                 }
             }
             foreach (string xaml in Directory.GetFiles(Path.Combine(form, "src"), "*.xaml", SearchOption.AllDirectories))

@@ -91,6 +91,7 @@ namespace RalteTec.Tests
             Assert.Equal(200, (await LocalFileHelper.HttpSingleBackup(FileBackupMode.Overwrite, file, "Lab-a.kdx")).Item2.Code);
             Assert.Equal(200, (await LocalFileHelper.HttpSingleBackup(FileBackupMode.Overwrite, file, "Lab-a.kdx")).Item2.Code);
             Assert.Equal(1, (await LocalFileHelper.CheckRepeatByFileNameUrl("Lab-a.kdx")).Item3.IsRepeat);
+            Assert.Equal(0, (await LocalFileHelper.CheckRepeatByFileNameUrl("Lab-a(2).kdx")).Item3.IsRepeat);
             Assert.Equal(200, (await LocalFileHelper.HttpSingleBackup(FileBackupMode.AutoReName, file, "Lab-a.kdx")).Item2.Code);
             Assert.Equal(1, (await LocalFileHelper.CheckRepeatByFileNameUrl("Lab-a(2).kdx")).Item3.IsRepeat);
         }
