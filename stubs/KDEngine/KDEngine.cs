@@ -351,7 +351,8 @@ namespace KDCore
         /// <summary>A blank SVG of the size Draw gives; for an empty document, or a file that cannot be written, false.</summary>
         public static bool SaveSVGFile(KDPalette* palette, string filePath, bool transparency)
         {
-            if (Draw(palette, Get(palette).Document, Get(palette).Format, out KDGraph.KRectangle frame).Length == 0)
+            Palette p = Get(palette);
+            if (Draw(palette, p.Document, p.Format, out KDGraph.KRectangle frame).Length == 0)
             {
                 return false;
             }
