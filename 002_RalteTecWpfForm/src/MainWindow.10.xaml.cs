@@ -852,8 +852,10 @@ namespace RalteTec.WpfForm
 
         /// <summary>
         /// arg2 is the square's Tag, a 0-based index: square 0 holds row 1. It clears the stored
-        /// image and file of that row and empties the palette, but only when the row exists in the
-        /// table. The in-memory model is changed too, because it is the same object.
+        /// image and file of that row and its picture, but only when the row exists in the table.
+        /// The in-memory model is changed too, because it is the same object. The palette is
+        /// emptied only when it shows that row: emptying it auto-saves the shown template as
+        /// deleted.
         /// </summary>
         private void ListView_DeleteMenuButton(KDTempSectionModel arg1, int arg2)
         {
@@ -863,9 +865,13 @@ namespace RalteTec.WpfForm
             {
                 model.base64String = "";
                 model.kdxFileBytes = "";
+                model.Logo = null;
                 tableHandler.UpdateTemplateModel(model);
-                // 清空画板
-                KDPaletteUtil.Clear("");
+                if (model == CurrentTemplateModel)
+                {
+                    // 清空画板
+                    KDPaletteUtil.Clear("");
+                }
             }
         }
 

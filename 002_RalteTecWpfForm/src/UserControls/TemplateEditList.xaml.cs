@@ -18,7 +18,7 @@ namespace RalteTec.WpfForm.UserControls
     public partial class TemplateEditList : UserControl
     {
         /// <summary>
-        /// Slot whose thumbnail ChangeCurrentData and the delete menu repaint; TemplateButton_Click
+        /// Slot whose thumbnail ChangeCurrentData repaints; TemplateButton_Click
         /// dereferences it, so ChangeData must run first to set it.
         /// </summary>
         private GElementButton currentBtn;
@@ -65,8 +65,8 @@ namespace RalteTec.WpfForm.UserControls
         }
 
         /// <summary>
-        /// Reports the deleted slot index from the menu item's Tag, but repaints currentBtn, which
-        /// may differ from the right-clicked slot.
+        /// Reports the deleted slot index from the menu item's Tag and repaints the right-clicked
+        /// slot, the menu's PlacementTarget, with the add icon.
         /// </summary>
         private void DeleteMenu_Click(object sender, RoutedEventArgs e)
         {
@@ -77,7 +77,8 @@ namespace RalteTec.WpfForm.UserControls
                 // is set as a non-string.
                 var tagValue = int.Parse((string)currentItem.Tag);
                 DeleteMenuButton?.Invoke(currentSectionModel,tagValue);
-                StackPanel spChildContent = currentBtn.Content as StackPanel;
+                GElementButton clickedBtn = ((ContextMenu)currentItem.Parent).PlacementTarget as GElementButton;
+                StackPanel spChildContent = clickedBtn.Content as StackPanel;
                 if (spChildContent == null)
                 {
                     return;

@@ -162,6 +162,14 @@ namespace RalteTec.WpfForm.UserControls
                 this.TabContextMenu.IsOpen = true;
 			}
 		}
+
+		/// <summary>
+		/// A chosen entry closes the menu; its Command then reaches the binding in MainWindow.
+		/// </summary>
+		private void TabMenuItem_Click( object sender , RoutedEventArgs e )
+		{
+			this.TabContextMenu.IsOpen = false;
+		}
 	}
 
 	public class WorkStationTabPanel : TabPanel
