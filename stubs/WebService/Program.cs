@@ -43,8 +43,8 @@ namespace WebService
         }
 
         /// <summary>
-        /// A connection the caller drops (the program quitting with a request in flight) ends
-        /// only its own request.
+        /// A connection the caller drops (the program quitting with a request in flight), or a
+        /// request that can't be read (cut in its headers, no Host), ends only its own request.
         /// </summary>
         private static void Serve(TcpClient client)
         {
@@ -64,9 +64,9 @@ namespace WebService
                     stream.Write(head, 0, head.Length);
                     stream.Write(body, 0, body.Length);
                 }
-                catch (IOException e)
+                catch (Exception e)
                 {
-                    Console.WriteLine("Connection dropped: " + e.Message);
+                    Console.WriteLine("Request ended: " + e.Message);
                 }
             }
         }

@@ -62,6 +62,7 @@ namespace WebService
         private class CloudFile
         {
             public string id, fileName, fileExtension, modifyTime, smiles, thumbnailOSSID;
+            public long fileLength;
             public List<string> marksArray = new List<string>();
             [JsonIgnore] public string Oss;
         }
@@ -299,6 +300,7 @@ namespace WebService
                 u.Files.Add(file = new CloudFile { id = (++lastId).ToString(), fileName = name, fileExtension = ext });
             }
             file.Oss = Store(r.Parts["oss"].Data);
+            file.fileLength = r.Parts["oss"].Data.Length;
             file.thumbnailOSSID = r.Parts.ContainsKey("smallpic") ? Store(r.Parts["smallpic"].Data) : null;
             file.smiles = r.Field("filesmiles");
             file.modifyTime = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
