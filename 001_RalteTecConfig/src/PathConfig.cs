@@ -359,7 +359,7 @@ namespace RalteTec.Config
                 }
                 else
                 {
-                    newUrlList.Add(HttpUtility.UrlEncode(tempUrl));
+                    newUrlList.Add(HttpUtility.UrlEncode(tempUrl).Replace("+", "%20"));
                 }
             }
             url = string.Join("/", newUrlList);
