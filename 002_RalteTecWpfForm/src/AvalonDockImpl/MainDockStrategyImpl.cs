@@ -17,8 +17,8 @@ namespace RalteTec.WpfForm.AvalonDockImpl
         }
 
         /// <summary>
-        /// Returning false refuses the pane whenever the top side strip is visible, so tool panes
-        /// cannot cover it.
+        /// Returning true keeps the pane out whenever the top side strip is visible, so tool panes
+        /// cannot cover it; otherwise false lets the manager place it.
         /// </summary>
         public bool BeforeInsertAnchorable(LayoutRoot layout, LayoutAnchorable anchorableToShow, ILayoutContainer destinationContainer)
         {
@@ -26,18 +26,18 @@ namespace RalteTec.WpfForm.AvalonDockImpl
             // 避免遮挡
             if (layout.TopSide.IsVisible)
             {
-                return false;
+                return true;
             }
-            return true;
+            return false;
         }
 
         /// <summary>
-        /// Always accepted, so documents always go to the main area.
+        /// Returns false, so the manager always puts documents in the main area.
         /// </summary>
         public bool BeforeInsertDocument(LayoutRoot layout, LayoutDocument anchorableToShow, ILayoutContainer destinationContainer)
         {
             // 文档放在主界面
-            return true;
+            return false;
         }
     }
 }
