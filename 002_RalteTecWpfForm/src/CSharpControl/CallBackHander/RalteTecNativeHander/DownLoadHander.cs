@@ -232,16 +232,16 @@ namespace RalteTec.WpfForm.CSharpControl.CallBackHander.RalteTecNativeHander
         }
 
         /// <summary>
-        /// The third argument is written as {total,current}, with both numbers placed directly in
-        /// the script text.
+        /// The third argument is written as {total:...,current:...}, with both numbers placed
+        /// directly in the script text.
         /// </summary>
         private void progress(string taskId, long total, long current)
         {
             var builder = new StringBuilder();
             builder.Append("kd").Append(".").Append("callbackStatusData").Append("(")
                 .Append("'" + System.Web.HttpUtility.JavaScriptStringEncode(taskId) + "'").Append(",")
-                .Append("'complete'").Append(",")
-                .Append("{" + total + "," + current + "}").Append(")");
+                .Append("'progress'").Append(",")
+                .Append("{total:" + total + ",current:" + current + "}").Append(")");
             var result = builder.ToString();
             try
             {
