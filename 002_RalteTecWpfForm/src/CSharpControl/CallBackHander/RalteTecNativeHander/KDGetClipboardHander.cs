@@ -30,7 +30,8 @@ namespace RalteTec.WpfForm.CSharpControl.CallBackHander.RalteTecNativeHander
 
                 string serverJsUrl = "kd.callbackData";
                 backJson = Regex.Escape(backJson).Replace("'", "\\'");
-                string serverJS = serverJsUrl + "(" + "'" + param + "'" + "," + "'" + backJson + "'" + ")";
+                string safeParam = Regex.Escape(param ?? "").Replace("'", "\\'");
+                string serverJS = serverJsUrl + "(" + "'" + safeParam + "'" + "," + "'" + backJson + "'" + ")";
                 try
                 {
                     CefSharp.WebBrowserExtensions.ExecuteScriptAsync(webBrowser, serverJS);
