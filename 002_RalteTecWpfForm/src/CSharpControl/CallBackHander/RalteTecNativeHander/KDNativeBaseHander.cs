@@ -81,8 +81,8 @@ namespace RalteTec.WpfForm.CSharpControl.CallBackHander.RalteTecNativeHander
             jsBuilder.Append("kd").Append(".").Append("callbackStatusData")
                      .Append("(")
                      .Append("'" + taskId + "'").Append(",")
-                     .Append("'complete'").Append(",")
-                     .Append("{"+ total.ToString()+","+current.ToString() +"}")
+                     .Append("'progress'").Append(",")
+                     .Append("{total:"+ total.ToString()+",current:"+current.ToString() +"}")
                      .Append(")");
             String backJsonResutl = jsBuilder.ToString();
             try
