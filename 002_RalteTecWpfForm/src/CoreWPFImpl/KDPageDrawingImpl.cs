@@ -205,7 +205,7 @@ namespace RalteTec.WpfForm.CoreWPFImpl
             BottomScrollBar.SmallChange = smallChange;
             // The remembered value must match the value just set. Otherwise the next Scroll event
             // would translate by the whole difference from a stale position.
-            oldBottomBarValue = (float)value;
+            oldBottomBarValue = (float)BottomScrollBar.Value;
 
             var hSzie = (float)bgBounds.Height;
             dif = hSzie - (pointRB.Y - pointLT.Y);
@@ -220,7 +220,7 @@ namespace RalteTec.WpfForm.CoreWPFImpl
             this.RightScrollBar.Value = hValue;
 
             this.RightScrollBar.SmallChange = smallChange;
-            oldRightBarValue = (float)hValue;
+            oldRightBarValue = (float)this.RightScrollBar.Value;
 
         }
         //设置调色板页位置应在最外层
