@@ -580,7 +580,7 @@ namespace RalteTec.WpfForm.CoreWPFImpl
         public override KDRectangle MeasureTextBounds(KDOptionCLR opts)
         {
             float x = 0, y = 0, width = 0, height = 0;
-            if (opts.Shape.Count > 0)
+            if (opts.Paths.Count > 0)
             {
                 var shape = opts.Paths[0];
                 if (shape.PathType == KDPathType.TEXT_PATH)
