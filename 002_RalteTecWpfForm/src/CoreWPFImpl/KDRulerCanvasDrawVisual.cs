@@ -20,7 +20,7 @@ namespace RalteTec.WpfForm.CoreWPFImpl
 
         private readonly KDDrawingCanvas drawVisualContainerCanvas;
 
-        private readonly System.Drawing.Drawing2D.Matrix currentMatrix;
+        private readonly System.Drawing.Drawing2D.Matrix currentMatrix = new System.Drawing.Drawing2D.Matrix();
 
         private readonly DrawingVisual rulerlineDrawVisual;
         private DrawingContext rulerlineDrawContext;
