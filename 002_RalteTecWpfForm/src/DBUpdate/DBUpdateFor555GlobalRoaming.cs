@@ -20,7 +20,12 @@ namespace RalteTec.WpfForm.DBUpdate
             bool bNeedAdd = false;
             // The table name is joined into the SQL text, so only fixed table names from code
             // should reach this method.
-            var tableColumns = new SQLiteCommand("select * from " + tableName + " limit 1", sqliteConn).ExecuteReader().GetSchemaTable().AsEnumerable()
+            DataTable schemaTable;
+            using (var reader = new SQLiteCommand("select * from " + tableName + " limit 1", sqliteConn).ExecuteReader())
+            {
+                schemaTable = reader.GetSchemaTable();
+            }
+            var tableColumns = schemaTable.AsEnumerable()
                                                                           .Select(col => { return new { ColumnName = col.ItemArray[0].ToString() }; });
             var firstOrDefault = tableColumns.FirstOrDefault(col => { return col.ColumnName == columnName; });
             if (firstOrDefault == null || string.IsNullOrEmpty(firstOrDefault.ColumnName))
@@ -97,16 +102,17 @@ namespace RalteTec.WpfForm.DBUpdate
         {
             // Empties the table and resets its autoincrement counter, so the reloaded rows get ids
             // numbered from 1 again.
+            var tran = KDSqliteHelper.GetTransaction(destinationConn);
             using (var cmd = new SQLiteCommand("delete from " + tableName + ";" +
                                                             "update sqlite_sequence set seq=0 where name=@TableName;", destinationConn))
             {
+                cmd.Transaction = tran;
                 cmd.Parameters.Add(KDSqliteHelper.CreateInParameter("@TableName", DbType.String, tableName));
                 cmd.ExecuteNonQuery();
             }
 
-            // All inserts share one transaction and are committed together at the end. The delete
-            // above runs outside it, so it is not undone if an insert fails.
-            var tran = KDSqliteHelper.GetTransaction(destinationConn);
+            // All inserts share one transaction with the delete above and are committed together
+            // at the end, so the delete is undone if an insert fails.
             foreach (DataRow dr in sourceTable.Rows)
             {
                 using (var cmd = new SQLiteCommand(destinationSqlString, destinationConn))
