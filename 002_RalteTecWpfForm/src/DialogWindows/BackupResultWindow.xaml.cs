@@ -48,8 +48,8 @@ namespace RalteTec.WpfForm.DialogWindows
         private readonly List<FailedBackupFileItemModel> failBackupFileList = new List<FailedBackupFileItemModel>();
 
         /// <summary>
-        /// Shared by every retry for the window's life: once a background failure cancels it, later
-        /// retries are started with an already cancelled token.
+        /// Shared by every retry for the window's life; a background failure leaves it uncancelled,
+        /// so a later retry still starts.
         /// </summary>
         private readonly CancellationTokenSource cancelTokenSource = new CancellationTokenSource();
         /// <summary>
@@ -249,7 +249,13 @@ namespace RalteTec.WpfForm.DialogWindows
                 catch (Exception exception)
                 {
                     KDLogger.RalteTecLogger.Error(exception.Message);
-                    cancelTokenSource.Cancel();
+                    this.Dispatcher.Invoke(() =>
+                    {
+                        this.FolderListDataGrid.IsEnabled = true;
+                        this.btnRetry.IsEnabled = true;
+                        this.btnCancel.IsEnabled = true;
+                        this.btnClose.IsEnabled = true;
+                    });
                 }
             }, cancelTokenSource.Token);
 
@@ -305,7 +311,7 @@ namespace RalteTec.WpfForm.DialogWindows
                         // handled so progress reaches the selected total.
                         if (!ChemCommonHelpTool.CheckChemFileIsCorrect(System.IO.Path.Combine(failFileItem.BackupFileItem.FileFolderPath, failFileItem.BackupFileItem.FileName), false))
                         {
-                            failFileItem.ErrorMessage = this.FindResource("backupFileError") as string;
+                            failFileItem.ErrorMessage = this.Dispatcher.Invoke(() => this.FindResource("backupFileError") as string);
                             this.Dispatcher.Invoke(() =>
                             {
                                 ProgessChanged?.Invoke(null, new BackupProgressChangeEventArgs(++backupedFileCount));
@@ -391,7 +397,7 @@ namespace RalteTec.WpfForm.DialogWindows
                     {
                         if (failBackupFileList[i].BackupFileItem.FileId == item.FileId)
                         {
-                            failBackupFileList[i].ErrorMessage = FindResource("cloudOperateBackupEnd") as string;
+                            failBackupFileList[i].ErrorMessage = this.Dispatcher.Invoke(() => FindResource("cloudOperateBackupEnd") as string);
                             failBackupFileList[i].IsBackupSuccess = true;
                             failBackupFileList[i].BackupMode = backupMode;
                         }
@@ -418,7 +424,7 @@ namespace RalteTec.WpfForm.DialogWindows
         /// </summary>
         private async Task<(bool result, bool isServerError, string errorMessage)> FileBackupThenReturnStatus(string fileIdString, string newFileNameWithWorkFolder, FileBackupMode backupMode, ProgressMessageHandler msgHandler = null)
         {
-            String errorMessage = this.FindResource("cloudOperateUnknownError") as string;
+            String errorMessage = this.Dispatcher.Invoke(() => this.FindResource("cloudOperateUnknownError") as string);
             var isServerError = false;
             bool result;
             // Names longer than the cloud limit are turned down before any request is made.
@@ -434,7 +440,7 @@ namespace RalteTec.WpfForm.DialogWindows
                 }
                 catch (Exception exception)
                 {
-                    errorMessage = this.FindResource("loginStatusServerError") as string;
+                    errorMessage = this.Dispatcher.Invoke(() => this.FindResource("loginStatusServerError") as string);
                     KDLogger.RalteTecLogger.Error(exception.Message);
                 }
 
@@ -461,7 +467,7 @@ namespace RalteTec.WpfForm.DialogWindows
             else
             {
                 result = false;
-                errorMessage = string.Format(this.FindResource("cloudBackupFileLengthToLong") as string, FileManageLimitDataConfig.BackupToCloudFileNameMaxLength);
+                errorMessage = string.Format(this.Dispatcher.Invoke(() => this.FindResource("cloudBackupFileLengthToLong") as string), FileManageLimitDataConfig.BackupToCloudFileNameMaxLength);
             }
             return (result, isServerError, errorMessage);
         }
