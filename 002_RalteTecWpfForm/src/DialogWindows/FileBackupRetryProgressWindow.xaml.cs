@@ -137,7 +137,10 @@ namespace RalteTec.WpfForm.DialogWindows
                 try
                 {
                     await FileBackupProcess(fileItem, fileName, FileBackupMode.Overwrite);
-                    backupSuccessFileList.Add(fileItem);
+                    if (fileItem.BackupState == 0)
+                    {
+                        backupSuccessFileList.Add(fileItem);
+                    }
                 }
                 catch (Exception e)
                 {
@@ -195,7 +198,9 @@ namespace RalteTec.WpfForm.DialogWindows
             // later file as failed.
             if (string.IsNullOrWhiteSpace(UserAccountMemoryHelper.GetToken()))
             {
-                throw new Exception((string)FindResource("backupFileUserDisConnectedBackupTerminated"));
+                string disconnectedMessage = (string)FindResource("backupFileUserDisConnectedBackupTerminated");
+                AddBackupFailFileToList(item, disconnectedMessage);
+                throw new Exception(disconnectedMessage);
             }
             if (backupMode != FileBackupMode.Ignore)
             {
@@ -433,7 +438,10 @@ namespace RalteTec.WpfForm.DialogWindows
                         try
                         {
                             await FileBackupProcess(cell.item, itemFileName, cell.mode);
-                            backupSuccessFileList.Add(cell.item);
+                            if (cell.mode == FileBackupMode.Ignore || cell.item.BackupState == 0)
+                            {
+                                backupSuccessFileList.Add(cell.item);
+                            }
                         }
                         catch (Exception e)
                         {
