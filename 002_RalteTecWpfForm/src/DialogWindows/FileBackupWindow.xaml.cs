@@ -123,8 +123,8 @@ namespace RalteTec.WpfForm.DialogWindows
         private void BackupLocalFile()
         {
             // StartNew with an async lambda hands back a Task that wraps the inner one, so nothing
-            // outside ever observes failures. Every exception is handled inside the lambda. The
-            // token only stops the work if it is cancelled before the task starts.
+            // outside ever observes failures. Every exception is handled inside the lambda. Given
+            // here, the token only stops a task not yet started; the loops check it after each file.
             Task.Factory.StartNew(async () =>
             {
                 try
@@ -214,6 +214,11 @@ namespace RalteTec.WpfForm.DialogWindows
                 {
                     this.backupAutoHandler.WaitOne();
                 }
+                // A stop confirmed in the close dialog ends the loop here.
+                if (this.cancelTokenSource.IsCancellationRequested)
+                {
+                    return;
+                }
             }
             int repeatFileCount = this.nameRepeatedBackupFileList.Count;
             // After an error, conflicts are not offered to the user. The result window then lists
@@ -256,6 +261,7 @@ namespace RalteTec.WpfForm.DialogWindows
             // the rest.
             if (string.IsNullOrWhiteSpace(UserAccountMemoryHelper.GetToken()))
             {
+                this.AddBackupFailFileToList(item, (string)this.FindResource("backupFileUserDisConnectedBackupTerminated"));
                 throw new Exception((string)this.FindResource("backupFileUserDisConnectedBackupTerminated"));
             }
 
@@ -503,6 +509,10 @@ namespace RalteTec.WpfForm.DialogWindows
                         {
                             this.backupAutoHandler.WaitOne();
                         }
+                        if (this.cancelTokenSource.IsCancellationRequested)
+                        {
+                            return;
+                        }
                     }
                     else
                     {
@@ -547,6 +557,11 @@ namespace RalteTec.WpfForm.DialogWindows
         /// </summary>
         private void ShowFileDealResultWindow()
         {
+            // After a confirmed stop the termination result has been shown instead.
+            if (this.cancelTokenSource.IsCancellationRequested)
+            {
+                return;
+            }
             //UI线程开始处理关闭UI窗口
             this.Dispatcher.Invoke(DispatcherPriority.Background, new Action(() =>
             {
@@ -711,11 +726,13 @@ namespace RalteTec.WpfForm.DialogWindows
         /// <param name="e">事件</param>
         private void ExistBackup(System.ComponentModel.CancelEventArgs e)
         {
-            // Cancelling the token and closing the event stops further waiting. The IsClosed
-            // checks elsewhere depend on this Close.
+            // Cancelling the token, releasing a blocked loop and closing the event stops further
+            // waiting. The IsClosed checks elsewhere depend on this Close.
             this.cancelTokenSource.Cancel();
+            this.processPause = false;
             if (!this.backupAutoHandler.SafeWaitHandle.IsClosed)
             {
+                this.backupAutoHandler.Set();
                 this.backupAutoHandler.Close();
             }
             // Only an interrupted run shows the termination result. Here every file not in the
