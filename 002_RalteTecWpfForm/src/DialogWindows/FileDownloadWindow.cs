@@ -256,7 +256,7 @@ namespace RalteTec.WpfForm.DialogWindows
                 // still holds the typed extension, ".txt".
                 string fullExtent = Path.GetExtension(dlg.FileName);
                 FullFileExtent = fullExtent;
-                if (fullExtent.ToLower() == extention.ToLower())
+                if (fullExtent.ToLower() == extention?.ToLower())
                     FileName = dlg.FileName;
                 else
                 {
