@@ -45,6 +45,8 @@ namespace RalteTec.WpfForm.DialogWindows
 
         CSharpControl.MqttAlertMsg alertMsg;
 
+        bool isClosed;
+
         #region 主方法
         public MessageWebWindow()
         {
@@ -227,6 +229,8 @@ namespace RalteTec.WpfForm.DialogWindows
                         Thread.Sleep(5 * 1000);
                         this.Dispatcher.Invoke(new Action(() =>
                         {
+                            if (isClosed)
+                                return;
                             this.Hide();
 
                             if (browser != null)
@@ -328,6 +332,7 @@ namespace RalteTec.WpfForm.DialogWindows
 
         private void UpdateWindow_Closing(object sender, CancelEventArgs e)
         {
+            isClosed = true;
 
         }
 
