@@ -261,8 +261,11 @@ namespace RalteTec.WpfForm.DialogWindows
         private void FileCompareControl_Image1Clicked(object message)
         {
             System.IO.Stream checkStream = (message as System.Windows.Media.Imaging.BitmapImage).StreamSource;
-            // The buffer is sized from the stream before the null check, so that check cannot
-            // prevent a null stream failing here.
+            // A picture loaded from a URI has no stream, so there is nothing to show.
+            if (checkStream == null)
+            {
+                return;
+            }
             byte[] bytes = new byte[checkStream.Length];
             using (System.IO.MemoryStream ms = new System.IO.MemoryStream())
             {
