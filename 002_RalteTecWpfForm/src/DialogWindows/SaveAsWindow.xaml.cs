@@ -134,8 +134,8 @@ namespace RalteTec.WpfForm.DialogWindows {
       if (!IsFixedFileExtension) {
         saveFileDialog.Filter = (string)this.FindResource("saveDialogFilter");
       } else {
-        // The fixed extension is read from the FileName property, not from the incoming path.
-        string fixedExt = Path.GetExtension(this.FileName);
+        // The fixed extension is read from the incoming path.
+        string fixedExt = Path.GetExtension(this.FullFilePath);
         if (!string.IsNullOrEmpty(fixedExt)) {
           saveFileDialog.Filter = FileTypeExtentionHelper.GetFileFilterStringByFileExtention(fixedExt, this);
         } else {
@@ -146,7 +146,7 @@ namespace RalteTec.WpfForm.DialogWindows {
       // Preselect a filter from the incoming extension. The indexes depend on the order of entries
       // in the filter strings. With a fixed-extension filter, the mol entries come first, so the
       // indexes shift down by one.
-      string inputFileFullFileExt = Path.GetExtension(saveFileDialog.FileName).ToLower();
+      string inputFileFullFileExt = (Path.GetExtension(this.FullFilePath) ?? string.Empty).ToLower();
       switch (inputFileFullFileExt) {
         case ".kdx":
           saveFileDialog.FilterIndex = 1;
