@@ -357,8 +357,8 @@ namespace RalteTec.WpfForm.Export
                 float r = arc.Radius;
 
                 // GDI+ sweeps clockwise for positive angles; a counter-clockwise arc is drawn from
-                // its end radian with a negated sweep so it covers the same span.
-                float startRadian = clockwise ? arc.StartRadian : arc.EndRadian;
+                // its start radian with a negated sweep so it covers the same span.
+                float startRadian = arc.StartRadian;
 
                 float radian = clockwise ? arc.Radian : -arc.Radian;
 
