@@ -76,14 +76,10 @@ namespace RalteTec.WpfForm.Export
 
         public void SaveCanvas(Canvas canvas, int dpi, string file)
         {
-            // Returns early only when both sides are zero. If just one side is zero, it carries on
-            // to the bitmap.
-            if(paletteSize.Width==0)
+            // Returns early when either side is zero, since no bitmap can be made from it.
+            if(paletteSize.Width==0 || paletteSize.Height == 0)
             {
-                if (paletteSize.Height == 0)
-                {
-                    return;
-                }
+                return;
             }
             GC.WaitForPendingFinalizers();
             // The canvas is measured at the unscaled palette size, while the bitmap below is sized
