@@ -43,9 +43,9 @@ namespace RalteTec.WpfForm.ExportPalette
         public static extern bool DeleteEnhMetaFile(IntPtr hemf);
 
         /// <summary>
-        /// Reads logical DPI from the first Win32_DesktopMonitor instance only. With no instances
-        /// both values stay 0, which makes scale 0 and sends every DpiTr coordinate to 0 when the
-        /// DPI is not 96.
+        /// Reads logical DPI from the first Win32_DesktopMonitor instance only. With no instances,
+        /// or when that instance has no DPI value, both values are read from the screen device
+        /// context instead.
         /// </summary>
         public static void GetDpi()
         {
@@ -58,9 +58,18 @@ namespace RalteTec.WpfForm.ExportPalette
                     // The loop body returns on its first pass, so only the first monitor is read.
                     foreach (ManagementObject mo in moc)
                     {
-                        PixelsPerXLogicalInch = int.Parse(mo.Properties["PixelsPerXLogicalInch"].Value.ToString());
-                        PixelsPerYLogicalInch = int.Parse(mo.Properties["PixelsPerYLogicalInch"].Value.ToString());
+                        object dpiX = mo.Properties["PixelsPerXLogicalInch"].Value;
+                        object dpiY = mo.Properties["PixelsPerYLogicalInch"].Value;
+                        if (dpiX == null || dpiY == null)
+                            break;
+                        PixelsPerXLogicalInch = int.Parse(dpiX.ToString());
+                        PixelsPerYLogicalInch = int.Parse(dpiY.ToString());
                         return;
+                    }
+                    using (Graphics g = Graphics.FromHwnd(IntPtr.Zero))
+                    {
+                        PixelsPerXLogicalInch = (int)Math.Round(g.DpiX);
+                        PixelsPerYLogicalInch = (int)Math.Round(g.DpiY);
                     }
                     return;
                 }
