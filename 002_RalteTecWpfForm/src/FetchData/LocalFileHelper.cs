@@ -93,8 +93,8 @@ namespace RalteTec.WpfForm.FetchData
             string fileIdString,LocalFileDBImpl backupFileModel,string fileNameWithWorkFolder,
             FileBackupMode backupMode,ProgressMessageHandler msgHandler)
         {
-            // Both items stay null when the id is not an integer, so callers must check for null
-            // before using the response or bean.
+            // Both items stay null when the id is not an integer or has no cached file list, so
+            // callers must check for null before using the response or bean.
             HttpResponse result = null;
             NetBean<Dictionary<string, string>> availableAccountModel = null;
 
@@ -103,8 +103,8 @@ namespace RalteTec.WpfForm.FetchData
             {
                 #region 拼装分享信息类
 
-                // Starts empty so the code below always has a model; its properties stay null when
-                // no cached file list exists.
+                // Starts empty; it is filled from the cached file list, and without one the null
+                // result is returned below.
                 BackupFileItemModel fileItemModel = new BackupFileItemModel();
                             
                 //获取本地缓存文件信息
@@ -127,9 +127,13 @@ namespace RalteTec.WpfForm.FetchData
                     };
 
                 }
+                else
+                {
+                    return (result, availableAccountModel);
+                }
 
-                // Path.Combine throws on a null argument, so a missing cache entry ends here with
-                // an exception rather than a null result.
+                // A missing cache entry has already returned the null result above, so
+                // Path.Combine is reached only with a cached file.
                 string fileFullPath = Path.Combine(fileItemModel.FileFolderPath, fileItemModel.FileName);
                 // The thumbnail is held as a base64 string in the cache and turned into a file
                 // path keyed by the file id, because the upload takes file parts only.
