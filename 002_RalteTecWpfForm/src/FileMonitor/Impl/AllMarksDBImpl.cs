@@ -133,7 +133,7 @@ namespace RalteTec.WpfForm.FileMonitor.Impl
             }
             catch
             {
-
+                res = 0;
             }
 
             return res;
@@ -426,7 +426,7 @@ namespace RalteTec.WpfForm.FileMonitor.Impl
             {
                 // Rethrowing with throw ex resets the stack trace. The exception escapes
                 // DelteMarksInfo, which calls this before its own try, and Add's outer catch then
-                // swallows it and returns 1.
+                // catches it and returns 0.
                 throw ex;
             }
 
