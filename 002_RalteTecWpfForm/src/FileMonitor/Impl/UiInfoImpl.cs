@@ -213,10 +213,10 @@ namespace RalteTec.WpfForm.FileMonitor.Impl
                     if (k == 0)
                     {
                         // With no name fragments the tag clause has to open the SELECT itself. In
-                        // that case the IsRecycle!=0 condition is not part of the query.
+                        // that case the IsRecycle!=0 condition is added here.
                         if(fileName.Count <= 0)
                         {
-                            strWork += "select * from v_LocalMarks where Marks like " + "'%' || @marks" + k + " || '%' ";
+                            strWork += "select * from v_LocalMarks where Marks like " + "'%' || @marks" + k + " || '%' " + " and IsRecycle!=0 ";
                         }
                         else
                         {
@@ -577,6 +577,7 @@ namespace RalteTec.WpfForm.FileMonitor.Impl
                                 num = 1;
                             }
                             transaction.Commit();
+                            num = 1;
                         }
                         catch
                         {
@@ -584,9 +585,9 @@ namespace RalteTec.WpfForm.FileMonitor.Impl
                             num = 0;
                         }
                     }
-                    // The XML file is deleted only while num is 0, which happens when the list was
-                    // empty or the insert rolled back.
-                    if (num == 0)
+                    // The XML file is deleted only while num is 1, which happens when the insert
+                    // committed.
+                    if (num == 1)
                     {
                         File.Delete(path);
                     }
