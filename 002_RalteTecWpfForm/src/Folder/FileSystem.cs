@@ -24,7 +24,7 @@ namespace RalteTec.WpfForm.Folder
         /// </summary>
         private static readonly Queue<TaskQueue> taskQueues = new Queue<TaskQueue>();
         /// <summary>
-        /// Pending work for StartQueueThread_List; an entry stays here until it has been processed,
+        /// Pending work for StartQueueThread_List; an entry stays here until its processing starts,
         /// so duplicates of a file still waiting are dropped.
         /// </summary>
         private static readonly List<TaskQueue> listQueue = new List<TaskQueue>();
@@ -50,9 +50,12 @@ namespace RalteTec.WpfForm.Folder
         /// </summary>
         public static void EnTaskQueueList(TaskQueue queue)
         {
-            if (listQueue.FirstOrDefault(p => p.FileName == queue.FileName && p.FolderPath == queue.FolderPath) != null)
-                return;
-            listQueue.Add(queue);
+            lock (listQueue)
+            {
+                if (listQueue.FirstOrDefault(p => p.FileName == queue.FileName && p.FolderPath == queue.FolderPath) != null)
+                    return;
+                listQueue.Add(queue);
+            }
         }
         #endregion
 
@@ -102,21 +105,27 @@ namespace RalteTec.WpfForm.Folder
                         Thread.Sleep(10000);
                     else
                     {
+                        TaskQueue queue = null;
                         try
                         {
                             Folder folderSystem = new Folder();
-                            // The first entry is read but only removed after both updates succeed;
-                            // if one throws, it stays first and is retried on the next pass.
-                            var queue = listQueue.FirstOrDefault(p => true);
+                            // The first entry is taken off the list before processing, so a new
+                            // event for the same file that arrives meanwhile is queued again.
+                            lock (listQueue)
+                            {
+                                queue = listQueue.FirstOrDefault(p => true);
+                                listQueue.Remove(queue);
+                            }
                             folderSystem.UpdateFolderAndFileBasicInfomation(queue.FolderPath);
                             folderSystem.UpdatePicAndSmiles(queue.FolderPath, queue.FileName);
-                            // Removed by reference, so a new event for the same file that arrived
-                            // meanwhile was already rejected as a duplicate.
-                            listQueue.Remove(queue);
                         }
                         catch (System.Exception ex)
                         {
                             KDLogger.Error("FileSystem", "StartQueueThread_List", ex);
+                            // A failed entry goes to the back of the list and is retried later.
+                            if (queue != null)
+                                EnTaskQueueList(queue);
+                            Thread.Sleep(10000);
                         }
                     }
                 }
@@ -337,7 +346,7 @@ namespace RalteTec.WpfForm.Folder
             }
             catch (Exception ex)
             {
-                throw ex;
+                KDLogger.RalteTecLogger.Error(ex.StackTrace, "检测指定目录下，重命名文件操作");
             }
         }
 
