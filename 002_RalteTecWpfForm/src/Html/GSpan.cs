@@ -237,6 +237,10 @@ namespace RalteTec.WpfForm.Html
                 }
                 else if (text_span.text == "\r")
                 {
+                    if (i + 1 < label.Length && label[i + 1] == '\n')
+                    {
+                        continue;
+                    }
                     text_span.text = "<br>";
                 }
                 text_span.size = "10";
