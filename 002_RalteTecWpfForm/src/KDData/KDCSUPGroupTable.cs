@@ -205,8 +205,8 @@ namespace RalteTec.WpfForm.KDData
             try
             {
                 List<KDSUPGroupModel> modelList = new List<KDSUPGroupModel>();
-                string cmdText = $" SELECT * FROM {GroupModelTableName} WHERE name = @name and isDelete = 0 ORDER BY isRHave ASC ";
-                System.Data.DataTable dt = KDSqliteHelper.ExecuteDataTable(db, cmdText, new SQLiteParameter("@name", name ?? string.Empty));
+                string cmdText = $" SELECT * FROM {GroupModelTableName} WHERE name = @name and isDelete = 0 ORDER BY CASE WHEN isRHave = @isRHave THEN 0 ELSE 1 END, isRHave ASC ";
+                System.Data.DataTable dt = KDSqliteHelper.ExecuteDataTable(db, cmdText, new SQLiteParameter("@name", name ?? string.Empty), new SQLiteParameter("@isRHave", isRHave ? 1 : 0));
                 List<KDSUPGroupModel> list = KDSqliteHelper.DataTableToList<KDSUPGroupModel>(dt);
                 KDSUPGroupModel first = list.FirstOrDefault();
                 return first;
