@@ -52,9 +52,9 @@ namespace RalteTec.WpfForm.Logic
             RequestParams httpRequest = HttpManager.GetRequestParams();
             httpRequest.asJsonContent = true;
             UserAccountModel userAccountModel = UserAccountMemoryHelper.GetUserAccount();
-            // Unlike GetUserIsVisited, there is no null check here, so it needs a logged-in
-            // account.
-            httpRequest.AddBodyParam("UUID", userAccountModel.uuid);        
+            // As in GetUserIsVisited, an empty UUID is sent when no account is held in
+            // memory.
+            httpRequest.AddBodyParam("UUID", userAccountModel == null ? "" : userAccountModel.uuid);        
             httpRequest.AddBodyParam("ModuleState", 1);
             var (httpResponse, netBean) = await HttpManager.HttpRequest<NetBean<Dictionary<string,object>>>(UrlConfig.AddCheckUserVisited, httpRequest, null);
             return (httpResponse, netBean);
