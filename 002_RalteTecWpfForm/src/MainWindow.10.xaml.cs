@@ -43,6 +43,7 @@ namespace RalteTec.WpfForm
                 if (!KDPaletteUtil.IsSelectedElements(""))
                 {
                     CreatePediaTab("", "1");
+                    return;
                 }
 
                 // The selection goes out as drawing JSON, is converted to SMILES by the data
@@ -998,9 +999,16 @@ namespace RalteTec.WpfForm
                 KDTemplateTable tableHandler = new KDTemplateTable();
                 tableHandler.DeleteSectionModel(sectionModel.section);
 
-                // Only the list currently shown is removed from the panel, on the assumption that
-                // it belongs to the deleted group.
-                TempEditList.Children.Remove(this.currentListView);
+                // The list that belongs to the deleted group is removed from the panel.
+                for (int index = 0; index < TempEditList.Children.Count; index++)
+                {
+                    TemplateEditList deletedList = (TemplateEditList)TempEditList.Children[index];
+                    if (deletedList.GetSectionModel().section == sectionModel.section)
+                    {
+                        TempEditList.Children.Remove(deletedList);
+                        break;
+                    }
+                }
 
                 // CustomSections is reloaded from the table, so it reflects the deletion. The
                 // cached data for that section is dropped from both dictionaries.
