@@ -623,10 +623,10 @@ namespace RalteTec.WpfForm
                 thumbnailPath = Path.Combine(RalteTec.Config.PathConfig.GetTempMediaPath(), Guid.NewGuid().ToString("N") + ".png");
                 //获取数据
                 IntPtr jsonPtr = IntPtr.Zero;
-                // Extension match here is case-sensitive, unlike GetFileTypeByFileExtType which
-                // lowercases: ".MOL" or ".CDX" falls through the switch, jsonPtr stays
+                // Extension match lowercases first, like GetFileTypeByFileExtType; any other
+                // extension falls through the switch, jsonPtr stays
                 // IntPtr.Zero, and the later steps then run on an empty pointer.
-                string extension = Path.GetExtension(filePath);
+                string extension = Path.GetExtension(filePath).ToLower();
                 switch (extension)
                 {
                     case ".cdx":
@@ -693,7 +693,7 @@ namespace RalteTec.WpfForm
                 thumbnailPath = Path.Combine(RalteTec.Config.PathConfig.GetTempMediaPath(), Guid.NewGuid().ToString("N") + ".png");
                 //获取数据
                 IntPtr jsonPtr = IntPtr.Zero;
-                string extension = Path.GetExtension(filePath);
+                string extension = Path.GetExtension(filePath).ToLower();
                 // If the source file is gone there is nothing to render, so the record is left as
                 // is and no thumbnail path is saved.
                 if (!File.Exists(filePath))
@@ -854,9 +854,8 @@ namespace RalteTec.WpfForm
                     var extensionName = System.IO.Path.GetExtension(model.FileName);
                     // The extension drives both the label and the colour lookup: ".cdx" becomes
                     // "cdx", and the lookup key is "CDX". A file name with no extension gives an
-                    // empty string; Substring(1) then throws, because the first test can only pass
-                    // when the string is non-empty and blank.
-                    extensionName = string.IsNullOrWhiteSpace(extensionName) && extensionName.Length > 0 ? "" : extensionName.Substring(1);
+                    // empty label and, like any unknown extension, no colour.
+                    extensionName = string.IsNullOrEmpty(extensionName) ? "" : extensionName.Substring(1);
                     if (!File.Exists(model.Thumbnail))
                     {
                         // Only the model in memory gets the placeholder path; the stored record
@@ -866,7 +865,7 @@ namespace RalteTec.WpfForm
                     }
                     RecentFileItem item = new RecentFileItem()
                     {
-                        FileTypeTextBackground = FileTypePairColorConfig.FileTypeColorPairDic[extensionName.ToUpper()],
+                        FileTypeTextBackground = FileTypePairColorConfig.FileTypeColorPairDic.TryGetValue(extensionName.ToUpper(), out Brush typeBackground) ? typeBackground : null,
                         FileName = System.IO.Path.GetFileNameWithoutExtension(model.FileName),
                         FilePath = model.FilePath,
                         FileTypeText = extensionName,
@@ -895,13 +894,13 @@ namespace RalteTec.WpfForm
                 foreach (OpenRecentFileModel model in list)
                 {
                     var fileTypeName = System.IO.Path.GetExtension(model.FileName);
-                    var extensionName = string.IsNullOrWhiteSpace(fileTypeName) && fileTypeName.Length > 0 ? "" : fileTypeName.Substring(1);
+                    var extensionName = string.IsNullOrEmpty(fileTypeName) ? "" : fileTypeName.Substring(1);
                     // The label is the first letter after the dot, e.g. ".kdx" becomes "k"; the
                     // full extension is still used for the colour key.
-                    fileTypeName = string.IsNullOrWhiteSpace(fileTypeName) && fileTypeName.Length > 1 ? "" : fileTypeName.Substring(1, 1);
+                    fileTypeName = string.IsNullOrEmpty(fileTypeName) || fileTypeName.Length < 2 ? "" : fileTypeName.Substring(1, 1);
                     RecentFileListItem item = new RecentFileListItem()
                     {
-                        FileTypeTextBackground = FileTypePairColorConfig.FileTypeColorPairDic[extensionName.ToUpper()],
+                        FileTypeTextBackground = FileTypePairColorConfig.FileTypeColorPairDic.TryGetValue(extensionName.ToUpper(), out Brush typeBackground) ? typeBackground : null,
                         FileName = model.FileName,
                         FilePath = model.FilePath,
                         FileTypeText = fileTypeName,
