@@ -332,7 +332,7 @@ namespace RalteTec.WpfForm
 
         Icon = new BitmapImage(
             new Uri(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Images/RaltetecImages/AppLogo.png"),
-                UriKind.Relative));
+                UriKind.Absolute));
 
 
         HelpTool.UploadErrorLog();
