@@ -307,10 +307,12 @@ namespace RalteTec.WpfForm
                         RedirectStandardError = true,
                         CreateNoWindow = true
                     });
-                    // This blocks until the recognizer exits. Nothing reads the redirected output
-                    // or error streams, so the wait relies on the child process not filling those
-                    // pipes.
+                    // The redirected output and error streams are drained while waiting, so the
+                    // recognizer cannot block on full pipes before it exits.
+                    var stdOutTask = cmdProcess.StandardOutput.ReadToEndAsync();
+                    var stdErrTask = cmdProcess.StandardError.ReadToEndAsync();
                     cmdProcess.WaitForExit();
+                    Task.WaitAll(stdOutTask, stdErrTask);
                     result = cmdProcess.ExitCode;
                 }
                 catch(Exception e)
