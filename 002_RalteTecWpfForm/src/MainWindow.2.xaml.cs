@@ -190,6 +190,15 @@ namespace RalteTec.WpfForm
             // An empty drawing is treated as a deletion, not saved as an empty template.
             if (paletteContentJsonString == null || paletteContentJsonString.Length <= 0)
             {
+                // A queued save of this square would bring the deleted row back, so it is dropped.
+                for (int i = saveStack.Count - 1; i >= 0; i--)
+                {
+                    if (saveStack[i].templateModel.section == CurrentTemplateModel.section && saveStack[i].templateModel.row == CurrentTemplateModel.row)
+                    {
+                        saveStack.RemoveAt(i);
+                    }
+                }
+
                 if (templateTable.HaveTemplateModelByRow(CurrentTemplateModel.section, CurrentTemplateModel.row))
                 {
                     templateTable.DeleteTemplateModel(CurrentTemplateModel.rowid);
@@ -243,8 +252,8 @@ namespace RalteTec.WpfForm
         /// </summary>
         private void startOrNext()
         {
-            // isSaveing is set inside save() on the worker thread, not here, so two calls before
-            // the thread starts can both pass this check.
+            // isSaveing is set here before the worker thread starts, so a second call cannot pass
+            // this check while a save is pending.
             if (isSaveing) return;
 
             if (saveStack.Count > 0)
@@ -257,6 +266,7 @@ namespace RalteTec.WpfForm
                     Directory.CreateDirectory(PathConfig.KdxTempPath);
                 }
 
+                isSaveing = true;
                 new Thread(() =>
                 {
                     // Renders a 90x90 PNG thumbnail; the file it returns is deleted at the end of
