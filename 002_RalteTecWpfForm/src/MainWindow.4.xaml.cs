@@ -625,9 +625,9 @@ namespace RalteTec.WpfForm
                 TextFontFamily = new FontFamily("Microsoft YaHei")
             };
 
-            // The toast is shown with ShowDialog. It is closed later by Show3DAsync through
+            // The toast is shown with Show. It is closed later by Show3DAsync through
             // Dismiss.
-            loadMsgToast.ShowDialog();
+            loadMsgToast.Show();
 
             // result is 1 while a conversion is pending, which blocks a second conversion from
             // starting at the same time.
