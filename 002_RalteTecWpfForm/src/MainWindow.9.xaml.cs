@@ -1028,7 +1028,7 @@ namespace RalteTec.WpfForm
         }
         private void CmbScale_LostKeyboardFocus(object sender, KeyboardFocusChangedEventArgs e)
         {
-            if (e.OldFocus is TextBox && this.scaleFocused)
+            if (e.OldFocus is TextBox && this.scaleFocused && RalteTecPalette.Instance != null)
             {
                 // Leaving the box restores the text to the real palette scale, which drops
                 // unapplied input. A scale of 1.5 shows "150%".
