@@ -451,20 +451,26 @@ namespace RalteTec.WpfForm
             Dispatcher.Invoke(() =>
             {
                 atomWindow.WindowStartupLocation = WindowStartupLocation.CenterOwner;
-                // These handlers are added with +=, and nothing here removes them. Each call of
-                // InitAtomEventBind adds another set to the same atomWindow.
+                // Each handler is removed before it is added, so repeated calls of
+                // InitAtomEventBind leave one set on the same atomWindow.
+                atomWindow.LeftBtnClick -= Atom_LeftBtnClick;
                 atomWindow.LeftBtnClick += Atom_LeftBtnClick;
+                atomWindow.RightBtnClick -= Atom_RightBtnClick;
                 atomWindow.RightBtnClick += Atom_RightBtnClick;
+                atomWindow.btnClose.MouseLeftButtonUp -= BtnClose_MouseLeftButtonUp;
                 atomWindow.btnClose.MouseLeftButtonUp += BtnClose_MouseLeftButtonUp;
                 // The table data is loaded through the window's own init callback, so the grid is
                 // filled only when the atom window builds its element buttons.
-                atomWindow.InitCallBack += () =>
-                {
-                    var periodicList = periodicTableDb.GetPeriodicTable();
-                    PublicClass.HelpTool.InitAtomTableData(atomWindow.gridTable.Children, periodicList);
-                };
+                atomWindow.InitCallBack -= AtomWindow_InitCallBack;
+                atomWindow.InitCallBack += AtomWindow_InitCallBack;
                 atomWindow.InitAtomElementSync();
             });
+        }
+
+        private void AtomWindow_InitCallBack()
+        {
+            var periodicList = periodicTableDb.GetPeriodicTable();
+            PublicClass.HelpTool.InitAtomTableData(atomWindow.gridTable.Children, periodicList);
         }
         private void SetUIElementData(List<RalteTec.Model.GAtom> atomList, UIElementCollection uiElements, int atomIndex, int elementIndex)
         {
@@ -595,7 +601,7 @@ namespace RalteTec.WpfForm
         {
             HwndSource hwndSource = PresentationSource.FromVisual(this) as HwndSource;
             // The returned handle is the next viewer in the clipboard chain. It is kept so that
-            // WM_CHANGECBCHAIN can be forwarded to it.
+            // WM_DRAWCLIPBOARD and WM_CHANGECBCHAIN can be forwarded to it.
             nextClipboardViewer = (IntPtr)SetClipboardViewer((int)hwndSource.Handle);
         }
 
@@ -647,6 +653,7 @@ namespace RalteTec.WpfForm
             //WM_DRAWCLIPBOARD：剪贴板内容变化
             if (msg == 776)
             {
+                SendMessage(nextClipboardViewer, msg, wParam, lParam);
                 // Clipboard inspection runs at Background priority and can be cancelled through
                 // cancelTokenSource when the window shuts down.
                 this.Dispatcher.Invoke(() =>
