@@ -690,11 +690,20 @@ namespace RalteTec.WpfForm.Model
         /// </summary>
         private async void isShowExitAlert(Action<BrowserTabViewModel, bool> ShowExitAlertHandler)
         {
-            JavascriptResponse response = await this.webBrowser.EvaluateScriptAsync("window.isShowExitAlert");
+            JavascriptResponse response;
+            try
+            {
+                response = await this.webBrowser.EvaluateScriptAsync("window.isShowExitAlert");
+            }
+            catch (Exception)
+            {
+                // The wait in showCloseAlert then calls the handler with false.
+                return;
+            }
             bool isShow = false;
             if (response.Result != null)
             {
-                if (response.Success && ((bool)response.Result))
+                if (response.Success && response.Result is bool && ((bool)response.Result))
                 {
                     isShow = true;
                 }
