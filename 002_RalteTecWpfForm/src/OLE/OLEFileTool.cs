@@ -53,9 +53,9 @@ namespace RalteTec.WpfForm.OLE
                     // Header fields read only to advance the position; their values are not used.
                     ReadLong(stream);
                     ReadInt(stream);
-                    // The 32-byte name field is read as one char per byte, so any padding bytes
-                    // stay in the file name.
-                    string name = ReadString(stream, 32);
+                    // The 32-byte name field is read as one char per byte, and trailing zero
+                    // padding is trimmed from the file name.
+                    string name = ReadString(stream, 32).TrimEnd('\0');
                     ReadByte(stream);
                     stream.Seek(6, SeekOrigin.Current);
                     ReadShort(stream);
