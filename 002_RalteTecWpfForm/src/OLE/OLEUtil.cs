@@ -136,8 +136,9 @@ namespace RalteTec.WpfForm.OLE
             if (oleData == null)
             {
                 oleData = new OLEDataModel();
-                // A new record gets a 17-digit timestamp Id, such as 20240101120000123.
-                oleData.Id = DateTime.Now.ToString("yyyyMMddHHmmssfff");
+                // A new record takes the file name without extension as its Id.
+                oleData.Id = fileId;
+                data.Add(oleData);
             }
             oleData.KingStr = TextFileHelper.ReadFile(kingFilePath);
             oleData.Base64 = kingStr64;
