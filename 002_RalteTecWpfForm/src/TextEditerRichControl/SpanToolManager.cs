@@ -370,9 +370,9 @@ namespace TextEditerRichControl
             }
             else
             {
-                if (alignToolRight != null)
+                if (alignToolLeft != null)
                 {
-                    alignToolRight.setCheck(true);
+                    alignToolLeft.setCheck(true);
                 }
                 if (alignToolCenter != null)
                 {
