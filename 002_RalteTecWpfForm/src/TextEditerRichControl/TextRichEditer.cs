@@ -99,6 +99,10 @@ namespace TextEditerRichControl
             {
                 html = "";
             }
+            if (string.IsNullOrEmpty(html) && str == null)
+            {
+                return;
+            }
 
             if (caret.Selection == null)
             {
