@@ -379,7 +379,8 @@ namespace RalteTec.WpfForm.UserControls
                 FileBackupEventArgs backupStartEventArgs = new FileBackupEventArgs(fileIdString, fileName, FileBackupStatus.BackupStart, false);
                 // Runs from a worker thread, so every UI change and every BackupStatusChanged
                 // raise is marshalled to the dispatcher. The operate buttons stay disabled and
-                // hidden until the closing block at the end of this method re-enables them.
+                // hidden until the closing block at the end of this method, or an early return,
+                // re-enables them.
                 Dispatcher.Invoke(DispatcherPriority.Background, new Action(() => {
                     BackupStatusChanged?.Invoke(backupStartEventArgs);
                     fileOperateButtonList.IsEnabled = false;
@@ -432,8 +433,14 @@ namespace RalteTec.WpfForm.UserControls
                         opMsg.Foreground = FixedConfigData.BrushConfig.ErrorStatusColor;
                         opMsg.Text = (string)FindResource("loginStatusServerError");
                     }), txtFileOperateMessage);
-                    // This early return also skips BackupEnd and the button restore. The buttons
-                    // stay disabled and hidden after a failed duplicate check.
+                    // This early return skips the closing block, so BackupEnd is raised and the
+                    // buttons are restored right here.
+                    FileBackupEventArgs backupFailEndEventArgs = new FileBackupEventArgs(fileIdString, fileName, FileBackupStatus.BackupEnd, false);
+                    Dispatcher.Invoke(DispatcherPriority.Background, new Action(() => {
+                        BackupStatusChanged?.Invoke(backupFailEndEventArgs);
+                        fileOperateButtonList.IsEnabled = true;
+                        fileOperateButtonList.Visibility = Visibility.Visible;
+                    }));
                     return;
                 }
 
