@@ -67,6 +67,10 @@ namespace RalteTec.WpfForm.UserControls
             MasterImage.Source = _image;
             _image.DownloadCompleted += DownloadCompleted;
             _image.DownloadFailed += DownloadFailed;
+            if (!_image.IsDownloading)
+            {
+                DownloadCompleted(_image, EventArgs.Empty);
+            }
         }
         private void DownloadFailed(object sender, ExceptionEventArgs e)
         {
@@ -147,10 +151,16 @@ namespace RalteTec.WpfForm.UserControls
                     new System.Drawing.Rectangle(0, 0, ZoomedImageWidth, ZoomedImageHeight),
                     new System.Drawing.Rectangle(0, 0, (int)ImgWidth, (int)ImgHeight), GraphicsUnit.Pixel);
             }
-            MasterImage.Source = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(result.GetHbitmap(), IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+            IntPtr hBitmap = result.GetHbitmap();
+            MasterImage.Source = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(hBitmap, IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+            DeleteObject(hBitmap);
             ImgWidth = result.Width;
             ImgHeight = result.Height;
+            result.Dispose();
         }
+
+        [System.Runtime.InteropServices.DllImport("gdi32.dll")]
+        private static extern bool DeleteObject(IntPtr hObject);
         System.Drawing.Bitmap BitmapImage2Bitmap(BitmapSource bitmapImage)
         {
             using (MemoryStream outStream = new MemoryStream())
@@ -369,8 +379,8 @@ namespace RalteTec.WpfForm.UserControls
             var scaleTransform = group.Children[0] as ScaleTransform;
             var translateTransform = group.Children[1] as TranslateTransform;
 
-            var tranX = translateTransform.X * scaleTransform.ScaleX;
-            var tranY = translateTransform.Y * scaleTransform.ScaleX;
+            var tranX = translateTransform.X;
+            var tranY = translateTransform.Y;
             var realWidthImg = ImgWidth * scaleTransform.ScaleX;
             var realHeightImg = ImgHeight * scaleTransform.ScaleY;
 
@@ -465,8 +475,11 @@ namespace RalteTec.WpfForm.UserControls
         {
             if (this.MasterImage.Source != null)
             {
-                // The source is frozen before it is detached from the image.
-                this.MasterImage.Source.Freeze();
+                // The source is frozen, when it can be, before it is detached from the image.
+                if (this.MasterImage.Source.CanFreeze)
+                {
+                    this.MasterImage.Source.Freeze();
+                }
                 this.MasterImage.Source = null;
             }
         }
