@@ -124,7 +124,8 @@ namespace RalteTec.WpfForm.UserControls
 			}
 			else
 			{
-				// The bounds cover the full 300 square. ImgScale is not reassigned here.
+				// The bounds cover the full 300 square. ImgScale is reset to 1.
+				ImgScale = 1.0;
 				minX = 0;
 				maxX = 300;
 				minY = 0;
