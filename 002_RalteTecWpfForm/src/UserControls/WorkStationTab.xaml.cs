@@ -16,11 +16,10 @@ namespace RalteTec.WpfForm.UserControls
     {
         public static RoutedUICommand CloseAppCommand = new RoutedUICommand();
 		/// <summary>
-		/// TabTitel is registered as string with an empty default, but the CLR wrapper casts to
-		/// BrowserTabViewModel, so only a null or BrowserTabViewModel value reads back without a
-		/// cast exception.
+		/// TabTitel is registered as BrowserTabViewModel with a null default, matching the type the
+		/// CLR wrapper reads and writes.
 		/// </summary>
-		public static readonly DependencyProperty TabTitelProperty = DependencyProperty.Register( "TabTitel", typeof( string ),typeof( WorkStationTab ), new FrameworkPropertyMetadata( "", FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, null, null, true, UpdateSourceTrigger.PropertyChanged ) );
+		public static readonly DependencyProperty TabTitelProperty = DependencyProperty.Register( "TabTitel", typeof( BrowserTabViewModel ),typeof( WorkStationTab ), new FrameworkPropertyMetadata( null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, null, null, true, UpdateSourceTrigger.PropertyChanged ) );
 		public static readonly DependencyProperty CanCloseProperty = DependencyProperty.Register( "CanClose", typeof( Visibility ), typeof( WorkStationTab ), new FrameworkPropertyMetadata( Visibility.Visible, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, null, null, true, UpdateSourceTrigger.PropertyChanged ) );
 		/// <summary>
 		/// Selection is kept as the strings "true" and "false", not bool; every check compares with
