@@ -22,6 +22,13 @@ namespace RalteTec.WpfForm.UserControls
         private Point _clickPoint = new Point(0, 0);
         public void LoadedHandler(object sender, RoutedEventArgs e)
         {
+            if (content != null)
+            {
+                content.MouseLeftButtonDown -= ScrollViewer_MouseLeftButtonDown;
+                content.MouseMove -= ScrollViewer_MouseMove;
+                content.MouseLeftButtonUp -= ScrollViewer_MouseLeftButtonUp;
+                content.RemoveHandler(MouseLeftButtonDownEvent, new MouseButtonEventHandler(ScrollViewer_MouseLeftButtonDown));
+            }
             content = (FrameworkElement)this.Content;
             content.MouseLeftButtonDown += ScrollViewer_MouseLeftButtonDown;
             content.MouseMove += ScrollViewer_MouseMove;
