@@ -37,7 +37,12 @@ namespace RalteTec.WpfForm.Windows.Account
         private bool normalNickName = false;
 
         /// <summary>
-        /// Stays null when not logged in; BackCheck reads it without a null check.
+        /// The masked phone or email shown in the nickname box when the account had no nickname.
+        /// </summary>
+        private string placeholderNickName = "";
+
+        /// <summary>
+        /// Stays null when not logged in; BackCheck then reports no changes.
         /// </summary>
         private UserAccountModel UserAccount = null; // 服务端返回的用户信息
         /// <summary>
@@ -105,6 +110,7 @@ namespace RalteTec.WpfForm.Windows.Account
                         // 虽然没有国际前缀
                         txtNickName.Text = UserAccount.phone;
                     }
+                    placeholderNickName = txtNickName.Text;
                 }
                 else
                 {
@@ -236,6 +242,11 @@ namespace RalteTec.WpfForm.Windows.Account
         /// </summary>
         private bool BackCheck()
         {
+            if (UserAccount == null)
+            {
+                return true;
+            }
+
             if (!string.IsNullOrEmpty(fixHeadImag))
             {
                 return false;
@@ -460,9 +471,11 @@ namespace RalteTec.WpfForm.Windows.Account
             // The new server path is sent only when an upload is pending; otherwise the current
             // avatar is sent again.
             var headImg = string.IsNullOrEmpty(fixHeadImag) ? UserAccount.headImgs : fixHeadImag;
+            // An untouched placeholder is not a nickname, so the stored one is sent instead.
+            var nickName = normalNickName && string.Equals(txtNickName.InputText, placeholderNickName) ? UserAccount.nickName : txtNickName.InputText;
  
             (HttpResponse rsp, NetBean<UserAccountModel> netBean) = await UserAccountLogic.UserInfoUpdate
-                (txtNickName.InputText, headImg, GetSexText(), (string)txtIndustry.Content);
+                (nickName, headImg, GetSexText(), (string)txtIndustry.Content);
             if (rsp.IsSuccess)
             {
                 if (netBean.IsOk())
