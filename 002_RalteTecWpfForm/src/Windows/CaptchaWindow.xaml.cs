@@ -24,6 +24,8 @@ namespace RalteTec.WpfForm.Windows
         /// </summary>
         public event Action<CaptchaBackData> CaptchaResultBack;
 
+        private bool resultRaised;
+
         public CaptchaWindow()
         {
             InitializeComponent();
@@ -51,8 +53,9 @@ namespace RalteTec.WpfForm.Windows
                 url = UrlConfig.AwscZh;
             }
             sharpControl.loadUrl(url);
-            // Refresh calls load again, so this handler is attached once more per refresh and
-            // setup runs once per attached handler on each frame load.
+            // Refresh calls load again, so the handler is detached first to keep a single
+            // subscription and setup runs once on each frame load.
+            sharpControl.cefsharp.FrameLoadEnd -= Browser_FrameLoadEnd;
             sharpControl.cefsharp.FrameLoadEnd += Browser_FrameLoadEnd;
         }
 
@@ -123,6 +126,11 @@ namespace RalteTec.WpfForm.Windows
             }
             this.Dispatcher.Invoke(() =>
             {
+                if (resultRaised)
+                {
+                    return;
+                }
+                resultRaised = true;
                 CaptchaResultBack?.Invoke(data);
                 Close();
             });
