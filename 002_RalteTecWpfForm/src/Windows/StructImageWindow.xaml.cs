@@ -7,6 +7,7 @@ using System.Drawing;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
 using System.Text;
 using System.Windows;
 using System.Windows.Controls;
@@ -35,6 +36,9 @@ namespace RalteTec.WpfForm.Windows
 		private string paletteId = "";
 
 		private string imagePath;
+
+		[DllImport("gdi32.dll")]
+		private static extern bool DeleteObject(IntPtr hObject);
 
 		public event CloseHandler CloseHandler;
 
@@ -161,15 +165,26 @@ namespace RalteTec.WpfForm.Windows
 				int num7 = (int)(num5 * num2);
 				Bitmap val = new Bitmap(num6, num7);
 				System.Drawing.Graphics val2 = System.Drawing.Graphics.FromImage(val);
+				Bitmap sourceBitmap = this.BitmapImage2Bitmap(this.bitmapSource);
 				try
 				{
-					val2.DrawImage(this.BitmapImage2Bitmap(this.bitmapSource), new System.Drawing.Rectangle(0, 0, num6, num7), new System.Drawing.Rectangle(0, 0, (int)num, (int)num2), GraphicsUnit.Pixel);
+					val2.DrawImage(sourceBitmap, new System.Drawing.Rectangle(0, 0, num6, num7), new System.Drawing.Rectangle(0, 0, (int)num, (int)num2), GraphicsUnit.Pixel);
 				}
 				finally
 				{
 					((System.IDisposable)val2)?.Dispose();
+					sourceBitmap.Dispose();
 				}
-				this.image.Source = (ImageSource)Imaging.CreateBitmapSourceFromHBitmap(val.GetHbitmap(), System.IntPtr.Zero, System.Windows.Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+				IntPtr hBitmap = val.GetHbitmap();
+				try
+				{
+					this.image.Source = (ImageSource)Imaging.CreateBitmapSourceFromHBitmap(hBitmap, System.IntPtr.Zero, System.Windows.Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+				}
+				finally
+				{
+					DeleteObject(hBitmap);
+					val.Dispose();
+				}
 			}
 		}
 
@@ -425,7 +440,7 @@ namespace RalteTec.WpfForm.Windows
 			{
 				stringBuilder3.Append(current.eleName);
 				stringBuilder3.Append(",");
-				stringBuilder3.Append(current.percent.ToString("0.00000000"));
+				stringBuilder3.Append(current.percent.ToString("0.00000000", CultureInfo.InvariantCulture));
 				stringBuilder3.Append(";");
 			}
 			try
