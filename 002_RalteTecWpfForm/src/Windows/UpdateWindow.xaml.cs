@@ -174,6 +174,11 @@ namespace RalteTec.WpfForm.Windows
 				});
 				thread.Start();
 			}
+			else
+			{
+				ViewLogic.ShowMessage(this, this.FindResource("updateIsNewestVersion").ToString());
+				return;
+			}
 			mainWindow.Close();
 		}
 	}
