@@ -65,8 +65,8 @@ namespace RalteTec.WpfForm.Windows
             var screen = HelpTool.GetScreenFrom(mainWindow);
             // Width leaves a 20-unit margin on each side of the working area; Height takes the
             // full working-area height.
-            this.Width = screen.WorkingArea.Width - (margin * 2);
-            this.Height = screen.WorkingArea.Height;
+            this.Width = screen.WorkingArea.Width / dpiX - (margin * 2);
+            this.Height = screen.WorkingArea.Height / dpiX;
             // Bounds width is divided by the DPI scale to compare in the window's
             // device-independent units; the new Left centres the window on the main window's
             // screen.
@@ -424,9 +424,10 @@ namespace RalteTec.WpfForm.Windows
                         }
                         else
                         {
-                            // Only the single character after the last "(" is read, so "Name (3)"
-                            // gives 4, while "Name (12)" gives 2; a non-digit there throws.
-                            strIndex2 = Convert.ToInt32(newName.Substring(strindex1 + 1, 1)) + 1;
+                            // The number between the last "(" and the following ")" is read and
+                            // incremented; if there is no such number the suffix is " (2)".
+                            var strIndex3 = newName.IndexOf(")", strindex1);
+                            strIndex2 = strIndex3 > strindex1 && int.TryParse(newName.Substring(strindex1 + 1, strIndex3 - strindex1 - 1), out var number) ? number + 1 : 2;
                         }
 
                         folderName = $@"{folderName} ({strIndex2})";
@@ -602,9 +603,8 @@ namespace RalteTec.WpfForm.Windows
                         var result = folder.StartFolder(newModel.FolderPath);
                         if (result)
                         {
-                            // The old row is deleted before the add, so if Add throws the folder
-                            // is left with no record.
-                            workFolderDbImpl.Delete(itemId);
+                            // The old row is deleted only after the add succeeds, so if Add throws
+                            // the old record is kept.
                             try
                             {
                                 workFolderDbImpl.Add(newModel);
@@ -613,6 +613,12 @@ namespace RalteTec.WpfForm.Windows
                             {
                                 MessageDisplay.Show(this, ex.Message);
                                 return;
+                            }
+                            // Back at its old path, the workspace's own row was re-enabled by Add and
+                            // stays.
+                            if (workFolderDbImpl.GetWordFolderID(newModel.FolderPath) != itemId)
+                            {
+                                workFolderDbImpl.Delete(itemId);
                             }
                             workFolderDbImpl.AddFolder(newModel);
                             this.SetItemsToView(workFolderDbImpl.GetAllWorkSpace());
