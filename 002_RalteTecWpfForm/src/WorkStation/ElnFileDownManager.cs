@@ -172,7 +172,15 @@ namespace RalteTec.WpfForm.WorkStation
                     // background thread, so UI handlers must marshal back.
                     new RalteTec.Common.KDThread(() =>
                     {
-                        zip();
+                        try
+                        {
+                            zip();
+                        }
+                        catch (Exception)
+                        {
+                            finish(false, ZipPath);
+                            return;
+                        }
                         finish(true, ZipPath);
                     }, "zip", true).Start(); ;
                 }
