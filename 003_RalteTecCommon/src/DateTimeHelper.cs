@@ -56,7 +56,7 @@ namespace  RalteTec.Common
             //本周
             else if (2 == type)
             {
-                var indexTime = queryTime.AddDays(1 - Convert.ToInt32(((int)queryTime.DayOfWeek).ToString("d")));
+                var indexTime = queryTime.AddDays(1 - Convert.ToInt32(((((int)queryTime.DayOfWeek + 6) % 7) + 1).ToString("d")));
                 var indexEndTime = indexTime.AddDays(6);
                 timeSlot[0] = indexTime;
                 timeSlot[1] = indexEndTime;
