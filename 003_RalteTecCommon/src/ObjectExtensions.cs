@@ -135,7 +135,7 @@ namespace RalteTec.Common
                     cSharpType = "0";
                     break;
                 case "uniqueidentifier":
-                    cSharpType = "Guid";
+                    cSharpType = "Guid.Empty";
                     break;
                 case "smalldatetime":
                 case "datetime":
