@@ -68,7 +68,7 @@ namespace RalteTec.Common
             StringBuilder builder = new StringBuilder();
             for (int i = 0; i < encodedBytes.Length; i++)
             {
-                builder.AppendFormat("%{0}", Convert.ToString(encodedBytes[i], 16));
+                builder.AppendFormat("%{0}", Convert.ToString(encodedBytes[i], 16).PadLeft(2, '0'));
             }
             return builder.ToString();
         }
@@ -278,7 +278,7 @@ namespace RalteTec.Common
         {
             var md5 = MD5.Create();//实例化一个md5对像
             // 加密后是一个字节类型的数组，这里要注意编码UTF8/Unicode等的选择　
-            byte[] md5Data = md5.ComputeHash(Encoding.Default.GetBytes(input), 0, 16);
+            byte[] md5Data = md5.ComputeHash(Encoding.Default.GetBytes(input));
             var sb = new StringBuilder();
             for (var i = 0; i < md5Data.Length; i++)
             {
