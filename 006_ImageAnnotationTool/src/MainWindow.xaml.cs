@@ -170,6 +170,7 @@ namespace ImageAnnotationTool
                     OperateType = OperateType.Added
                 });
             addStrokeHistory.Push(strokeCollections);
+            undoStrokeHistory.Clear();
         }
 
         //撤销笔迹更改
