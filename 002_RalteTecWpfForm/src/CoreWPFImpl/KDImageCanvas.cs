@@ -13,9 +13,7 @@ namespace RalteTec.WpfForm.CoreWPFImpl
             float boundsMaxX = 0;
             float boundsMaxY = 0;
 
-            // Checks Shape.Count but reads Paths[0], so Paths needs at least one item whenever
-            // Shape does.
-            if (opts.Shape.Count > 0)
+            if (opts.Paths.Count > 0)
             {
                 var shape = opts.Paths[0];
 
