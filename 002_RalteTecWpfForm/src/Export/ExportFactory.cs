@@ -254,8 +254,8 @@ namespace RalteTec.WpfForm.Export
         {
             int newWidth = 0;
             int newHeight = 0;
-            // Returns only when both sides are zero.
-            if (size.Width == 0 && size.Height == 0)
+            // Returns when either side is zero, since no bitmap can be made from it.
+            if (size.Width == 0 || size.Height == 0)
             {
                 return;
             }
