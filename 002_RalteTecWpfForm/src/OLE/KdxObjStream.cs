@@ -67,7 +67,7 @@ namespace RalteTec.WpfForm.OLE
             }
             OLEFileTool.ReadLong(stream);
             OLEFileTool.ReadInt(stream);
-            name = OLEFileTool.ReadString(stream, NameLength);
+            name = OLEFileTool.ReadString(stream, NameLength).TrimEnd('\0');
             OLEFileTool.ReadByte(stream);
             (previewType, preview) = ReadSection(stream);
             (dataType, data) = ReadSection(stream);
