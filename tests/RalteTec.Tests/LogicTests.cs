@@ -242,6 +242,39 @@ namespace RalteTec.Tests
         }
 
         [Fact]
+        public void KdxoObjectWithAShortNameKeepsThatName()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            string emf = Path.Combine(folder, "p.emf"), kdx = Path.Combine(folder, "d.kdx"), kdxo = Path.Combine(folder, "o.kdxo");
+            File.WriteAllBytes(emf, new byte[] { 1 });
+            File.WriteAllBytes(kdx, new byte[] { 2 });
+            var created = new KdxObjStream("abc", emf, kdx, kdxo);
+            created.Flush();
+            created.Close();
+
+            var opened = new KdxObjStream(kdxo);
+            Assert.Equal(Path.Combine(folder, "out", "abc.kdx"), opened.ExportKdxData(Path.Combine(folder, "out")));
+            string activeFolder = opened.GetActiveFolderPath();
+            opened.Close();
+            Directory.Delete(activeFolder);
+            Assert.Equal("abc", Path.GetFileName(activeFolder));
+        }
+
+        [Fact]
+        public void OldRecentFilesAreImportedOnce()
+        {
+            var conn = ShippedDatabase("LocalWorkFolder.db3", DBConfig.LocalWorkFolderDB);
+            string xml = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
+            File.WriteAllText(xml, "<FileList><File><Name>a.kdx</Name><Path>/work/a.kdx</Path></File></FileList>");
+
+            new UiInfoImpl().CopyXML(xml);
+            new UiInfoImpl().CopyXML(xml);
+            Assert.Equal(1L, SqliteHelper.ExecuteScalar(conn, "select count(*) from RecentOpenFiles"));
+            Assert.False(File.Exists(xml));
+        }
+
+        [Fact]
         public void NewColumnIsAddedOnce()
         {
             var conn = new SQLiteConnection("Data Source=" + Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".db3")).OpenAndReturn();
