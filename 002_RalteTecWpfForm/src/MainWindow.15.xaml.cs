@@ -472,7 +472,7 @@ namespace RalteTec.WpfForm
         private void DrawControlCanvas_MouseRightButtonDown(object sender, MouseButtonEventArgs e)
         {
             Canvas canvas = sender as Canvas;
-            // 文件右键菜单点击issue-843，调试时机，设置一个时间，在设置的时间中，右键菜单不弹出。
+            // 文件右键菜单点击，调试时机，设置一个时间，在设置的时间中，右键菜单不弹出。
             if (WindowEventExpireTime > DateTime.Now)
             {
                 return;
