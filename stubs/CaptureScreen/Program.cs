@@ -1,5 +1,5 @@
 // Stand-in for CaptureScreen.exe, the screen-capture program that 002 starts
-// (MainWindow.9.xaml.cs) before structure recognition. No region is picked: it captures the whole
+// (MainWindow.Toolbar.cs) before structure recognition. No region is picked: it captures the whole
 // screen, writes it as PNG to the path given as its argument, and exits.
 using System.Drawing;
 using System.Drawing.Imaging;

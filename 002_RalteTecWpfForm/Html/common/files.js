@@ -2,7 +2,7 @@
    (structure file search panel). Local work folders and files come through the registered object
    FileManageJs (JsObject.FileManageObject / FileSearchObject); cloud files come from the
    /PCService/FolderFilePC/* APIs, called with the headers and base URL handed in by window.setToken.
-   Functions on window are the ones the C# side calls (MainWindow.5/.12/.14/.15, JsObject/*). */
+   Functions on window are the ones the C# side calls (MainWindow.FileManagerPages, .CanvasContextMenuActions, .MainTabs, .CanvasInput, JsObject/*). */
 (function () {
     'use strict';
     var search = document.body.getAttribute('data-page') === 'search';
@@ -30,7 +30,7 @@
     var CLOUD_MENU = [['download', 'cloudDownload'], ['rename', 'cloudReName'], ['mark', 'cloudMark'], ['del', 'cloudDelete']];
     // setCloudDownloadState: -1 cancelled, 1 started, 2 done, 3 failed (MainWindow.ConfirmDownload)
     var DOWN = { '1': 'downloading', '2': 'downloaded', '3': 'downFail' };
-    // setBackUpState: the FileBackUpState names MainWindow.5 uses, or their numbers in 001 Enums
+    // setBackUpState: the FileBackUpState names MainWindow.FileManagerPages uses, or their numbers in 001 Enums
     var BACKUP = { handle: 'backing', doing: 'backing', '1': 'backing', success: 'backed', '2': 'backed',
         error: 'backFail', fail: 'backFail', '3': 'backFail', warn: 'netFail' };
 
