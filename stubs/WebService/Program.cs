@@ -1,4 +1,4 @@
-// Stand-in for the maker's web service (the hosts that 001_RalteTecConfig/src/UrlConfig.cs names).
+// Stand-in for the maker's web service (the hosts that RalteTec.Config/src/UrlConfig.cs names).
 // It is not that service: a small HTTP/1.1 listener on 127.0.0.1 that the program reaches through
 // its own proxy setting (Settings -> proxy: 127.0.0.1 and the port given here). Proxied requests
 // carry the absolute URL in their request line; Service answers them by their path.

@@ -1,5 +1,5 @@
 // Stand-in for the maker's web service: what it answers, written from the program's callers
-// (002_RalteTecWpfForm: Logic/UserAccountLogic, PermissionManager, AppDataIniter, WorkComponyLogic,
+// (RalteTec.WpfForm: Logic/UserAccountLogic, PermissionManager, AppDataIniter, WorkComponyLogic,
 // FetchData/LocalFileHelper, CloudFileResultHelper, Html/common/files.js, the update check and
 // the upload helpers). Accounts, tokens and cloud file records live in memory; uploaded bytes are
 // kept as files in DataFolder beside the exe, which may also list accounts, the country and the

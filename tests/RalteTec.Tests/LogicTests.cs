@@ -24,7 +24,7 @@ using Xunit;
 namespace RalteTec.Tests
 {
     /// <summary>
-    /// 002's logic layer on copies of the databases that ship in 002_RalteTecWpfForm/DB.
+    /// 002's logic layer on copies of the databases that ship in RalteTec.WpfForm/DB.
     /// </summary>
     public class LogicTests
     {

@@ -23,7 +23,7 @@ namespace RalteTec.Tests
             {
                 dir = dir.Parent;
             }
-            return Path.Combine(dir.FullName, "002_RalteTecWpfForm");
+            return Path.Combine(dir.FullName, "RalteTec.WpfForm");
         }
 
         private static HashSet<string> Keys(string file)
