@@ -327,24 +327,24 @@ namespace RalteTec.WpfForm
             {
                 // For CDX the native library writes the file itself and only a status JSON comes
                 // back.
-                var comJson = KDDataLibUtil.ConvertKDJson2CDXFile(kdJson, filePath, false, false, false, true, true);
-                var model2 = JsonConvert.DeserializeObject<KDDataJsonModel>(StringConvertTool.IntPtrToStringUniString(comJson));
-                flag = model2?.Code == 0;
+                var resultPtr = KDDataLibUtil.ConvertKDJson2CDXFile(kdJson, filePath, false, false, false, true, true);
+                var conversion = JsonConvert.DeserializeObject<KDDataJsonModel>(StringConvertTool.IntPtrToStringUniString(resultPtr));
+                flag = conversion?.Code == 0;
                 return flag;
             }
             else
             {
                 // For the other formats the converter returns the file text in Content, and it is
                 // written here.
-                var comJson = KDDataLibUtil.ConvertKDJson2FileContent(kdJson, (int)fileType, false, false, false, true, true);
-                var model2 = JsonConvert.DeserializeObject<KDDataJsonModel>(StringConvertTool.IntPtrToStringUniString(comJson));
-                if (model2 != null && model2.Code == 0)
+                var resultPtr = KDDataLibUtil.ConvertKDJson2FileContent(kdJson, (int)fileType, false, false, false, true, true);
+                var conversion = JsonConvert.DeserializeObject<KDDataJsonModel>(StringConvertTool.IntPtrToStringUniString(resultPtr));
+                if (conversion != null && conversion.Code == 0)
                 {
                     // FileMode.Create truncates an existing file, so a failed conversion leaves
                     // the old file untouched while a successful one replaces it.
                     var fs = new FileStream(filePath, FileMode.Create, FileAccess.Write, FileShare.None);
                     var sw = new StreamWriter(fs);
-                    sw.WriteLine(model2.Content);
+                    sw.WriteLine(conversion.Content);
                     sw.Close();
                     fs.Close();
                     flag = true;
@@ -364,9 +364,9 @@ namespace RalteTec.WpfForm
             var kdJson = GetAllElementsJson();
             if (fileType == KDFileType.CDX)
             {
-                var comJson = KDDataLibUtil.ConvertKDJson2CDXFile(kdJson, fileFullPath, false, false, false, true, true);
-                var model2 = JsonConvert.DeserializeObject<KDDataJsonModel>(StringConvertTool.IntPtrToStringUniString(comJson));
-                result = model2?.Code == 0;
+                var resultPtr = KDDataLibUtil.ConvertKDJson2CDXFile(kdJson, fileFullPath, false, false, false, true, true);
+                var conversion = JsonConvert.DeserializeObject<KDDataJsonModel>(StringConvertTool.IntPtrToStringUniString(resultPtr));
+                result = conversion?.Code == 0;
             }
             else if (fileType == KDFileType.KDX)
             {
@@ -394,26 +394,26 @@ namespace RalteTec.WpfForm
                 }
                 // The package uses the JSON variant that is returned even for an empty canvas, so
                 // an empty drawing can still be saved as KDX.
-                var prt = KDDataLibUtil.ConvertKDJson2KDXFile(GetAllElementsJsonWhetherNull(), fileFullPath, tbPath, imgPath, jpgPath, false, false, false, true, true);
+                var resultPtr = KDDataLibUtil.ConvertKDJson2KDXFile(GetAllElementsJsonWhetherNull(), fileFullPath, tbPath, imgPath, jpgPath, false, false, false, true, true);
                 if (!isOle)
                 {
                     //压缩完成
                     FileHandleOperateProxy.LockOpenedKdxFile(fileFullPath);
                 }
 
-                var model2 = JsonConvert.DeserializeObject<KDDataJsonModel>(StringConvertTool.IntPtrToStringUniString(prt));
-                result = model2?.Code == 0;
+                var conversion = JsonConvert.DeserializeObject<KDDataJsonModel>(StringConvertTool.IntPtrToStringUniString(resultPtr));
+                result = conversion?.Code == 0;
 
             }
             else
             {
-                var comJson = KDDataLibUtil.ConvertKDJson2FileContent(kdJson, (int)fileType, false, false, false, true, true);
-                var model2 = JsonConvert.DeserializeObject<KDDataJsonModel>(StringConvertTool.IntPtrToStringUniString(comJson));
-                if (model2 != null && model2.Code == 0)
+                var resultPtr = KDDataLibUtil.ConvertKDJson2FileContent(kdJson, (int)fileType, false, false, false, true, true);
+                var conversion = JsonConvert.DeserializeObject<KDDataJsonModel>(StringConvertTool.IntPtrToStringUniString(resultPtr));
+                if (conversion != null && conversion.Code == 0)
                 {
                     var fs = new FileStream(fileFullPath, FileMode.Create, FileAccess.Write, FileShare.None);
                     var sw = new StreamWriter(fs);
-                    sw.WriteLine(model2.Content);
+                    sw.WriteLine(conversion.Content);
                     sw.Close();
                     fs.Close();
                     result = true;
@@ -428,13 +428,13 @@ namespace RalteTec.WpfForm
         public static bool WriteFileToOLETemp(string fileFullPath, string paletteContentJsonString)
         {
             var result = false;
-            var comJson = KDDataLibUtil.ConvertKDJson2FileContent(paletteContentJsonString, 2, false, false, false, true, true);
-            var model2 = JsonConvert.DeserializeObject<KDDataJsonModel>(StringConvertTool.IntPtrToStringUniString(comJson));
-            if (model2 != null && model2.Code == 0)
+            var resultPtr = KDDataLibUtil.ConvertKDJson2FileContent(paletteContentJsonString, 2, false, false, false, true, true);
+            var conversion = JsonConvert.DeserializeObject<KDDataJsonModel>(StringConvertTool.IntPtrToStringUniString(resultPtr));
+            if (conversion != null && conversion.Code == 0)
             {
                 var fs = new FileStream(fileFullPath, FileMode.Create, FileAccess.Write, FileShare.None);
                 var sw = new StreamWriter(fs);
-                sw.WriteLine(model2.Content);
+                sw.WriteLine(conversion.Content);
                 sw.Close();
                 fs.Close();
                 result = true;

@@ -34,88 +34,85 @@ namespace RalteTec.WpfForm.FileMonitor.Impl
                 return GetLocalFileList(FolderId, LastCreateTime, PageSize);
             }
             List<LocalFileInfoModel> result = new List<LocalFileInfoModel>();
-            List<SQLiteParameter> list = new List<SQLiteParameter>();
-            List<LocalFileModel> list2 = new List<LocalFileModel>();
+            List<SQLiteParameter> sqlParams = new List<SQLiteParameter>();
+            List<LocalFileModel> matchedFiles = new List<LocalFileModel>();
             List<LocalFileModel> source = new List<LocalFileModel>();
-            string[] array = new string[0];
+            string[] nameWords = new string[0];
             if (!string.IsNullOrEmpty(FileName))
             {
                 // Splitting on single spaces keeps empty entries. A double space gives "" and
                 // becomes "%%", which matches every non-null name.
-                array = FileName.Split(' ');
+                nameWords = FileName.Split(' ');
             }
 
-            string[] array2 = new string[0];
+            string[] tagWords = new string[0];
             if (!string.IsNullOrEmpty(FileTag))
             {
-                array2 = FileTag.Split(' ');
+                tagWords = FileTag.Split(' ');
             }
 
             // One counter numbers the parameters across both loops, so tag parameters continue
             // after the name ones. For example, two words and one tag give @0, @1 and @2.
-            int num = 0;
+            int paramIndex = 0;
             SQLiteConnection sqliteConn = KDSqliteHelper.GetConnection(DBConfig.LocalWorkFolderDB);
             // FolderId is a long, so concatenating it can only insert digits. The user-typed words
             // always go in as parameters.
             string sql = "select \r\nlf.*, lwf.Id as WorkFolderID,  lwf.Name as WorkFolderName, lwf.FileCount, CreateTime, lwf.FolderPath as LocalWorkFolderPath, \r\n(\r\nselect group_concat(am.Marks)\r\nfrom AllMarks am\r\ninner\r\njoin LocalFileMarks lfm on lfm.MarkID = am.ID\r\nwhere lfm.FileId = lf.Id\r\n) as MarkNames,\r\n(\r\nselect group_concat(am.Id)\r\nfrom AllMarks am\r\ninner\r\njoin LocalFileMarks lfm on lfm.MarkID = am.ID\r\nwhere lfm.FileId = lf.Id\r\n) as MarkIds\r\nfrom LocalFile lf\r\ninner\r\njoin LocalWorkFolder lwf on lf.PathId = lwf.Id\r\nwhere lf.IsRecycle = 1 and lwf.IsValid = 1  and lf.PathId = '" + FolderId + "'";
-            for (int i = 0; i < array.Length; i++)
+            for (int i = 0; i < nameWords.Length; i++)
             {
-                sql += $" and FileName like @{num} ";
-                SQLiteParameter item = KDSqliteHelper.CreateInParameter("@" + num, DbType.String, "%" + array[i] + "%");
-                list.Add(item);
-                num++;
+                sql += $" and FileName like @{paramIndex} ";
+                sqlParams.Add(KDSqliteHelper.CreateInParameter("@" + paramIndex, DbType.String, "%" + nameWords[i] + "%"));
+                paramIndex++;
             }
 
-            for (int j = 0; j < array2.Length; j++)
+            for (int j = 0; j < tagWords.Length; j++)
             {
                 // MarkNames is the group_concat alias from the select list, so each tag word is
                 // matched against the comma-joined tag list. A word can therefore match part of a
                 // tag or span two tags.
-                sql += $" and MarkNames like @{num} ";
-                SQLiteParameter item2 = KDSqliteHelper.CreateInParameter("@" + num, DbType.String, "%" + array2[j] + "%");
-                list.Add(item2);
-                num++;
+                sql += $" and MarkNames like @{paramIndex} ";
+                sqlParams.Add(KDSqliteHelper.CreateInParameter("@" + paramIndex, DbType.String, "%" + tagWords[j] + "%"));
+                paramIndex++;
             }
 
             // This query has no ORDER BY or LIMIT. Without Smiles, every matching row in the
             // folder is returned at once and LastCreateTime and PageSize are ignored.
-            list2 = DtConverToList.DataTableToList<LocalFileModel>(KDSqliteHelper.ExecuteDataTable(sqliteConn, sql, list.ToArray()));
-            new List<LocalFileModel>();
+            matchedFiles = DtConverToList.DataTableToList<LocalFileModel>(KDSqliteHelper.ExecuteDataTable(sqliteConn, sql, sqlParams.ToArray()));
             if (!string.IsNullOrEmpty(Smiles))
             {
-                List<LocalSmilesModel> list3 = new List<LocalSmilesModel>();
-                foreach (LocalFileModel item3 in list2)
+                List<LocalSmilesModel> smilesCandidates = new List<LocalSmilesModel>();
+                foreach (LocalFileModel file in matchedFiles)
                 {
-                    LocalSmilesModel item4 = new LocalSmilesModel
+                    LocalSmilesModel candidate = new LocalSmilesModel
                     {
-                        CreateTime = item3.FileCreateDatetime.ToString("yyyy-MM-dd HH:mm:ss.fffffff"),
-                        FileLength = item3.FileSize.ToInt(),
-                        FilePath = item3.ID.ToString(CultureInfo.InvariantCulture),
-                        Smiles = item3.Smiles,
+                        CreateTime = file.FileCreateDatetime.ToString("yyyy-MM-dd HH:mm:ss.fffffff"),
+                        FileLength = file.FileSize.ToInt(),
+                        FilePath = file.ID.ToString(CultureInfo.InvariantCulture),
+                        Smiles = file.Smiles,
                         PicPath = ""
                     };
-                    list3.Add(item4);
+                    smilesCandidates.Add(candidate);
                 }
 
                 // The structure search receives the candidates as JSON and returns the hits. Only
                 // their FilePath values are used afterwards.
-                list3 = JsonHelper.Deserializer<List<LocalSmilesModel>>(SearchUtil.StructSearchSmiles(Smiles, JsonHelper.Serializer(list3)));
-                List<LocalFileModel> list4 = new List<LocalFileModel>();
-                foreach (LocalFileModel item5 in list2)
+                smilesCandidates = JsonHelper.Deserializer<List<LocalSmilesModel>>(SearchUtil.StructSearchSmiles(Smiles, JsonHelper.Serializer(smilesCandidates)));
+                List<LocalFileModel> structureMatches = new List<LocalFileModel>();
+                foreach (LocalFileModel file in matchedFiles)
                 {
                     // Rows are matched back on the ID string. The format must stay the same as the
                     // one used when the candidates were built.
-                    if (list3.FirstOrDefault((LocalSmilesModel s) => s.FilePath == item5.ID.ToString(CultureInfo.InvariantCulture)) != null)
+                    if (smilesCandidates.FirstOrDefault((LocalSmilesModel s) => s.FilePath == file.ID.ToString(CultureInfo.InvariantCulture)) != null)
                     {
-                        list4.Add(item5);
+                        structureMatches.Add(file);
                     }
                 }
 
-                list2 = list4;
+                matchedFiles = structureMatches;
                 if (string.IsNullOrEmpty(LastCreateTime))
                 {
                     // The first page is the newest 50 hits, whatever PageSize is.
-                    source = list2.OrderByDescending((LocalFileModel p) => p.FileCreateDatetime).Take(50).ToList();
+                    source = matchedFiles.OrderByDescending((LocalFileModel p) => p.FileCreateDatetime).Take(50).ToList();
                 }
                 else
                 {
@@ -123,59 +120,59 @@ namespace RalteTec.WpfForm.FileMonitor.Impl
                     // Later pages are cut on creation time without sorting, so the rows come in
                     // query order. Rows that share the same timestamp as LastCreateTime are
                     // skipped.
-                    source = list2.Where((LocalFileModel p) => p.FileCreateDatetime < value).Take(50).ToList();
+                    source = matchedFiles.Where((LocalFileModel p) => p.FileCreateDatetime < value).Take(50).ToList();
                 }
 
                 source.Distinct(new Compare()).ToList();
             }
             else
             {
-                source = list2;
+                source = matchedFiles;
             }
 
-            foreach (LocalFileModel item6 in source)
+            foreach (LocalFileModel file in source)
             {
-                List<FileMarkItemModel> list5 = new List<FileMarkItemModel>();
-                LocalFileInfoModel item7 = new LocalFileInfoModel
+                List<FileMarkItemModel> tags = new List<FileMarkItemModel>();
+                LocalFileInfoModel fileInfo = new LocalFileInfoModel
                 {
-                    Id = item6.ID,
-                    FolderId = item6.PathId,
-                    Name = item6.FileName,
-                    Path = item6.LocalWorkFolderPath + "\\" + item6.FileName,
-                    CreateTime = item6.FileCreateDatetime.ToString("yyyy-MM-dd HH:mm:ss.fffffff"),
-                    FileSize = item6.FileSize.ToInt(),
-                    PicPath = GetBase64PicPath(item6.ThumbNail, item6.ID.ToString(CultureInfo.InvariantCulture)),
-                    FileExt = "." + item6.FileType.ToUpper(),
-                    Smiles = item6.Smiles
+                    Id = file.ID,
+                    FolderId = file.PathId,
+                    Name = file.FileName,
+                    Path = file.LocalWorkFolderPath + "\\" + file.FileName,
+                    CreateTime = file.FileCreateDatetime.ToString("yyyy-MM-dd HH:mm:ss.fffffff"),
+                    FileSize = file.FileSize.ToInt(),
+                    PicPath = GetBase64PicPath(file.ThumbNail, file.ID.ToString(CultureInfo.InvariantCulture)),
+                    FileExt = "." + file.FileType.ToUpper(),
+                    Smiles = file.Smiles
                 };
-                string[] array3 = new string[0];
-                if (!string.IsNullOrEmpty(item6.MarkNames))
+                string[] markNames = new string[0];
+                if (!string.IsNullOrEmpty(file.MarkNames))
                 {
                     // MarkNames and MarkIds come from two separate group_concat subqueries.
                     // Position k in one is read as matching position k in the other.
-                    array3 = item6.MarkNames.Split(',');
+                    markNames = file.MarkNames.Split(',');
                 }
 
-                string[] array4 = new string[0];
-                if (!string.IsNullOrEmpty(item6.MarkIds))
+                string[] markIds = new string[0];
+                if (!string.IsNullOrEmpty(file.MarkIds))
                 {
-                    array4 = item6.MarkIds.Split(',');
+                    markIds = file.MarkIds.Split(',');
                 }
 
-                // A tag text that itself contains a comma would split into extra names. array4[k]
+                // A tag text that itself contains a comma would split into extra names. markIds[k]
                 // could then run past the end of the IDs.
-                for (int k = 0; k < array3.Length; k++)
+                for (int k = 0; k < markNames.Length; k++)
                 {
-                    FileMarkItemModel item8 = new FileMarkItemModel
+                    FileMarkItemModel tag = new FileMarkItemModel
                     {
-                        MarkContent = array3[k],
-                        MarkID = StringExtensions.ToLong(array4[k])
+                        MarkContent = markNames[k],
+                        MarkID = StringExtensions.ToLong(markIds[k])
                     };
-                    list5.Add(item8);
+                    tags.Add(tag);
                 }
 
-                item7.Tags = list5;
-                result.Add(item7);
+                fileInfo.Tags = tags;
+                result.Add(fileInfo);
             }
 
             return result;
@@ -187,7 +184,7 @@ namespace RalteTec.WpfForm.FileMonitor.Impl
         /// </summary>
         private List<LocalFileInfoModel> GetLocalFileList(long FolderId, string LastCreateTime, int PageSize = 10)
         {
-            List<LocalFileInfoModel> list = new List<LocalFileInfoModel>();
+            List<LocalFileInfoModel> files = new List<LocalFileInfoModel>();
             SQLiteConnection sqliteConn = KDSqliteHelper.GetConnection(DBConfig.LocalWorkFolderDB);
             DataTable dataTable = null;
             if (string.IsNullOrEmpty(LastCreateTime))
@@ -204,7 +201,7 @@ namespace RalteTec.WpfForm.FileMonitor.Impl
             for (int i = 0; i < dataTable.Rows.Count; i++)
             {
                 LocalFileInfoModel localFileInfoModel = new LocalFileInfoModel();
-                List<FileMarkItemModel> list2 = new List<FileMarkItemModel>();
+                List<FileMarkItemModel> tags = new List<FileMarkItemModel>();
                 localFileInfoModel.Id = dataTable.Rows[i]["ID"].ToLong();
                 localFileInfoModel.FolderId = dataTable.Rows[i]["PathId"].ToLong();
                 localFileInfoModel.Name = dataTable.Rows[i]["FileName"].ToString();
@@ -217,33 +214,33 @@ namespace RalteTec.WpfForm.FileMonitor.Impl
                 localFileInfoModel.PicPath = GetBase64PicPath(thumbNail, localFileInfoModel.Id.ToString());
                 localFileInfoModel.FileExt = "." + dataTable.Rows[i]["FileType"].ToString().ToUpper();
                 localFileInfoModel.Smiles = dataTable.Rows[i]["Smiles"].ToString();
-                string text = dataTable.Rows[i]["MarkNames"].ToString();
-                string text2 = dataTable.Rows[i]["MarkIds"].ToString();
+                string markNamesCsv = dataTable.Rows[i]["MarkNames"].ToString();
+                string markIdsCsv = dataTable.Rows[i]["MarkIds"].ToString();
                 // ToString never returns null here, so this test always passes. A file with no
                 // tags yields "" and is handled by the empty-entry check below.
-                if (text != null)
+                if (markNamesCsv != null)
                 {
-                    string[] array = text.Split(',');
-                    string[] array2 = text2.Split(',');
-                    for (int j = 0; j < array.Length; j++)
+                    string[] markNames = markNamesCsv.Split(',');
+                    string[] markIds = markIdsCsv.Split(',');
+                    for (int j = 0; j < markNames.Length; j++)
                     {
-                        if (!string.IsNullOrEmpty(array[j]))
+                        if (!string.IsNullOrEmpty(markNames[j]))
                         {
-                            FileMarkItemModel item = new FileMarkItemModel
+                            FileMarkItemModel tag = new FileMarkItemModel
                             {
-                                MarkID = StringExtensions.ToLong(array2[j]),
-                                MarkContent = array[j]
+                                MarkID = StringExtensions.ToLong(markIds[j]),
+                                MarkContent = markNames[j]
                             };
-                            list2.Add(item);
+                            tags.Add(tag);
                         }
                     }
                 }
 
-                localFileInfoModel.Tags = list2;
-                list.Add(localFileInfoModel);
+                localFileInfoModel.Tags = tags;
+                files.Add(localFileInfoModel);
             }
 
-            return list;
+            return files;
         }
 
         /// <summary>
@@ -257,96 +254,92 @@ namespace RalteTec.WpfForm.FileMonitor.Impl
                 return GetAllLocalWolderInfo();
             }
 
-            List<SQLiteParameter> list = new List<SQLiteParameter>();
-            List<LocalFileModel> list2 = new List<LocalFileModel>();
-            List<LocalFolder> list3 = new List<LocalFolder>();
-            string[] array = new string[0];
+            List<SQLiteParameter> sqlParams = new List<SQLiteParameter>();
+            List<LocalFileModel> matchedFiles = new List<LocalFileModel>();
+            List<LocalFolder> folders = new List<LocalFolder>();
+            string[] nameWords = new string[0];
             if (!string.IsNullOrEmpty(FileName))
             {
-                array = FileName.Split(' ');
+                nameWords = FileName.Split(' ');
             }
 
-            string[] array2 = new string[0];
+            string[] tagWords = new string[0];
             if (!string.IsNullOrEmpty(FileTag))
             {
-                array2 = FileTag.Split(' ');
+                tagWords = FileTag.Split(' ');
             }
 
-            int num = 0;
+            int paramIndex = 0;
             SQLiteConnection sqliteConn = KDSqliteHelper.GetConnection(DBConfig.LocalWorkFolderDB);
             // This search spans all folders and reads the v_LocalMarks view. Its column names are
             // Marks, not MarkNames.
             string sql = "select * from v_LocalMarks where IsRecycle =1  ";
-            for (int i = 0; i < array.Length; i++)
+            for (int i = 0; i < nameWords.Length; i++)
             {
-                sql += $" and FileName like @{num} ";
-                SQLiteParameter item = KDSqliteHelper.CreateInParameter("@" + num, DbType.String, "%" + array[i] + "%");
-                list.Add(item);
-                num++;
+                sql += $" and FileName like @{paramIndex} ";
+                sqlParams.Add(KDSqliteHelper.CreateInParameter("@" + paramIndex, DbType.String, "%" + nameWords[i] + "%"));
+                paramIndex++;
             }
 
-            for (int j = 0; j < array2.Length; j++)
+            for (int j = 0; j < tagWords.Length; j++)
             {
-                sql += $" and Marks like @{num} ";
-                SQLiteParameter item2 = KDSqliteHelper.CreateInParameter("@" + num, DbType.String, "%" + array2[j] + "%");
-                list.Add(item2);
-                num++;
+                sql += $" and Marks like @{paramIndex} ";
+                sqlParams.Add(KDSqliteHelper.CreateInParameter("@" + paramIndex, DbType.String, "%" + tagWords[j] + "%"));
+                paramIndex++;
             }
 
-            list2 = DtConverToList.DataTableToList<LocalFileModel>(KDSqliteHelper.ExecuteDataTable(sqliteConn, sql, list.ToArray()));
-            new List<LocalFileModel>();
+            matchedFiles = DtConverToList.DataTableToList<LocalFileModel>(KDSqliteHelper.ExecuteDataTable(sqliteConn, sql, sqlParams.ToArray()));
             if (!string.IsNullOrEmpty(Smiles))
             {
-                List<LocalSmilesModel> list4 = new List<LocalSmilesModel>();
-                foreach (LocalFileModel item3 in list2)
+                List<LocalSmilesModel> smilesCandidates = new List<LocalSmilesModel>();
+                foreach (LocalFileModel file in matchedFiles)
                 {
-                    LocalSmilesModel item4 = new LocalSmilesModel
+                    LocalSmilesModel candidate = new LocalSmilesModel
                     {
-                        CreateTime = item3.FileCreateDatetime.ToString("yyyy-MM-dd HH:mm:ss"),
-                        FileLength = item3.FileSize.ToInt(),
-                        FilePath = item3.ID.ToString(),
-                        Smiles = item3.Smiles,
+                        CreateTime = file.FileCreateDatetime.ToString("yyyy-MM-dd HH:mm:ss"),
+                        FileLength = file.FileSize.ToInt(),
+                        FilePath = file.ID.ToString(),
+                        Smiles = file.Smiles,
                         PicPath = ""
                     };
-                    list4.Add(item4);
+                    smilesCandidates.Add(candidate);
                 }
 
-                list4 = JsonHelper.Deserializer<List<LocalSmilesModel>>(SearchUtil.StructSearchSmiles(Smiles, JsonHelper.Serializer(list4)));
-                List<LocalFileModel> list5 = new List<LocalFileModel>();
-                foreach (LocalFileModel item5 in list2)
+                smilesCandidates = JsonHelper.Deserializer<List<LocalSmilesModel>>(SearchUtil.StructSearchSmiles(Smiles, JsonHelper.Serializer(smilesCandidates)));
+                List<LocalFileModel> structureMatches = new List<LocalFileModel>();
+                foreach (LocalFileModel file in matchedFiles)
                 {
-                    if (list4.FirstOrDefault((LocalSmilesModel s) => s.FilePath == item5.ID.ToString()) != null)
+                    if (smilesCandidates.FirstOrDefault((LocalSmilesModel s) => s.FilePath == file.ID.ToString()) != null)
                     {
-                        list5.Add(item5);
+                        structureMatches.Add(file);
                     }
                 }
 
-                list2 = list5;
-                list2.Distinct(new Compare()).ToList();
+                matchedFiles = structureMatches;
+                matchedFiles.Distinct(new Compare()).ToList();
             }
 
             DataTable dataTable = KDSqliteHelper.ExecuteDataTable(sqliteConn, "select * from LocalWorkFolder where  IsValid=1 order by CreateTime desc");
-            new List<LocalWorkFolderModel>();
-            foreach (LocalWorkFolderModel item6 in DtConverToList.DataTableToList<LocalWorkFolderModel>(dataTable))
+            foreach (LocalWorkFolderModel workFolder in DtConverToList.DataTableToList<LocalWorkFolderModel>(dataTable))
             {
-                LocalFolder item7 = new LocalFolder();
-                int num2 = 0;
-                item7.Name = item6.Name;
-                item7.Id = item6.ID;
-                foreach (LocalFileModel item8 in list2)
+                LocalFolder folder = new LocalFolder();
+                int fileCount = 0;
+                folder.Name = workFolder.Name;
+                folder.Id = workFolder.ID;
+                foreach (LocalFileModel file in matchedFiles)
                 {
-                    if (item6.ID == item8.PathId)
+                    if (workFolder.ID == file.PathId)
                     {
-                        num2++;
+                        fileCount++;
                         // Num stays at its default when no file in the folder matches.
-                        item7.Num = num2;
+                        folder.Num = fileCount;
                     }
                 }
 
-                list3.Add(item7);
+                folders.Add(folder);
             }
 
-            return list3;
+            return folders;
         }
 
         /// <summary>
@@ -427,13 +420,12 @@ namespace RalteTec.WpfForm.FileMonitor.Impl
             }
         }
 
-        public void UpdateSimileAndBase64(string folderPath, string fileName, string path)
+        public void UpdateSmilesAndBase64(string folderPath, string fileName, string path)
         {
             SQLiteConnection sqliteConn = KDSqliteHelper.GetConnection(DBConfig.LocalWorkFolderDB);
             LocalFileDBImpl localFileDBImpl = new LocalFileDBImpl();
             // Only folderPath and fileName select the row. path is not used.
-            LocalFileModel localFileModel2 = GetLocalFileModel(folderPath, fileName);
-            localFileDBImpl.Update_Info(sqliteConn, localFileModel2);
+            localFileDBImpl.Update_Info(sqliteConn, GetLocalFileModel(folderPath, fileName));
         }
 
         public LocalFileModel GetLocalFileModel(string path, string filename)

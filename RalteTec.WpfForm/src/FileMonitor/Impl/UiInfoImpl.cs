@@ -384,7 +384,7 @@ namespace RalteTec.WpfForm.FileMonitor.Impl
             }
 
             SQLiteConnection oldConn = KDSqliteHelper.GetConnection("Data Source=" + DBPath + ";Pooling=true;FailIfMissing=false");
-            int num = -1;
+            int committed = -1;
             try
             {
                 List<GLocalFileModel> oldFileList = new List<GLocalFileModel>();
@@ -435,7 +435,7 @@ namespace RalteTec.WpfForm.FileMonitor.Impl
 
                         // Set just before Commit, so the deletion below runs only when every row
                         // was inserted.
-                        num = 1;
+                        committed = 1;
                         transaction.Commit();
                     }
                     catch (Exception)
@@ -444,7 +444,7 @@ namespace RalteTec.WpfForm.FileMonitor.Impl
                     }
                 }
 
-                if (num == 1)
+                if (committed == 1)
                 {
                     File.Delete(DBPath);
                 }
@@ -546,20 +546,20 @@ namespace RalteTec.WpfForm.FileMonitor.Impl
             var conn = KDSqliteHelper.GetConnection(DBConfig.LocalWorkFolderDB);
             try
             {
-                int num = 0;
-                System.Xml.XmlDocument xml2 = new System.Xml.XmlDocument();
+                int committed = 0;
+                System.Xml.XmlDocument recentXml = new System.Xml.XmlDocument();
                 if (File.Exists(path))
                 {
                     List<OpenRecentFileModel> list = new List<OpenRecentFileModel>();
-                    xml2.Load(path);
-                    foreach (System.Xml.XmlElement node in xml2.SelectSingleNode("FileList").ChildNodes)
+                    recentXml.Load(path);
+                    foreach (System.Xml.XmlElement node in recentXml.SelectSingleNode("FileList").ChildNodes)
                     {
                         OpenRecentFileModel model = new OpenRecentFileModel();
-                        var xnl = node.ChildNodes;
+                        var childNodes = node.ChildNodes;
                         // A child with fewer than two elements throws here. The outer catch then
                         // ends the import with nothing written.
-                        model.FileName = xnl.Item(0).InnerText;
-                        model.FilePath = xnl.Item(1).InnerText;
+                        model.FileName = childNodes.Item(0).InnerText;
+                        model.FilePath = childNodes.Item(1).InnerText;
                         list.Add(model);
                     }
 
@@ -572,22 +572,22 @@ namespace RalteTec.WpfForm.FileMonitor.Impl
                                 KDSqliteHelper.Execute(conn, transaction, "insert into RecentOpenFiles (FileName, FilePath) values (@FileName, @FilePath)",
                                     KDSqliteHelper.CreateInParameter("@FileName", DbType.String, item.FileName),
                                     KDSqliteHelper.CreateInParameter("@FilePath", DbType.String, item.FilePath));
-                                // num becomes 1 once any row is inserted, and the rollback path
+                                // committed becomes 1 once any row is inserted, and the rollback path
                                 // resets it to 0.
-                                num = 1;
+                                committed = 1;
                             }
                             transaction.Commit();
-                            num = 1;
+                            committed = 1;
                         }
                         catch
                         {
                             transaction.Rollback();
-                            num = 0;
+                            committed = 0;
                         }
                     }
-                    // The XML file is deleted only while num is 1, which happens when the insert
+                    // The XML file is deleted only while committed is 1, which happens when the insert
                     // committed.
-                    if (num == 1)
+                    if (committed == 1)
                     {
                         File.Delete(path);
                     }

@@ -62,7 +62,7 @@ namespace RalteTec.WpfForm.FileMonitor.Interface
         /// <param name="folderPath"></param>
         /// <param name="fileName"></param>
         /// <param name="path"></param>
-        void UpdateSimileAndBase64(string folderPath, string fileName, string path);
+        void UpdateSmilesAndBase64(string folderPath, string fileName, string path);
         #region  获取单个文件
         /// <summary>
         /// 获取文件对象
