@@ -54,18 +54,17 @@ namespace RalteTec.WpfForm.Windows
 			// A white rounded Border used as a visual opacity mask clips the image to 5 px
 			// corners. The handler keeps the mask the same size as the image, so the clipped area
 			// follows resizing.
-			Border val = new Border();
-			val.Background = System.Windows.Media.Brushes.@White;
-			VisualBrush val2 = new VisualBrush();
-			val2.Visual = val;
-			this.image.OpacityMask = val2;
+			Border cornerMask = new Border();
+			cornerMask.Background = System.Windows.Media.Brushes.@White;
+			VisualBrush maskBrush = new VisualBrush();
+			maskBrush.Visual = cornerMask;
+			this.image.OpacityMask = maskBrush;
 			this.image.SizeChanged += delegate
 			{
-				val.Width = this.image.ActualWidth;
-				val.Height = this.image.ActualHeight;
+				cornerMask.Width = this.image.ActualWidth;
+				cornerMask.Height = this.image.ActualHeight;
 			};
-			System.Windows.CornerRadius cornerRadius = new System.Windows.CornerRadius(5.0);
-			val.CornerRadius = cornerRadius;
+			cornerMask.CornerRadius = new System.Windows.CornerRadius(5.0);
 		}
 
 		public void ShowWithImage(string path)
@@ -104,8 +103,8 @@ namespace RalteTec.WpfForm.Windows
 			base.Height = 372.0;
 			this.imagePath = path;
 			byte[] buffer = File.ReadAllBytes(this.imagePath);
-			this.bitmapSource = (new ImageSourceConverter().ConvertFrom((object)buffer) as BitmapSource);
-			this.image.Source = (ImageSource)this.bitmapSource;
+			this.bitmapSource = (new ImageSourceConverter().ConvertFrom(buffer) as BitmapSource);
+			this.image.Source = this.bitmapSource;
 			// Before layout the content size is zero; Window_SizeChanged does the fitting once the
 			// size is known.
 			if (this.imageContent.ActualWidth != 0.0 && this.imageContent.ActualHeight != 0.0)
@@ -146,44 +145,44 @@ namespace RalteTec.WpfForm.Windows
 			{
 				return;
 			}
-			double num = this.bitmapSource.Width;
-			double num2 = this.bitmapSource.Height;
-			if (Height_Content < num2 || Width_Content < num)
+			double srcWidth = this.bitmapSource.Width;
+			double srcHeight = this.bitmapSource.Height;
+			if (Height_Content < srcHeight || Width_Content < srcWidth)
 			{
-				double num3 = 1.0;
-				if (num > Width_Content)
+				double xScale = 1.0;
+				if (srcWidth > Width_Content)
 				{
-					num3 = Width_Content / num;
+					xScale = Width_Content / srcWidth;
 				}
-				double num4 = 1.0;
-				if (num2 > Height_Content)
+				double yScale = 1.0;
+				if (srcHeight > Height_Content)
 				{
-					num4 = Height_Content / num2;
+					yScale = Height_Content / srcHeight;
 				}
-				double num5 = Math.Min(num3, num4);
-				int num6 = (int)(num5 * num);
-				int num7 = (int)(num5 * num2);
-				Bitmap val = new Bitmap(num6, num7);
-				System.Drawing.Graphics val2 = System.Drawing.Graphics.FromImage(val);
+				double scale = Math.Min(xScale, yScale);
+				int dstWidth = (int)(scale * srcWidth);
+				int dstHeight = (int)(scale * srcHeight);
+				Bitmap scaled = new Bitmap(dstWidth, dstHeight);
+				System.Drawing.Graphics graphics = System.Drawing.Graphics.FromImage(scaled);
 				Bitmap sourceBitmap = this.BitmapImage2Bitmap(this.bitmapSource);
 				try
 				{
-					val2.DrawImage(sourceBitmap, new System.Drawing.Rectangle(0, 0, num6, num7), new System.Drawing.Rectangle(0, 0, (int)num, (int)num2), GraphicsUnit.Pixel);
+					graphics.DrawImage(sourceBitmap, new System.Drawing.Rectangle(0, 0, dstWidth, dstHeight), new System.Drawing.Rectangle(0, 0, (int)srcWidth, (int)srcHeight), GraphicsUnit.Pixel);
 				}
 				finally
 				{
-					((System.IDisposable)val2)?.Dispose();
+					graphics.Dispose();
 					sourceBitmap.Dispose();
 				}
-				IntPtr hBitmap = val.GetHbitmap();
+				IntPtr hBitmap = scaled.GetHbitmap();
 				try
 				{
-					this.image.Source = (ImageSource)Imaging.CreateBitmapSourceFromHBitmap(hBitmap, System.IntPtr.Zero, System.Windows.Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+					this.image.Source = Imaging.CreateBitmapSourceFromHBitmap(hBitmap, System.IntPtr.Zero, System.Windows.Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
 				}
 				finally
 				{
 					DeleteObject(hBitmap);
-					val.Dispose();
+					scaled.Dispose();
 				}
 			}
 		}
@@ -192,9 +191,9 @@ namespace RalteTec.WpfForm.Windows
 		{
 			using (MemoryStream memoryStream = new MemoryStream())
 			{
-				BmpBitmapEncoder val = new BmpBitmapEncoder();
-				val.Frames.Add(BitmapFrame.Create(bitmapImage));
-				val.Save(memoryStream);
+				BmpBitmapEncoder encoder = new BmpBitmapEncoder();
+				encoder.Frames.Add(BitmapFrame.Create(bitmapImage));
+				encoder.Save(memoryStream);
 				// The bitmap is copied so it no longer depends on the memory stream, which is
 				// disposed when the using block ends.
 				return new Bitmap(new Bitmap(memoryStream));
@@ -209,19 +208,19 @@ namespace RalteTec.WpfForm.Windows
 		private void GNormalButton_Click(object sender, RoutedEventArgs e)
 		{
 			ImageSource source = this.image.Source;
-			float num = (float)source.Width;
-			float num2 = (float)source.Height;
+			float width = (float)source.Width;
+			float height = (float)source.Height;
 			// The size limit is checked against the displayed, possibly shrunk, size. That same
 			// size is passed to the paste.
-			if ((double)(num * num2) > FileCommonTool.MaxImgSize)
+			if ((double)(width * height) > FileCommonTool.MaxImgSize)
 			{
-				ViewLogic.ShowMessage((Window)this, (string)base.FindResource((object)"ImportFail"));
+				ViewLogic.ShowMessage(this, (string)FindResource("ImportFail"));
 				return;
 			}
 			// The paste point is the picture's centre, scaled by the current palette scale.
-			float x = num / 2f * KDPaletteUtil.GetPaletteScale(RalteTecPalette.Instance.Pid);
-			float y = num2 / 2f * KDPaletteUtil.GetPaletteScale(RalteTecPalette.Instance.Pid);
-			KDPaletteUtil.PasteImg(new KDPoint(x, y), this.imagePath, num, num2, "");
+			float x = width / 2f * KDPaletteUtil.GetPaletteScale(RalteTecPalette.Instance.Pid);
+			float y = height / 2f * KDPaletteUtil.GetPaletteScale(RalteTecPalette.Instance.Pid);
+			KDPaletteUtil.PasteImg(new KDPoint(x, y), this.imagePath, width, height, "");
 			this.CloseWindow(true);
 		}
 	}
@@ -297,14 +296,14 @@ namespace RalteTec.WpfForm.Windows
 			this.chemPropertyBrowser.Dock = System.Windows.Forms.DockStyle.None;
 			this.chemPropertyBrowser.Width = this.windowsFormsHost.Width.ToInt();
 			this.chemPropertyBrowser.Height = this.windowsFormsHost.Height.ToInt();
-			BrowserSettings val = new BrowserSettings(false)
+			BrowserSettings settings = new BrowserSettings(false)
 			{
 				FileAccessFromFileUrls = CefState.Enabled,
 				UniversalAccessFromFileUrls = CefState.Enabled,
 				WebSecurity = CefState.Enabled
 			};
 			this.chemPropertyBrowser.JavascriptObjectRepository.Settings.LegacyBindingEnabled = true;
-			this.chemPropertyBrowser.BrowserSettings = val;
+			this.chemPropertyBrowser.BrowserSettings = settings;
 			this.windowsFormsHost.Child = this.chemPropertyBrowser;
 			this.InitDefaultImage();
 		}
@@ -323,7 +322,7 @@ namespace RalteTec.WpfForm.Windows
 
 		private void Browser_LoadError(object sender, LoadErrorEventArgs e)
 		{
-			KDLogger.Error("ChemAttrWindow", "Browser_LoadError", "ChemAttrWindowLoadException " + ((object)e.Browser).ToString() + Environment.NewLine);
+			KDLogger.Error("ChemAttrWindow", "Browser_LoadError", "ChemAttrWindowLoadException " + e.Browser.ToString() + Environment.NewLine);
 			KDLogger.Error("ChemAttrWindow", "Browser_LoadError", string.Format("ErrorFailedUrl: {0}; {1} Name:{2}; ErrorCode:{3}; ErrorText: {4};", e.FailedUrl, Environment.NewLine, e.Frame.Name, e.ErrorCode, e.ErrorText));
 			System.Threading.Thread.Sleep(5000);
 			e.Browser.Reload(true);
@@ -345,52 +344,52 @@ namespace RalteTec.WpfForm.Windows
 				this.SetChemDataAndImage("", "", "", "", "");
 				return;
 			}
-			string text = chemAnalysisModel.formula;
+			string formula = chemAnalysisModel.formula;
 			int value;
 			// The trailing marker flushes the last token, because the splitter below only stores a
 			// run when the character kind changes. A formula ending in a letter gets "1", so
 			// "C2H6O" becomes "C2H6O1" and "O" is flushed while the unflushed "1" is dropped. A
 			// formula ending in a digit gets "#", so "CH4" becomes "CH4#" and "4" is flushed.
-			if (!int.TryParse(text[text.Length - 1].ToString(), out value))
+			if (!int.TryParse(formula[formula.Length - 1].ToString(), out value))
 			{
-				text += "1";
+				formula += "1";
 			}
 			else
 			{
-				text += "#";
+				formula += "#";
 			}
 			StringBuilder stringBuilder = new StringBuilder();
-			stringBuilder.Append(this.ReCalcFormulaString(text));
-			StringBuilder stringBuilder2 = new StringBuilder();
+			stringBuilder.Append(this.ReCalcFormulaString(formula));
+			StringBuilder chargeSup = new StringBuilder();
 			if (chemAnalysisModel.radicalCount > 0 || chemAnalysisModel.charge != 0)
 			{
-				stringBuilder2.Append("<sup>");
+				chargeSup.Append("<sup>");
 				if (chemAnalysisModel.radicalCount > 0)
 				{
 					if (chemAnalysisModel.radicalCount > 1)
 					{
-						stringBuilder2.Append(chemAnalysisModel.radicalCount);
+						chargeSup.Append(chemAnalysisModel.radicalCount);
 					}
-					stringBuilder2.Append("•");
+					chargeSup.Append("•");
 				}
 				if (chemAnalysisModel.charge != 0)
 				{
 					if (Math.Abs(chemAnalysisModel.charge) > 1)
 					{
-						stringBuilder2.Append(System.Math.Abs(chemAnalysisModel.charge));
+						chargeSup.Append(System.Math.Abs(chemAnalysisModel.charge));
 					}
 					if (chemAnalysisModel.charge > 0)
 					{
-						stringBuilder2.Append("+");
+						chargeSup.Append("+");
 					}
 					else
 					{
-						stringBuilder2.Append("-");
+						chargeSup.Append("-");
 					}
 				}
-				stringBuilder2.Append("</sup>");
+				chargeSup.Append("</sup>");
 			}
-			stringBuilder.Append(stringBuilder2);
+			stringBuilder.Append(chargeSup);
 			chemAnalysisModel.formula = stringBuilder.ToString();
 			// Sorted by ascending m/z so the chart bars run left to right in mass order. Masses
 			// are compared after scaling by 1e6 and truncating to long.
@@ -403,14 +402,14 @@ namespace RalteTec.WpfForm.Windows
 				return -1;
 			});
 			int count = chemAnalysisModel.mzPercent.Count;
-			// Centres the bars in the 180 px chart at 4 px spacing. For 7 peaks, num = 3 and
+			// Centres the bars in the 180 px chart at 4 px spacing. For 7 peaks, halfCount = 3 and
 			// startX = 90 - 12 = 78, so bars fall at 78, 82, … 102.
-			int num = count / 2;
-			int num2 = 4;
-			int startX = this.bitmapWidth / 2 - num * num2;
+			int halfCount = count / 2;
+			int barSpacing = 4;
+			int startX = this.bitmapWidth / 2 - halfCount * barSpacing;
 			try
 			{
-				this.GraphicsChem(chemAnalysisModel, count, startX, num2);
+				this.GraphicsChem(chemAnalysisModel, count, startX, barSpacing);
 			}
 			catch (Exception ex)
 			{
@@ -426,34 +425,34 @@ namespace RalteTec.WpfForm.Windows
 				}
 				return -1;
 			});
-			List<string> list = new List<string>();
+			List<string> peakLabels = new List<string>();
 			for (int i = 0; i < chemAnalysisModel.mzPercent.Count; i++)
 			{
 				// Each entry is "mz-(p.p%)" and entries are joined with ";". The invariant culture
 				// keeps "." as the decimal separator whatever the system locale.
-				list.Add(chemAnalysisModel.mzPercent[i].mz.ToString(CultureInfo.InvariantCulture) + "-(" + chemAnalysisModel.mzPercent[i].percent.ToString("0.0", CultureInfo.InvariantCulture) + "%)");
+				peakLabels.Add(chemAnalysisModel.mzPercent[i].mz.ToString(CultureInfo.InvariantCulture) + "-(" + chemAnalysisModel.mzPercent[i].percent.ToString("0.0", CultureInfo.InvariantCulture) + "%)");
 			}
-			StringBuilder stringBuilder3 = new StringBuilder();
+			StringBuilder elementPercents = new StringBuilder();
 			// Builds "name,percent;" pairs with eight decimals for the page's elemental-analysis
 			// table.
 			foreach (GChemEleAnal current in chemAnalysisModel.eleAnal)
 			{
-				stringBuilder3.Append(current.eleName);
-				stringBuilder3.Append(",");
-				stringBuilder3.Append(current.percent.ToString("0.00000000", CultureInfo.InvariantCulture));
-				stringBuilder3.Append(";");
+				elementPercents.Append(current.eleName);
+				elementPercents.Append(",");
+				elementPercents.Append(current.percent.ToString("0.00000000", CultureInfo.InvariantCulture));
+				elementPercents.Append(";");
 			}
 			try
 			{
 				// Script calls are only sent once the browser reports itself initialised.
 				if (this.browserInitialized)
 				{
-					this.SetChemDataAndImage(stringBuilder3.ToString(), string.Join(";", list), stringBuilder.ToString(), chemAnalysisModel.exactMass.ToString(CultureInfo.InvariantCulture), chemAnalysisModel.molWt.ToString(CultureInfo.InvariantCulture));
+					this.SetChemDataAndImage(elementPercents.ToString(), string.Join(";", peakLabels), stringBuilder.ToString(), chemAnalysisModel.exactMass.ToString(CultureInfo.InvariantCulture), chemAnalysisModel.molWt.ToString(CultureInfo.InvariantCulture));
 				}
 			}
-			catch (Exception ex2)
+			catch (Exception ex)
 			{
-				KDLogger.RalteTecLogger.Error(ex2, "记录化学属性 SetChemImageData 方法");
+				KDLogger.RalteTecLogger.Error(ex, "记录化学属性 SetChemImageData 方法");
 			}
 		}
 
@@ -467,58 +466,56 @@ namespace RalteTec.WpfForm.Windows
 		private string ReCalcFormulaString(string formulaString)
 		{
 			StringBuilder stringBuilder = new StringBuilder();
-			bool flag = false;
-			List<string> list = new List<string>();
-			string text = "";
-			string text2 = "";
-			string text3 = formulaString;
-			for (int i = 0; i < text3.Length; i++)
+			bool inDigits = false;
+			List<string> parts = new List<string>();
+			string elementRun = "";
+			string digitRun = "";
+			for (int i = 0; i < formulaString.Length; i++)
 			{
-				char c = text3[i];
-				int num;
+				char c = formulaString[i];
 				// A run is only stored on a letter/digit transition, so the caller's trailing
 				// marker is what makes the last run appear.
-				if (int.TryParse(c.ToString(), out num) || string.IsNullOrEmpty(c.ToString()))
+				if (int.TryParse(c.ToString(), out _) || string.IsNullOrEmpty(c.ToString()))
 				{
-					if (!flag)
+					if (!inDigits)
 					{
-						list.Add(text);
-						text = "";
+						parts.Add(elementRun);
+						elementRun = "";
 					}
-					text2 += c.ToString();
-					flag = true;
+					digitRun += c.ToString();
+					inDigits = true;
 				}
 				else
 				{
-					if (flag)
+					if (inDigits)
 					{
-						list.Add(text2);
-						text2 = "";
-						flag = false;
+						parts.Add(digitRun);
+						digitRun = "";
+						inDigits = false;
 					}
-					text += c.ToString();
+					elementRun += c.ToString();
 				}
 			}
-			for (int j = 0; j < list.Count; j++)
+			for (int j = 0; j < parts.Count; j++)
 			{
-				string text4 = list[j];
+				string part = parts[j];
 				// Odd indices are counts; each one is wrapped in a nowrap span so it stays beside
 				// its element.
 				if (j % 2 != 0)
 				{
 					stringBuilder.Append("<span class='nowrap'>");
 				}
-				int num2;
-				if (!int.TryParse(text4, out num2))
+				int count;
+				if (!int.TryParse(part, out count))
 				{
 					stringBuilder.Append("<span class='nowrap'>");
-					stringBuilder.Append(text4);
+					stringBuilder.Append(part);
 					stringBuilder.Append("</span>");
 				}
-				else if (num2 > 1)
+				else if (count > 1)
 				{
 					stringBuilder.Append("<sub>");
-					stringBuilder.Append(num2);
+					stringBuilder.Append(count);
 					stringBuilder.Append("</sub>");
 				}
 				if (j % 2 != 0)
