@@ -111,7 +111,7 @@ namespace RalteTec.WpfForm.DialogWindows
         /// <param name="fileList">备份文件路径列表</param>
         public FileBackupWindow(List<BackupFileItemModel> fileList) : this()
         {
-            this.backupFileList = fileList as List<BackupFileItemModel>;
+            this.backupFileList = fileList;
             this.TotalBackupFileCount = this.backupFileList.Count;
             this.txtTotalBackupFileCount.Text = this.TotalBackupFileCount.ToString();
             this.BackupLocalFile();

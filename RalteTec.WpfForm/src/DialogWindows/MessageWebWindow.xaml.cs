@@ -57,7 +57,7 @@ namespace RalteTec.WpfForm.DialogWindows
 
         public MessageWebWindow(MainWindow mainWindow) : this()
         {
-            this.Owner = mainWindow as Window;
+            this.Owner = mainWindow;
             this.mainWindow = mainWindow;
             this.mainWindow.LanguageChangeHandler += MainWindow_LanguageChangeHandler;
 

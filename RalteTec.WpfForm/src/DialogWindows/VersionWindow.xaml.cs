@@ -16,7 +16,7 @@ namespace RalteTec.WpfForm.DialogWindows {
       this.version.Text += string.Format(" {0}", (RalteTec.Config.LanguageCode)int.Parse(LanguageConfigHelper.GetInstallLanguage()));
       // The end year comes from the local clock each time the window opens.
       this.copyright.Text = "©2018-" + DateTime.Now.Year.ToString() + " Example Vendor Ltd";
-      this.Loaded += (RoutedEventHandler)((sender, e) => this.VersionWindow_Loaded(sender, e));
+      this.Loaded += this.VersionWindow_Loaded;
     }
     private void VersionWindow_Loaded(object sender, RoutedEventArgs e) {
       this.SetLogoImageByLanguage();
@@ -25,8 +25,8 @@ namespace RalteTec.WpfForm.DialogWindows {
     private void SetLogoImageByLanguage() {
       // Relative URIs resolve against application resources. Both images are set on Loaded, not in
       // the constructor.
-      this.imgKdLogo.Source = (ImageSource)new BitmapImage(new Uri("/Images/RaltetecImages/Version_Logo.png", UriKind.Relative));
-      this.imgVersionString.Source = (ImageSource)new BitmapImage(new Uri("/Images/RaltetecImages/VersionString.png", UriKind.Relative));
+      this.imgKdLogo.Source = new BitmapImage(new Uri("/Images/RaltetecImages/Version_Logo.png", UriKind.Relative));
+      this.imgVersionString.Source = new BitmapImage(new Uri("/Images/RaltetecImages/VersionString.png", UriKind.Relative));
     }
 
     private void Btn_Click(object sender, RoutedEventArgs e) {

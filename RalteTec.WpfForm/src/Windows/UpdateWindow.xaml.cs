@@ -105,7 +105,7 @@ namespace RalteTec.WpfForm.Windows
 
 		private void BtnClose_Click(object sender, RoutedEventArgs e)
 		{
-			ChromiumWebBrowser chromiumWeb= browser as ChromiumWebBrowser;
+			ChromiumWebBrowser chromiumWeb= browser;
 			if (chromiumWeb != null)
 			{
 				chromiumWeb.Reload();

@@ -133,7 +133,7 @@ namespace RalteTec.WpfForm.Windows.Account
             // the button stays dead.
             btnVerCode.IsEnable = false;
             CaptchaWindow captcha = new CaptchaWindow();
-            captcha.Owner = (Window)this.ParentPager.ParentWindow;
+            captcha.Owner = this.ParentPager.ParentWindow;
 
             captcha.CaptchaResultBack += this.CaptchaBack;
             captcha.ShowDialog();

@@ -201,7 +201,7 @@ namespace RalteTec.WpfForm.Windows.Account
             // button stays disabled.
             btnVerCode.IsEnable = false;
             CaptchaWindow captcha = new CaptchaWindow();
-            captcha.Owner = (Window)this.ParentPager.ParentWindow;
+            captcha.Owner = this.ParentPager.ParentWindow;
 
             captcha.CaptchaResultBack += this.CaptchaBack;
             captcha.ShowDialog();
