@@ -439,8 +439,7 @@ namespace RalteTec.WpfForm
         private static PaletteToolModel GetToolModel(Func<string, string> getToolType, string pid = "")
         {
             var toolJson = getToolType.Invoke(pid);
-            var toolModel = JsonConvert.DeserializeObject<PaletteToolModel>(toolJson);
-            return toolModel;
+            return JsonConvert.DeserializeObject<PaletteToolModel>(toolJson);
         }
 
         private void DrawPanelCanvas_KeyUp(object sender, KeyEventArgs key)

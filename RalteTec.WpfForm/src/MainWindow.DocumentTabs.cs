@@ -122,7 +122,7 @@ namespace RalteTec.WpfForm
 			{
 				if (allDrawPalettes[RalteTecPalette.Instance.Pid].LeftRulerCanvas.Visibility == Visibility.Visible)
 				{
-					realViewWidth -= 17;
+					realViewWidth -= RulerDataConfig.LeftRulerWidth;
 				}
 			}
 			// A finite page (Infinite false) has a 17 px vertical scrollbar. For example, a 1400
@@ -148,11 +148,11 @@ namespace RalteTec.WpfForm
 			float topRulerHeight = 0, leftRulerWidth = 0;
 			if (allDrawPalettes[RalteTecPalette.Instance.Pid].LeftRulerCanvas.Visibility == Visibility.Visible)
 			{
-				leftRulerWidth = 17;
+				leftRulerWidth = RulerDataConfig.LeftRulerWidth;
 			}
 			if (allDrawPalettes[RalteTecPalette.Instance.Pid].TopRulerCanvas.Visibility == Visibility.Visible)
 			{
-				topRulerHeight = 17;
+				topRulerHeight = RulerDataConfig.TopRulerHeight;
 			}
 			// Assumes a palette for the current Pid exists and the rich-text editor is non-null.
 			// Neither is checked here.
@@ -235,7 +235,7 @@ namespace RalteTec.WpfForm
 			{
 				foreach (var item in App.StartDataModel.Files)
 				{
-					OpenChemFileWidthLoading(item);
+					OpenChemFileWithLoading(item);
 				}
 				// Replaces the startup model after the files are opened, so a second call will not
 				// reopen the same files.
@@ -482,7 +482,7 @@ namespace RalteTec.WpfForm
 			// Callbacks are registered only after the pid exists, because they are keyed by it.
 			KDPaletteUtil.SetActionBack(actionsCallBackImpl, pid);
 
-			PaletteWrapper myGeckoWebBrowser = new PaletteWrapper()
+			PaletteWrapper paletteWrapper = new PaletteWrapper()
 			{
 				HorizontalAlignment = HorizontalAlignment.Stretch,
 				VerticalAlignment = VerticalAlignment.Stretch,
@@ -506,18 +506,18 @@ namespace RalteTec.WpfForm
 			richTextMenu.Visibility = Visibility.Collapsed;
 			richTextMenu.TextRichEditer.KeyDown += RichEditerKeyDown;
 			richTextMenu.TextRichEditer.MouseWheel += TextRichEditer_MouseWheel;
-			myGeckoWebBrowser.RichEditerContent = richTextMenu;
-			myGeckoWebBrowser.Background = new SolidColorBrush(Color.FromRgb(230, 230, 230));
+			paletteWrapper.RichEditerContent = richTextMenu;
+			paletteWrapper.Background = new SolidColorBrush(Color.FromRgb(230, 230, 230));
 			// Children order is z-order. The page background sits at the bottom, then the drawing
 			// canvas, the rich-text editor and menu, and the rulers and corner on top, so the
 			// rulers cover any content that scrolls under them.
-			myGeckoWebBrowser.Children.Add(pageDrawCanvas);
-			myGeckoWebBrowser.Children.Add(actualDrawCanvas);
-			myGeckoWebBrowser.Children.Add(richTextMenu);
-			myGeckoWebBrowser.Children.Add(richTextMenu.TextMenu);
-			myGeckoWebBrowser.Children.Add(cornerCoverCanvas);
-			myGeckoWebBrowser.Children.Add(topRulerCanvas);
-			myGeckoWebBrowser.Children.Add(leftRulerCanvas);
+			paletteWrapper.Children.Add(pageDrawCanvas);
+			paletteWrapper.Children.Add(actualDrawCanvas);
+			paletteWrapper.Children.Add(richTextMenu);
+			paletteWrapper.Children.Add(richTextMenu.TextMenu);
+			paletteWrapper.Children.Add(cornerCoverCanvas);
+			paletteWrapper.Children.Add(topRulerCanvas);
+			paletteWrapper.Children.Add(leftRulerCanvas);
 
 
 			ScrollBar rightScrollBar = new ScrollBar()
@@ -529,7 +529,7 @@ namespace RalteTec.WpfForm
 				SnapsToDevicePixels = true,
 				ClipToBounds = true,
 			};
-			myGeckoWebBrowser.Children.Add(rightScrollBar);
+			paletteWrapper.Children.Add(rightScrollBar);
 			ScrollBar bottomScrollBar = new ScrollBar()
 			{
 				VerticalAlignment = VerticalAlignment.Bottom,
@@ -539,21 +539,21 @@ namespace RalteTec.WpfForm
 				SnapsToDevicePixels = true,
 				ClipToBounds = true,
 			};
-			myGeckoWebBrowser.Children.Add(bottomScrollBar);
+			paletteWrapper.Children.Add(bottomScrollBar);
 			wpfSingleVisualDrawImpl.PageDrawingImpl.RightScrollBar = rightScrollBar;
 			wpfSingleVisualDrawImpl.PageDrawingImpl.BottomScrollBar = bottomScrollBar;
 
 			rightScrollBar.Scroll += RightScrollBar_Scroll;
 			bottomScrollBar.Scroll += BottomScrollBar_Scroll;
 			//绘图区
-			myGeckoWebBrowser.Palette = RalteTecPalette.Instance;
+			paletteWrapper.Palette = RalteTecPalette.Instance;
 			wpfSingleVisualDrawImpl.PageDrawingImpl.SetCanvasSize(canvasWidth, canvasHeight);
 
 			// Add throws if the pid is already present, so every generated pid must be unique.
-			allDrawPalettes.Add(pid, myGeckoWebBrowser);
+			allDrawPalettes.Add(pid, paletteWrapper);
 
-			myLayoutDocument.Content = myGeckoWebBrowser;
-			myLayoutDocument.PaletteWrapper = myGeckoWebBrowser;
+			myLayoutDocument.Content = paletteWrapper;
+			myLayoutDocument.PaletteWrapper = paletteWrapper;
 			myLayoutDocument.IsSelectedChanged += KDLayoutDocument_IsSelectedChanged;
 			myLayoutDocument.Closed += KDLayoutDocument_Closed;
 			myLayoutDocument.Closing += KDLayoutDocument_Closing;
@@ -601,7 +601,7 @@ namespace RalteTec.WpfForm
 				{
 					break;
 				}
-				LayoutContent Tab = (LayoutContent)GetSelectedTab();
+				LayoutContent Tab = GetSelectedTab();
 				HideRichText(false);
 				// If no tab is selected while tabs remain, the loop retries straight away without
 				// waiting.

@@ -254,7 +254,7 @@ namespace RalteTec.WpfForm
         KDPaletteUtil.SetAtomDBPath(PathConfig.AppDataAtomDBPath45, "GAtom");
         KDPaletteUtil.AddSupDBPath(PathConfig.AppDataRalteTecSUPDBPath, "GSGroupModel");
         KDPaletteUtil.SetCacheDirPath(PathConfig.GetTempMediaPath());
-        KDPaletteUtil.SetScaleConfigure(4f, 0.1f, 0.2f);
+        KDPaletteUtil.SetScaleConfigure(PaletteScaleDataConfig.MaxScaleValue, PaletteScaleDataConfig.MinScaleValue, PaletteScaleDataConfig.ScaleStep);
 
         var version = VersionHelper.GetPublishVerionString();
         KDPaletteUtil.SetAppVersion(version);
@@ -308,7 +308,7 @@ namespace RalteTec.WpfForm
         // From here on, Application.Current.MainWindow refers to this window.
         System.Windows.Application.Current.MainWindow = this;
 
-        if (RalteTec.WpfForm.App.StartDataModel.DataType == 2)
+        if (RalteTec.WpfForm.App.StartDataModel.DataType == (int)StartDataType.OpenFile)
         {
             gridStructOpenFile.Visibility = Visibility.Collapsed;
             gridPalette.Visibility = Visibility.Visible;
@@ -316,7 +316,7 @@ namespace RalteTec.WpfForm
 
         // The window handle exists only after Loaded, which is why this call is made here and not
         // in the constructor.
-        ChangeWindowMessageFilterEx(new WindowInteropHelper(this).Handle, 74, 1, new IntPtr(0));
+        ChangeWindowMessageFilterEx(new WindowInteropHelper(this).Handle, WM_COPYDATA, (int)ChangeFilterAction.MSGFLT_ALLOW, IntPtr.Zero);
 
 
         InitDrawSetting();
@@ -602,8 +602,8 @@ namespace RalteTec.WpfForm
             var wHeight = area.Height;
             var (dpiX, dpiY) = HelpTool.GetDpiScale(this);
             var widthscale = 0.85;
-            var width = (double) wWidth / dpiX;
-            var height = (double) wHeight / dpiY;
+            var width = wWidth / dpiX;
+            var height = wHeight / dpiY;
             // The work area origin is added so the window is centred on the screen it is on, not
             // on the primary screen.
             var x1 = area.X / dpiX;

@@ -944,7 +944,7 @@ namespace RalteTec.WpfForm
                 // Focus returns to the main window before loading, since the click may come from a
                 // submenu or a tile that still has focus.
                 this.Focus();
-                OpenChemFileWidthLoading(path);
+                OpenChemFileWithLoading(path);
                 return;
             }
             //不存在,就收集到信息,提示找不到

@@ -35,7 +35,7 @@ namespace RalteTec.WpfForm
             this.Dispatcher.Invoke(() =>
             {
                 ShowTable(btnStructureEdit.Name);
-                OpenChemFileWidthLoading(model.Path);
+                OpenChemFileWithLoading(model.Path);
             });
         }
 

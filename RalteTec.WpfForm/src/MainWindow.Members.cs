@@ -57,7 +57,7 @@ namespace RalteTec.WpfForm
             {
                 foreach (var fileName in openFileDialog.FileNames)
                 {
-                    OpenChemFileWidthLoading(fileName);
+                    OpenChemFileWithLoading(fileName);
                 }
             }
         }
@@ -67,7 +67,7 @@ namespace RalteTec.WpfForm
         /// (OLE object) is unpacked to its .kdx first and the pair is registered, so saving
         /// reports back to the container.
         /// </summary>
-        private async void OpenChemFileWidthLoading(string path)
+        private async void OpenChemFileWithLoading(string path)
         {
             if (string.IsNullOrEmpty(path) || !File.Exists(path))
             {

@@ -431,7 +431,7 @@ namespace RalteTec.WpfForm
         //判断大写小写
         public bool IsCapitalLetter(Key key)
         {
-            bool bln = false;
+            bool isCapital = false;
             // Pressing Caps Lock itself never counts as a capital.
             if (key != Key.Capital)
             {
@@ -441,24 +441,24 @@ namespace RalteTec.WpfForm
                 {
                     if (Shift)
                     {
-                        bln = false;
+                        isCapital = false;
                     }
                     else
                     {
-                        bln = true;
+                        isCapital = true;
                     }
                 }
                 else if (!Shift)
                 {
-                    bln = false;
+                    isCapital = false;
                 }
                 else
                 {
-                    bln = true;
+                    isCapital = true;
                 }
             }
 
-            return bln;
+            return isCapital;
         }
 
         #endregion
@@ -980,7 +980,7 @@ namespace RalteTec.WpfForm
                 AtomFontName = "Arial",
                 AtomFontStyle = 1,
                 AtomFontSize = 10,
-                DocumentType = 1
+                DocumentType = (int)KDFormatType.KDRalteTec
             };
 
             return formatValue;
@@ -1005,7 +1005,7 @@ namespace RalteTec.WpfForm
                 AtomFontName = "Arial",
                 AtomFontStyle = 1,
                 AtomFontSize = 10,
-                DocumentType = 2
+                DocumentType = (int)KDFormatType.KD96
             };
         }
 

@@ -594,10 +594,10 @@ namespace RalteTec.WpfForm
     /// <param name="msg">消息内容</param>
     private void SendOLEMsg(string oleWT, string msg)
     {
-      IntPtr winwin = new IntPtr(0);
+      IntPtr targetHwnd = new IntPtr(0);
       // The receiver is found by exact window title. If no window has that title, nothing is sent.
-      winwin = FindWindow(null, oleWT);
-      if (winwin != IntPtr.Zero)
+      targetHwnd = FindWindow(null, oleWT);
+      if (targetHwnd != IntPtr.Zero)
       {
         StartDataStruct stc;
         stc.dwData = IntPtr.Zero;
@@ -610,7 +610,7 @@ namespace RalteTec.WpfForm
         int iMsg = WM_COPYDATA;//通过WM_COPYDATA实现进程间的通讯
         // SendMessage is synchronous, so this call waits until the OLE container has handled
         // WM_COPYDATA.
-        _ = SendMessage(winwin, iMsg, wParam, ref stc);
+        _ = SendMessage(targetHwnd, iMsg, wParam, ref stc);
       }
     }
 
@@ -793,8 +793,8 @@ namespace RalteTec.WpfForm
         var scr = PublicClass.HelpTool.GetScreenFrom(this);
         recognizingProgressWindow.Top = scr.WorkingArea.Top;
         recognizingProgressWindow.Left = scr.WorkingArea.Left;
-        recognizingProgressWindow.Width = (double)scr.WorkingArea.Width;
-        recognizingProgressWindow.Height = (double)scr.WorkingArea.Height;
+        recognizingProgressWindow.Width = scr.WorkingArea.Width;
+        recognizingProgressWindow.Height = scr.WorkingArea.Height;
         recognizingProgressWindow.Owner = this;
       }
 

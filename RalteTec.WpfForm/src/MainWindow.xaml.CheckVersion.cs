@@ -285,7 +285,7 @@ namespace RalteTec.WpfForm
                 if (FileTypeExtentionHelper.CheckFileExtentionIsSuported(fileExentsion))
                 {
                     e.Effects = DragDropEffects.Link;
-                    OpenChemFileWidthLoading(path);
+                    OpenChemFileWithLoading(path);
                 }
                 else
                 {
@@ -335,7 +335,7 @@ namespace RalteTec.WpfForm
             // the ruler and page checks are skipped.
             if (allDrawPalettes.Count > 0 && allDrawPalettes[RalteTecPalette.Instance.Pid].TopRulerCanvas.Visibility == Visibility.Visible)
             {
-                canvasActualHeight = canvasActualHeight - 17;
+                canvasActualHeight = canvasActualHeight - Config.RulerDataConfig.TopRulerHeight;
             }
             // A finite, non-infinite page draws an extra 17 pixel band. An infinite page does not.
             if (allDrawPalettes.Count > 0 &&
@@ -357,7 +357,7 @@ namespace RalteTec.WpfForm
             }
             if (allDrawPalettes.Count > 0 && allDrawPalettes[RalteTecPalette.Instance.Pid].LeftRulerCanvas.Visibility == Visibility.Visible)
             {
-                canvasActualWidth = canvasActualWidth - 17;
+                canvasActualWidth = canvasActualWidth - Config.RulerDataConfig.LeftRulerWidth;
             }
             if (allDrawPalettes.Count > 0 &&
                 allDrawPalettes[RalteTecPalette.Instance.Pid].PageDrawingImpl.GetPageModel() != null
@@ -618,7 +618,7 @@ namespace RalteTec.WpfForm
                 WindowEventExpireTime = DateTime.Now.AddMilliseconds(100);
             }
             //WM_COPYDATA：接收其它进程传来的文件
-            if (msg == 74)
+            if (msg == WM_COPYDATA)
             {
                 try
                 {
@@ -641,7 +641,7 @@ namespace RalteTec.WpfForm
                         // for null. A failure is logged by the catch.
                         foreach (string file in startModel.Files)
                         {
-                            OpenChemFileWidthLoading(file);
+                            OpenChemFileWithLoading(file);
                         }
                     }
                 }
@@ -799,9 +799,7 @@ namespace RalteTec.WpfForm
                 // is not lost.
                 RichtTextCallBack();
             }
-            var enabled = KDPaletteUtil.SetBaseTool(toolName, param, pid);
-
-            return enabled;
+            return KDPaletteUtil.SetBaseTool(toolName, param, pid);
         }
         public void RichEditerKeyDown(object sender, KeyEventArgs e)
         {

@@ -152,7 +152,7 @@ namespace RalteTec.WpfForm.DialogWindows
         /// <returns></returns>
         private bool CheckFixedLength(TextBox textBox)
         {
-            bool flag = true;
+            bool inputAccepted = true;
             string textError = (string)FindResource("dswInputFixedLengthDataRangeError");
 
             var result = CheckDataIsValid(textBox.Text);
@@ -165,7 +165,7 @@ namespace RalteTec.WpfForm.DialogWindows
                 // Text that cannot be parsed is cleared rather than clamped, because there is no
                 // number to clamp.
                 textBox.Text = "";
-                flag = false;
+                inputAccepted = false;
             }
             else
             {
@@ -178,12 +178,12 @@ namespace RalteTec.WpfForm.DialogWindows
                     // already been shown and the method will return false, but the text box still
                     // receives the trimmed, clamped value.
                     inputData = double.Parse(inputData.ToString("0.######", CultureInfo.InvariantCulture), NumberStyles.Float, CultureInfo.InvariantCulture);
-                    flag = false;
+                    inputAccepted = false;
                 }
                 if (!CheckFixedLengthRangeValue(inputData))
                 {
                     PublicClass.MessageDisplay.Show(this, textError);
-                    flag = false;
+                    inputAccepted = false;
                 }
                 double resultValue = GetReCorrectValue(inputData, Config.FixedConfigData.DrawSettingValueLimitConfig.MinFixedLength,
                     Config.FixedConfigData.DrawSettingValueLimitConfig.MaxFixedLength);
@@ -191,7 +191,7 @@ namespace RalteTec.WpfForm.DialogWindows
                 // what BtnSure_Click passes on.
                 textBox.Text = resultValue.ToString(CultureInfo.InvariantCulture);
             }
-            return flag;
+            return inputAccepted;
         }
 
         /// <summary>
@@ -225,7 +225,7 @@ namespace RalteTec.WpfForm.DialogWindows
         /// <returns></returns>
         private bool CheckSpacing(TextBox textBox)
         {
-            bool flag = true;
+            bool inputAccepted = true;
             string textError = (string)FindResource("dswInputSpacingError");
             // Bond spacing is parsed as an integer.
             var result = CheckDataIsValid(textBox.Text, isInteger: true);
@@ -236,7 +236,7 @@ namespace RalteTec.WpfForm.DialogWindows
             {
                 PublicClass.MessageDisplay.Show(this, textError);
                 textBox.Text = "";
-                flag = false;
+                inputAccepted = false;
             }
             else
             {
@@ -244,13 +244,13 @@ namespace RalteTec.WpfForm.DialogWindows
                 if (!CheckSpacingRangeValue(inputData))
                 {
                     PublicClass.MessageDisplay.Show(this, textError);
-                    flag = false;
+                    inputAccepted = false;
                 }
                 double resultValue = GetReCorrectValue(inputData, Config.FixedConfigData.DrawSettingValueLimitConfig.MinSpacing,
                    Config.FixedConfigData.DrawSettingValueLimitConfig.MaxSpacing);
                 textBox.Text = resultValue.ToString(CultureInfo.InvariantCulture);
             }
-            return flag;
+            return inputAccepted;
         }
 
         /// <summary>
@@ -285,7 +285,7 @@ namespace RalteTec.WpfForm.DialogWindows
         /// <returns></returns>
         private bool CheckLineWidth(TextBox textBox)
         {
-            bool flag = true;
+            bool inputAccepted = true;
            
             var result = CheckDataIsValid(textBox.Text);
             bool isValid = result.isValid;
@@ -296,7 +296,7 @@ namespace RalteTec.WpfForm.DialogWindows
             {
                 PublicClass.MessageDisplay.Show(this, (string)FindResource("dswInputLineWidthDataRangeError"));
                 textBox.Text = "";
-                flag = false;
+                inputAccepted = false;
             }
             else
             {
@@ -305,18 +305,18 @@ namespace RalteTec.WpfForm.DialogWindows
                 {
                     PublicClass.MessageDisplay.Show(this, (string)FindResource("dswInputLineWidthDigitsLengthError"));
                     inputData = double.Parse(inputData.ToString("0.######", CultureInfo.InvariantCulture), NumberStyles.Float, CultureInfo.InvariantCulture);
-                    flag = false;
+                    inputAccepted = false;
                 }
                 if (!CheckLineWidthRangeValue(inputData))
                 {
                     PublicClass.MessageDisplay.Show(this, textError);
-                    flag = false;
+                    inputAccepted = false;
                 }
                 double resultValue = GetReCorrectValue(inputData, Config.FixedConfigData.DrawSettingValueLimitConfig.MinLineWidth,
                     Config.FixedConfigData.DrawSettingValueLimitConfig.MaxLineWidth);
                 textBox.Text = resultValue.ToString(CultureInfo.InvariantCulture);
             }
-            return flag;
+            return inputAccepted;
         }
 
         /// <summary>
@@ -351,7 +351,7 @@ namespace RalteTec.WpfForm.DialogWindows
         /// <returns></returns>
         private bool CheckBoldWidth(TextBox textBox)
         {
-            bool flag = true;
+            bool inputAccepted = true;
             var result = CheckDataIsValid(textBox.Text);
             bool isValid = result.isValid;
             double inputData = result.outputData;
@@ -361,7 +361,7 @@ namespace RalteTec.WpfForm.DialogWindows
             {
                 PublicClass.MessageDisplay.Show(this, textError);
                 textBox.Text = "";
-                flag = false;
+                inputAccepted = false;
             }
             else
             {
@@ -370,12 +370,12 @@ namespace RalteTec.WpfForm.DialogWindows
                 {
                     PublicClass.MessageDisplay.Show(this, (string)FindResource("dswInputBoldWidthDigitsLengthError"));
                     inputData = double.Parse(inputData.ToString("0.######", CultureInfo.InvariantCulture), NumberStyles.Float, CultureInfo.InvariantCulture);
-                    flag = false;
+                    inputAccepted = false;
                 }
                 if (!CheckBoldWidthRangeValue(inputData))
                 {
                     PublicClass.MessageDisplay.Show(this, textError);
-                    flag = false;
+                    inputAccepted = false;
                 }
 
                 double resultValue = GetReCorrectValue(inputData, Config.FixedConfigData.DrawSettingValueLimitConfig.MinBoldWidth,
@@ -384,7 +384,7 @@ namespace RalteTec.WpfForm.DialogWindows
 
 
             }
-            return flag;
+            return inputAccepted;
         }
 
         /// <summary>
@@ -418,7 +418,7 @@ namespace RalteTec.WpfForm.DialogWindows
         /// <returns></returns>
         private bool CheckMarginWidth(TextBox textBox)
         {
-            bool flag = true;
+            bool inputAccepted = true;
             // The margin range depends on the bond length, so the bond length text is parsed again
             // here. If it does not parse, the margin is cleared and rejected even when its own
             // text is valid.
@@ -437,7 +437,7 @@ namespace RalteTec.WpfForm.DialogWindows
                     PublicClass.MessageDisplay.Show(this, textError);
 
                     textBox.Text = "";
-                    flag = false;
+                    inputAccepted = false;
                 }
                 else
                 {
@@ -446,12 +446,12 @@ namespace RalteTec.WpfForm.DialogWindows
                     {
                         PublicClass.MessageDisplay.Show(this, (string)FindResource("dswInputMarginWidthDigitsLengthError"));
                         inputData = double.Parse(inputData.ToString("0.######", CultureInfo.InvariantCulture), NumberStyles.Float, CultureInfo.InvariantCulture);
-                        flag = false;
+                        inputAccepted = false;
                     }
                     if (!CheckMarginWidthRangeValue(inputData, fixedLengthResultData))
                     {
                         PublicClass.MessageDisplay.Show(this, textError);
-                        flag = false;
+                        inputAccepted = false;
                     }
                     // The margin limits scale with the bond length: both bounds are multiplied by
                     // the parsed bond length, so with a bond length of 30 a limit factor of 0.1
@@ -467,9 +467,9 @@ namespace RalteTec.WpfForm.DialogWindows
             {
                 PublicClass.MessageDisplay.Show(this, (string)FindResource("dswInputFixedLengthError"));
                 textBox.Text = "";
-                flag = false;
+                inputAccepted = false;
             }
-            return flag;
+            return inputAccepted;
         }
 
         /// <summary>
@@ -504,7 +504,7 @@ namespace RalteTec.WpfForm.DialogWindows
         /// <returns></returns>
         private bool CheckHashSpacing(TextBox textBox)
         {
-            bool flag = true;
+            bool inputAccepted = true;
             // The hash spacing upper bound depends on the bond length, so when the bond length
             // text does not parse, the hash spacing is cleared and rejected.
             var fixedLengthResult = CheckDataIsValid(txtFixLength.Text);
@@ -521,7 +521,7 @@ namespace RalteTec.WpfForm.DialogWindows
                 {
                     PublicClass.MessageDisplay.Show(this, textError);
                     textBox.Text = "";
-                    flag = false;
+                    inputAccepted = false;
                 }
                 else
                 {
@@ -530,12 +530,12 @@ namespace RalteTec.WpfForm.DialogWindows
                     {
                         PublicClass.MessageDisplay.Show(this, (string)FindResource("dswInputHashSpacingDigitsLengthError"));
                         inputData = double.Parse(inputData.ToString("0.######", CultureInfo.InvariantCulture), NumberStyles.Float, CultureInfo.InvariantCulture);
-                        flag = false;
+                        inputAccepted = false;
                     }
                     if (!CheckHashSpacingRangeValue(inputData, fixedLengthResultData))
                     {
                         PublicClass.MessageDisplay.Show(this, textError);
-                        flag = false;
+                        inputAccepted = false;
                     }
                     // Only the upper bound scales with the bond length; the lower bound is an
                     // absolute value. These bounds must stay the same as those in
@@ -549,9 +549,9 @@ namespace RalteTec.WpfForm.DialogWindows
             {
                 PublicClass.MessageDisplay.Show(this, (string)FindResource("dswInputFixedLengthError"));
                 textBox.Text = "";
-                flag = false;
+                inputAccepted = false;
             }
-            return flag;
+            return inputAccepted;
         }
 
         /// <summary>
@@ -585,7 +585,7 @@ namespace RalteTec.WpfForm.DialogWindows
         /// <returns></returns>
         private bool CheckAngle(ComboBox textBox)
         {
-            bool flag = true;
+            bool inputAccepted = true;
             string textError = (string)FindResource("dswInputAngleError");
             var result = CheckDataIsValid(textBox.Text, isInteger: true);
             bool isValid = result.isValid;
@@ -594,7 +594,7 @@ namespace RalteTec.WpfForm.DialogWindows
             {
                 PublicClass.MessageDisplay.Show(this, textError);
                 textBox.Text = "";
-                flag = false;
+                inputAccepted = false;
             }
             else
             {
@@ -602,13 +602,13 @@ namespace RalteTec.WpfForm.DialogWindows
                 if (!CheckAngleRangeValue(inputData))
                 {
                     PublicClass.MessageDisplay.Show(this, textError);
-                    flag = false;
+                    inputAccepted = false;
                 }
                 double resultValue = GetReCorrectValue(inputData, Config.FixedConfigData.DrawSettingValueLimitConfig.MinAngle,
                     Config.FixedConfigData.DrawSettingValueLimitConfig.MaxAngle);
                 textBox.Text = resultValue.ToString(CultureInfo.InvariantCulture);
             }
-            return flag;
+            return inputAccepted;
         }
 
 
@@ -668,7 +668,7 @@ namespace RalteTec.WpfForm.DialogWindows
         /// <returns></returns>
         private bool CheckLabelFontSize(ComboBox textBox)
         {
-            bool flag = true;
+            bool inputAccepted = true;
             string textError = (string)FindResource("dswInputFontSizeError");
             var result = CheckDataIsValid(textBox.Text, isInteger: true);
             bool isValid = result.isValid;
@@ -677,7 +677,7 @@ namespace RalteTec.WpfForm.DialogWindows
             {
                 PublicClass.MessageDisplay.Show(this, textError);
                 textBox.Text = "";
-                flag = false;
+                inputAccepted = false;
             }
             else
             {
@@ -685,13 +685,13 @@ namespace RalteTec.WpfForm.DialogWindows
                 if (!CheckLabelFontSizeRangeValue(inputData))
                 {
                     PublicClass.MessageDisplay.Show(this, textError);
-                    flag = false;
+                    inputAccepted = false;
                 }
                 double resultValue = GetReCorrectValue(inputData, Config.FixedConfigData.DrawSettingValueLimitConfig.MinFontSize,
                     Config.FixedConfigData.DrawSettingValueLimitConfig.MaxFontSize);
                 textBox.Text = resultValue.ToString(CultureInfo.InvariantCulture);
             }
-            return flag;
+            return inputAccepted;
         }
 
         /// <summary>
@@ -852,7 +852,7 @@ namespace RalteTec.WpfForm.DialogWindows
                     AtomFontStyle = cmbAtomLabelFontStyle.SelectedIndex + 1,
                     AtomFontSize = cmbAtomLabelFontSize.Text.ToInt(),
 
-                    DocumentType = 3
+                    DocumentType = (int)KDFormatType.KDUserDefined
                 };
 
                 //通知窗口列表更新数据

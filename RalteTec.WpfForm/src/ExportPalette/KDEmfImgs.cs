@@ -158,7 +158,7 @@ namespace RalteTec.WpfForm.ExportPalette
             using (Graphics g = this.graphics = Graphics.FromHwnd(IntPtr.Zero))
             {
                 IntPtr hdc = g.GetHdc();
-                picMetafile = new System.Drawing.Imaging.Metafile(stream, hdc, new System.Drawing.RectangleF(0f, 0f, (float)width2, (float)height2), MetafileFrameUnit.Pixel, EmfType.EmfPlusDual);
+                picMetafile = new System.Drawing.Imaging.Metafile(stream, hdc, new System.Drawing.RectangleF(0f, 0f, width2, height2), MetafileFrameUnit.Pixel, EmfType.EmfPlusDual);
                 g.ReleaseHdc(hdc);
             }
             // The drawing helpers use this.graphics, so it must point at the metafile's Graphics
@@ -166,7 +166,7 @@ namespace RalteTec.WpfForm.ExportPalette
             // playback and saving must come after it.
             using (Graphics g2 = this.graphics = Graphics.FromImage(picMetafile))
             {
-                this.Draw(os, drawMask,(float)width2, (float)height2);
+                this.Draw(os, drawMask,width2, height2);
             }
 
             string extension = System.IO.Path.GetExtension(filePath);

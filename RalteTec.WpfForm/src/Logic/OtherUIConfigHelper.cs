@@ -35,7 +35,7 @@ namespace RalteTec.WpfForm.Logic
                     otherUIConfig = new OtherUIConfigModel
                     {
                         FileManageViewStatus = true,
-                        PaletteCShowStyle = 0,
+                        PaletteCShowStyle = (int)TalleFen.GCShowStyle.Normal,
                         DisableHintCopyCDX = false,
                         SmartGuidesStatus = true             
                     };
