@@ -486,10 +486,10 @@ namespace RalteTec.WpfForm
         /// </summary>
         private void SelectorToolList_Click(object sender, RoutedEventArgs e)
         {
-            GElementButton chemElupFromList = GetButtonFromEventArgs(e);
-            if (chemElupFromList != null)
+            GElementButton clickedButton = GetButtonFromEventArgs(e);
+            if (clickedButton != null)
             {
-                SetSubHaveElementContent(chemElupFromList, selectorToolList);
+                SetSubHaveElementContent(clickedButton, selectorToolList);
                 popSelectorTool.IsOpen = false;
             }
 
@@ -499,125 +499,125 @@ namespace RalteTec.WpfForm
         /// </summary>
         private void SelectorToolList_LeftUp(object sender, RoutedEventArgs e)
         {
-            GElementButton chemElupFromList = GetButtonFromEventArgs(e);
-            if (chemElupFromList != null)
+            GElementButton clickedButton = GetButtonFromEventArgs(e);
+            if (clickedButton != null)
             {
-                SetSubHaveElementContent(chemElupFromList, selectorToolList);
+                SetSubHaveElementContent(clickedButton, selectorToolList);
                 popSelectorTool.IsOpen = false;
             }
         }
         private void BondToolList_Click(object sender, RoutedEventArgs e)
         {
-            GElementButton chemElupFromList = GetButtonFromEventArgs(e);
-            if (chemElupFromList != null)
+            GElementButton clickedButton = GetButtonFromEventArgs(e);
+            if (clickedButton != null)
             {
-                SetSubHaveElementContent(chemElupFromList, bondToolList);
+                SetSubHaveElementContent(clickedButton, bondToolList);
                 popBond.IsOpen = false;
             }
         }
 
         private void BondToolList_Up(object sender, RoutedEventArgs e)
         {
-            GElementButton chemElupFromList = GetButtonFromEventArgs(e);
-            if (chemElupFromList != null)
+            GElementButton clickedButton = GetButtonFromEventArgs(e);
+            if (clickedButton != null)
             {
-                SetSubHaveElementContent(chemElupFromList, bondToolList);
+                SetSubHaveElementContent(clickedButton, bondToolList);
                 popBond.IsOpen = false;
             }
         }
 
         private void ArrowToolList_Click(object sender, RoutedEventArgs e)
         {
-            GElementButton chemElupFromList = GetButtonFromEventArgs(e);
-            if (chemElupFromList != null)
+            GElementButton clickedButton = GetButtonFromEventArgs(e);
+            if (clickedButton != null)
             {
-                SetSubHaveElementContent(chemElupFromList, arrowToolList, false);
+                SetSubHaveElementContent(clickedButton, arrowToolList, false);
                 popArrow.IsOpen = false;
             }
         }
 
         private void ArrowToolList_Up(object sender, RoutedEventArgs e)
         {
-            GElementButton chemElupFromList = GetButtonFromEventArgs(e);
-            if (chemElupFromList != null)
+            GElementButton clickedButton = GetButtonFromEventArgs(e);
+            if (clickedButton != null)
             {
-                SetSubHaveElementContent(chemElupFromList, arrowToolList, false);
+                SetSubHaveElementContent(clickedButton, arrowToolList, false);
                 popArrow.IsOpen = false;
             }
         }
         private void ChargeList_Click(object sender, RoutedEventArgs e)
         {
-            GElementButton chemElupFromList = GetButtonFromEventArgs(e);
-            if (chemElupFromList != null)
+            GElementButton clickedButton = GetButtonFromEventArgs(e);
+            if (clickedButton != null)
             {
-                SetSubHaveElementContent(chemElupFromList, chargeList);
+                SetSubHaveElementContent(clickedButton, chargeList);
                 popCharge.IsOpen = false;
             }
         }
 
         private void ChargeList_Up(object sender, RoutedEventArgs e)
         {
-            GElementButton chemElupFromList = GetButtonFromEventArgs(e);
-            if (chemElupFromList != null)
+            GElementButton clickedButton = GetButtonFromEventArgs(e);
+            if (clickedButton != null)
             {
-                SetSubHaveElementContent(chemElupFromList, chargeList);
+                SetSubHaveElementContent(clickedButton, chargeList);
                 popCharge.IsOpen = false;
             }
         }
         private void BraceList_Click(object sender, RoutedEventArgs e)
         {
-            GElementButton chemElupFromList = GetButtonFromEventArgs(e);
-            if (chemElupFromList != null)
+            GElementButton clickedButton = GetButtonFromEventArgs(e);
+            if (clickedButton != null)
             {
-                SetSubHaveElementContent(chemElupFromList, braceList);
+                SetSubHaveElementContent(clickedButton, braceList);
                 popBrace.IsOpen = false;
             }
         }
 
         private void BraceList_Up(object sender, RoutedEventArgs e)
         {
-            GElementButton chemElupFromList = GetButtonFromEventArgs(e);
-            if (chemElupFromList != null)
+            GElementButton clickedButton = GetButtonFromEventArgs(e);
+            if (clickedButton != null)
             {
-                SetSubHaveElementContent(chemElupFromList, braceList);
+                SetSubHaveElementContent(clickedButton, braceList);
                 popBrace.IsOpen = false;
             }
         }
         private void FlowToolList_Click(object sender, RoutedEventArgs e)
         {
-            GElementButton chemElupFromList = GetButtonFromEventArgs(e);
-            if (chemElupFromList != null)
+            GElementButton clickedButton = GetButtonFromEventArgs(e);
+            if (clickedButton != null)
             {
-                SetSubHaveElementContent(chemElupFromList, flowToolList, false);
+                SetSubHaveElementContent(clickedButton, flowToolList, false);
                 popFlowTool.IsOpen = false;
             }
         }
 
         private void FlowToolList_Up(object sender, RoutedEventArgs e)
         {
-            GElementButton chemElupFromList = GetButtonFromEventArgs(e);
-            if (chemElupFromList != null)
+            GElementButton clickedButton = GetButtonFromEventArgs(e);
+            if (clickedButton != null)
             {
-                SetSubHaveElementContent(chemElupFromList, flowToolList, false);
+                SetSubHaveElementContent(clickedButton, flowToolList, false);
                 popFlowTool.IsOpen = false;
             }
         }
         private void OrbitalToolList_Click(object sender, RoutedEventArgs e)
         {
-            GElementButton chemElupFromList = GetButtonFromEventArgs(e);
-            if (chemElupFromList != null)
+            GElementButton clickedButton = GetButtonFromEventArgs(e);
+            if (clickedButton != null)
             {
-                SetSubHaveElementContent(chemElupFromList, orbitalToolList, false);
+                SetSubHaveElementContent(clickedButton, orbitalToolList, false);
                 popOrbitalTool.IsOpen = false;
             }
         }
 
         private void OrbitalToolList_Up(object sender, RoutedEventArgs e)
         {
-            GElementButton chemElupFromList = GetButtonFromEventArgs(e);
-            if (chemElupFromList != null)
+            GElementButton clickedButton = GetButtonFromEventArgs(e);
+            if (clickedButton != null)
             {
-                SetSubHaveElementContent(chemElupFromList, orbitalToolList, false);
+                SetSubHaveElementContent(clickedButton, orbitalToolList, false);
                 popOrbitalTool.IsOpen = false;
             }
         }
@@ -852,15 +852,15 @@ namespace RalteTec.WpfForm
         }
 
         /// <summary>
-        /// arg2 is the square's Tag, a 0-based index: square 0 holds row 1. It clears the stored
+        /// slotIndex is the square's Tag, a 0-based index: square 0 holds row 1. It clears the stored
         /// image and file of that row and its picture, but only when the row exists in the table.
         /// The in-memory model is changed too, because it is the same object. The palette is
         /// emptied only when it shows that row: emptying it auto-saves the shown template as
         /// deleted.
         /// </summary>
-        private void ListView_DeleteMenuButton(KDTempSectionModel arg1, int arg2)
+        private void ListView_DeleteMenuButton(KDTempSectionModel section, int slotIndex)
         {
-            KDTemplateModel model = CustomTemplateDatas[arg1.section][arg2];
+            KDTemplateModel model = CustomTemplateDatas[section.section][slotIndex];
             KDTemplateTable tableHandler = new KDTemplateTable();
             if (tableHandler.HaveTemplateModelByRow(model.section, model.row))
             {
@@ -896,17 +896,17 @@ namespace RalteTec.WpfForm
         /// <summary>
         /// 修改标题
         /// </summary>
-        /// <param name="arg1"></param>
-        /// <param name="arg2"></param>
-        private void ListView_TextKeyDown(KDTempSectionModel arg1, string arg2)
+        /// <param name="section"></param>
+        /// <param name="newName"></param>
+        private void ListView_TextKeyDown(KDTempSectionModel section, string newName)
         {
             // 考虑空内容的情况
-            if (arg2.Length <= 0)
+            if (newName.Length <= 0)
             {
                 currentListView.ChangeText(currentSectionModel.name);
                 return;
             }
-            currentSectionModel.name = arg2;
+            currentSectionModel.name = newName;
             KDTemplateTable tableHandler = new KDTemplateTable();
             tableHandler.UpdateSectionModel(currentSectionModel);
         }
@@ -914,9 +914,9 @@ namespace RalteTec.WpfForm
         /// <summary>
         /// 当表单框被点击时候的回调
         /// </summary>
-        /// <param name="arg1"></param>
+        /// <param name="section"></param>
         /// <param name="currentShow"></param>
-        private void ListView_ShowCallback(KDTempSectionModel arg1, bool currentShow)
+        private void ListView_ShowCallback(KDTempSectionModel section, bool currentShow)
         {
             // currentShow true means the group was open, so a click collapses it. Otherwise the
             // clicked group opens, its first row is drawn, and every other group collapses.
@@ -934,7 +934,7 @@ namespace RalteTec.WpfForm
                     TemplateEditList listView = (TemplateEditList)TempEditList.Children[i];
 
 
-                    if (sectionModel.section == arg1.section)
+                    if (sectionModel.section == section.section)
                     {
                         currentSectionModel = sectionModel;
                         currentListView = listView;

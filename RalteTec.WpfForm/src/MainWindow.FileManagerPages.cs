@@ -467,20 +467,20 @@ namespace RalteTec.WpfForm
                 this.Dispatcher.Invoke(() =>
                 {
                     CloudFileItemModel model = JsonHelper.Deserializer<CloudFileItemModel>(data);
-                    List<FileMarkItemModel> m = new List<FileMarkItemModel>();
+                    List<FileMarkItemModel> marks = new List<FileMarkItemModel>();
                     if (model.MarksArray != null)
                     {
-                        foreach (var mf in model.MarksArray)
+                        foreach (var markText in model.MarksArray)
                         {
-                            var sm = new FileMarkItemModel();
-                            sm.MarkContent = mf;
+                            var mark = new FileMarkItemModel();
+                            mark.MarkContent = markText;
                             // Existing tags start as "Original", so the mark dialog can tell them
                             // apart from tags added or removed in this session.
-                            sm.MarkKeepStatus = "Original";
-                            m.Add(sm);
+                            mark.MarkKeepStatus = "Original";
+                            marks.Add(mark);
                         }
                     }
-                    var dialog = new MarkManageWindow(model.ID.ToInt(), m)
+                    var dialog = new MarkManageWindow(model.ID.ToInt(), marks)
                     { Owner = this };
                     dialog.FetchFilterMarksList += CloudFileMarkManageWindow_FetchFilterMarksList;
                     bool? result = dialog.ShowDialog();
@@ -699,33 +699,33 @@ namespace RalteTec.WpfForm
                             return;
                         }
 
-                        foreach (var i in fileList)
+                        foreach (var folder in fileList)
                         {
-                            if (i.FileList?.Count > 0)
+                            if (folder.FileList?.Count > 0)
                             {
-                                foreach (var ii in i.FileList)
+                                foreach (var file in folder.FileList)
                                 {
                                     selectedFiles.Add(new BackupFileItemModel()
                                     {
-                                        FileId = ii.ID
+                                        FileId = file.ID
                                         ,
-                                        WorkFolderName = i.WorkFolderName
+                                        WorkFolderName = folder.WorkFolderName
                                         ,
-                                        FileName = ii.FileName
+                                        FileName = file.FileName
                                         ,
-                                        FileSize = ii.FileSize
+                                        FileSize = file.FileSize
                                         ,
-                                        FileNamePinYin = ii.FileName
+                                        FileNamePinYin = file.FileName
                                         ,
-                                        FileFolderPath = ii.LocalWorkFolderPath
+                                        FileFolderPath = file.LocalWorkFolderPath
                                         ,
-                                        FileSmiles = ii.Smiles
+                                        FileSmiles = file.Smiles
                                         ,
-                                        FileExtension = ii.FileType
+                                        FileExtension = file.FileType
                                         ,
-                                        ModifyTime = ii.FileModifyDatetime
+                                        ModifyTime = file.FileModifyDatetime
                                         ,
-                                        FileImageBase64String = ii.ThumbNail
+                                        FileImageBase64String = file.ThumbNail
                                     });
                                 }
                             }

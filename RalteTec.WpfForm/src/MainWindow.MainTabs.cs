@@ -84,17 +84,17 @@ namespace RalteTec.WpfForm
                     // replaces its cache entry.
                     var datas = GetTemplateSectionData(temp.section, true);
 
-                    foreach (KDTemplateModel temp1 in datas)
+                    foreach (KDTemplateModel templateModel in datas)
                     {
                         KDTempToolMenuSub child = new KDTempToolMenuSub();
                         //模板显示工具条
                         child.Template = (ControlTemplate)this.FindResource("KDRootMenuItemSub");
                         System.Windows.Controls.Image logo = new System.Windows.Controls.Image()
                         {
-                            Source = temp1.Logo
+                            Source = templateModel.Logo
                         };
                         child.Icon = logo;
-                        child.Tag = temp1;
+                        child.Tag = templateModel;
                         child.Height = 60;
                         child.Width = 60;
 
@@ -129,9 +129,8 @@ namespace RalteTec.WpfForm
                 subEdit.Height = 26;
                 subEdit.MinWidth = 170;
 
-                var root10 = subEdit;
-                root10.Click += MenuEdit_Click;
-                templateTool.Items.Add(root10);
+                subEdit.Click += MenuEdit_Click;
+                templateTool.Items.Add(subEdit);
             }
         }
         
@@ -424,8 +423,8 @@ namespace RalteTec.WpfForm
             // redrawn only for the current one.
             foreach (var item in allDrawPalettes)
             {
-                var rec1 = new KDRectangle(0f, 0f, appWidth, appHeight);
-                KDPaletteUtil.SetCanvasRealBounds(rec1, item.Key);
+                var canvasBounds = new KDRectangle(0f, 0f, appWidth, appHeight);
+                KDPaletteUtil.SetCanvasRealBounds(canvasBounds, item.Key);
             }
             // 仅对当前画板绘制标尺线
             if (allDrawPalettes.ContainsKey(RalteTecPalette.Instance.Pid))
@@ -681,7 +680,7 @@ namespace RalteTec.WpfForm
                 HideToolsWindow();
 
                 StringBuilder builder = new StringBuilder();
-                StringBuilder builder2 = new StringBuilder();
+                StringBuilder searchUrlBuilder = new StringBuilder();
                 {
                     // A UI language of "1", or none at all, selects the Chinese site, and any
                     // other value selects the English one. int.Parse throws if the value is not
@@ -689,17 +688,17 @@ namespace RalteTec.WpfForm
                     if (int.Parse(LanguageConfigHelper.GetUILanguage() ?? "1") == 1)
                     {
                         builder.Append(UrlConfig.RalteTecPediaWebUrl_Zh);
-                        builder2.Append(UrlConfig.RalteTecPediaWebUrl_Zh);
+                        searchUrlBuilder.Append(UrlConfig.RalteTecPediaWebUrl_Zh);
                     }
                     else
                     {
                         builder.Append(UrlConfig.RalteTecPediaWebUrl_En);
-                        builder2.Append(UrlConfig.RalteTecPediaWebUrl_En);
+                        searchUrlBuilder.Append(UrlConfig.RalteTecPediaWebUrl_En);
                     }
                 }
 
                 builder.Append(UrlConfig.PediaUrl);
-                builder2.Append(UrlConfig.PediaUrlList);
+                searchUrlBuilder.Append(UrlConfig.PediaUrlList);
 
 
                 builder.Append("?");
@@ -707,11 +706,11 @@ namespace RalteTec.WpfForm
                 builder.Append("lang=" + param["lang"]);
 
 
-                builder2.Append("?");
+                searchUrlBuilder.Append("?");
                 // The search list is used only when smiles is non-empty. The SMILES string is
                 // URI-escaped because it can contain characters such as "#", "=" and "/".
-                builder2.Append("st=" + st + "&kw=" + Uri.EscapeDataString(smiles ?? "") + "&minSamePer=0.8");
-                builder2.Append("&lang=" + param["lang"]);
+                searchUrlBuilder.Append("st=" + st + "&kw=" + Uri.EscapeDataString(smiles ?? "") + "&minSamePer=0.8");
+                searchUrlBuilder.Append("&lang=" + param["lang"]);
 
                 var url = "";
                 if (string.IsNullOrEmpty(smiles))
@@ -720,7 +719,7 @@ namespace RalteTec.WpfForm
                 }
                 else
                 {
-                    url = builder2.ToString();
+                    url = searchUrlBuilder.ToString();
                 }
 
 

@@ -208,8 +208,8 @@ namespace RalteTec.WpfForm
         private string ActionsCallBack_CleanedUp(string json, float bondLength, float radian)
         {
             string jsonStr = string.Empty;
-            IntPtr ip = KDDataLibUtil.CleanUp(json, bondLength, radian);
-            string cleanUpResult = StringConvertTool.IntPtrToStringUniString(ip);
+            IntPtr resultPtr = KDDataLibUtil.CleanUp(json, bondLength, radian);
+            string cleanUpResult = StringConvertTool.IntPtrToStringUniString(resultPtr);
             KDDataJsonModel model = JsonConvert.DeserializeObject<KDDataJsonModel>(cleanUpResult);
             if (model.Code == 0)
                 jsonStr = model.KDJson;
@@ -316,9 +316,9 @@ namespace RalteTec.WpfForm
         private string ActionsCallBack_FindChirlity(string kdjson)
         {
             string jsonStr = string.Empty;
-            IntPtr ip = KDDataLibUtil.GetChirlityFromKDJson(kdjson);
-            string cleanUpResult = StringConvertTool.IntPtrToStringUniString(ip);
-            Marshal.FreeHGlobal(ip);
+            IntPtr resultPtr = KDDataLibUtil.GetChirlityFromKDJson(kdjson);
+            string cleanUpResult = StringConvertTool.IntPtrToStringUniString(resultPtr);
+            Marshal.FreeHGlobal(resultPtr);
             KDDataJsonModel model = JsonConvert.DeserializeObject<KDDataJsonModel>(cleanUpResult);
             if (model.Code == 0)
                 jsonStr = model.Content;
@@ -388,9 +388,9 @@ namespace RalteTec.WpfForm
                 foreach (var item in models)
                 {
                     string jsonStr = string.Empty;
-                    IntPtr ip = KDDataLibUtil.GetChirlityFromKDJson(item.StructJson);
-                    string cleanUpResult = StringConvertTool.IntPtrToStringUniString(ip);
-                    Marshal.FreeHGlobal(ip);
+                    IntPtr resultPtr = KDDataLibUtil.GetChirlityFromKDJson(item.StructJson);
+                    string cleanUpResult = StringConvertTool.IntPtrToStringUniString(resultPtr);
+                    Marshal.FreeHGlobal(resultPtr);
                     KDDataJsonModel model = JsonConvert.DeserializeObject<KDDataJsonModel>(cleanUpResult);
                     if (model.Code == 0)
                         jsonStr = model.Content;
