@@ -27,12 +27,12 @@ namespace  RalteTec.Common
         /// Gets the time stamp.
         /// </summary>
         /// <returns>The time stamp.</returns>
-        /// <param name="bflag">If set to <c>true</c> bflag.</param>
-        public static string GetTimeStamp(bool bflag = true)
+        /// <param name="inSeconds">If set to <c>true</c> inSeconds.</param>
+        public static string GetTimeStamp(bool inSeconds = true)
         {
             TimeSpan ts = DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, 0);
             string ret = string.Empty;
-            if (bflag)
+            if (inSeconds)
             {
                 ret = Convert.ToInt64(ts.TotalSeconds).ToString();
             }

@@ -90,8 +90,7 @@ namespace RalteTec.Common
         /// <param name="folderPath">Folder path.</param>
         public static int GetFolderFileCount(string folderPath)
         {
-            int count = (Directory.GetFiles(folderPath).Where(s => s.Contains(".king"))).ToArray().Length;
-            return count;
+            return (Directory.GetFiles(folderPath).Where(s => s.Contains(".king"))).ToArray().Length;
         }
     }
 }

@@ -36,58 +36,58 @@ namespace RalteTec.Common
                                 //如果为字符串，进行相应的转换
                                 if (type == typeof(string))
                                 {
-                                    string val = objValue.ToString();
-                                    property.SetValue(entity, val, null);
+                                    string converted = objValue.ToString();
+                                    property.SetValue(entity, converted, null);
                                 }
                                 else if (type == typeof(decimal))
                                 {
-                                    var val = Convert.ToDecimal(objValue, CultureInfo.InvariantCulture);
-                                    property.SetValue(entity, val, null);
+                                    var converted = Convert.ToDecimal(objValue, CultureInfo.InvariantCulture);
+                                    property.SetValue(entity, converted, null);
                                 }
                                 else if (type == typeof(byte))
                                 {
-                                    var val = Convert.ToByte(objValue, CultureInfo.InvariantCulture);
-                                    property.SetValue(entity, val, null);
+                                    var converted = Convert.ToByte(objValue, CultureInfo.InvariantCulture);
+                                    property.SetValue(entity, converted, null);
                                 }
                                 else if (type == typeof(Int16))
                                 {
-                                    var val = Int16.Parse(objValue.ToString(), NumberStyles.Integer, CultureInfo.InvariantCulture);
-                                    property.SetValue(entity, val, null);
+                                    var converted = Int16.Parse(objValue.ToString(), NumberStyles.Integer, CultureInfo.InvariantCulture);
+                                    property.SetValue(entity, converted, null);
                                 }
                                 else if (type == typeof(Int64))
                                 {
-                                    var val = ToPropertyType(objValue, property);
-                                    property.SetValue(entity, val, null);
+                                    var converted = ToPropertyType(objValue, property);
+                                    property.SetValue(entity, converted, null);
                                 }
                                 else if (type == typeof(Int64))
                                 {
-                                    var val = Convert.ToInt64(objValue, CultureInfo.InvariantCulture);
-                                    property.SetValue(entity, val, null);
+                                    var converted = Convert.ToInt64(objValue, CultureInfo.InvariantCulture);
+                                    property.SetValue(entity, converted, null);
                                 }
                                 else if (type == typeof(Int32))
                                 {
-                                    var val = Convert.ToInt32(objValue, CultureInfo.InvariantCulture);
-                                    property.SetValue(entity, val, null);
+                                    var converted = Convert.ToInt32(objValue, CultureInfo.InvariantCulture);
+                                    property.SetValue(entity, converted, null);
                                 }
                                 else if (type == typeof(Int16))
                                 {
-                                    var val = Convert.ToInt16(objValue, CultureInfo.InvariantCulture);
-                                    property.SetValue(entity, val, null);
+                                    var converted = Convert.ToInt16(objValue, CultureInfo.InvariantCulture);
+                                    property.SetValue(entity, converted, null);
                                 }
                                 else if (type == typeof(Single))
                                 {
-                                    var val = Convert.ToSingle(objValue, CultureInfo.InvariantCulture);
-                                    property.SetValue(entity, val, null);
+                                    var converted = Convert.ToSingle(objValue, CultureInfo.InvariantCulture);
+                                    property.SetValue(entity, converted, null);
                                 }
                                 else if (type == typeof(double))
                                 {
-                                    var val = ToPropertyType(objValue, property);
-                                    property.SetValue(entity, val, null);
+                                    var converted = ToPropertyType(objValue, property);
+                                    property.SetValue(entity, converted, null);
                                 }
                                 else
                                 {
-                                    var val = Convert.ChangeType(objValue, type);
-                                    property.SetValue(entity, val, null);
+                                    var converted = Convert.ChangeType(objValue, type);
+                                    property.SetValue(entity, converted, null);
                                 }
                             }
                         }

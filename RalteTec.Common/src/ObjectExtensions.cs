@@ -254,12 +254,12 @@ namespace RalteTec.Common
             {
                 return default(int);
             }
-            int num;
-            if (!int.TryParse(value.ToString(), out num))
+            int parsed;
+            if (!int.TryParse(value.ToString(), out parsed))
             {
-                num = default(int);
+                parsed = default(int);
             }
-            return num;
+            return parsed;
         }
 
         public static long ToLong(this object value)
@@ -268,12 +268,12 @@ namespace RalteTec.Common
             {
                 return default(long);
             }
-            long num;
-            if (!long.TryParse(value.ToString(), out num))
+            long parsed;
+            if (!long.TryParse(value.ToString(), out parsed))
             {
-                num = default(long);
+                parsed = default(long);
             }
-            return num;
+            return parsed;
         }
 
         public static float ToFloat(this object value)
@@ -282,12 +282,12 @@ namespace RalteTec.Common
             {
                 return default(float);
             }
-            float num;
-            if (!float.TryParse(value.ToString(), out num))
+            float parsed;
+            if (!float.TryParse(value.ToString(), out parsed))
             {
-                num = default(float);
+                parsed = default(float);
             }
-            return num;
+            return parsed;
         }
 
         public static double ToDouble(this object value)
@@ -296,12 +296,12 @@ namespace RalteTec.Common
             {
                 return default(double);
             }
-            double num;
-            if (!double.TryParse(value.ToString(), out num))
+            double parsed;
+            if (!double.TryParse(value.ToString(), out parsed))
             {
-                num = default(double);
+                parsed = default(double);
             }
-            return num;
+            return parsed;
         }
 
         public static decimal ToDecimal(this object value)
@@ -310,12 +310,12 @@ namespace RalteTec.Common
             {
                 return 0M;
             }
-            decimal num;
-            if (!decimal.TryParse(value.ToString(), out num))
+            decimal parsed;
+            if (!decimal.TryParse(value.ToString(), out parsed))
             {
-                num = default(decimal);
+                parsed = default(decimal);
             }
-            return num;
+            return parsed;
         }
 
         public static bool ToBool(this object value)
@@ -324,12 +324,12 @@ namespace RalteTec.Common
             {
                 return false;
             }
-            bool flag;
-            if (!bool.TryParse(value.ToString(), out flag))
+            bool parsed;
+            if (!bool.TryParse(value.ToString(), out parsed))
             {
-                flag = false;
+                parsed = false;
             }
-            return flag;
+            return parsed;
         }
 
         public static string ToJsonStr(this object value)

@@ -52,10 +52,10 @@ namespace RalteTec.Common
 
         private static bool NeedToEncode(char chr)
         {
-            string unsafeString = "$-_.+!*'(),@=&";
+            string safeChars = "$-_.+!*'(),@=&";
             if (chr > 127)
                 return true;
-            if (char.IsLetterOrDigit(chr) || unsafeString.IndexOf(chr) >= 0)
+            if (char.IsLetterOrDigit(chr) || safeChars.IndexOf(chr) >= 0)
                 return false;
 
             return true;
@@ -99,42 +99,42 @@ namespace RalteTec.Common
 
         public static int ToInt(this string value)
         {
-            int num;
-            if (!int.TryParse(value, NumberStyles.Integer, CultureInfo.InvariantCulture, out num))
+            int parsed;
+            if (!int.TryParse(value, NumberStyles.Integer, CultureInfo.InvariantCulture, out parsed))
             {
-                num = default(int);
+                parsed = default(int);
             }
-            return num;
+            return parsed;
         }
 
         public static long ToLong(this string value)
         {
-            long num;
-            if (!long.TryParse(value, NumberStyles.Integer, CultureInfo.InvariantCulture, out num))
+            long parsed;
+            if (!long.TryParse(value, NumberStyles.Integer, CultureInfo.InvariantCulture, out parsed))
             {
-                num = default(long);
+                parsed = default(long);
             }
-            return num;
+            return parsed;
         }
 
         public static float ToFloat(this string value)
         {
-            float num;
-            if (!float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out num))
+            float parsed;
+            if (!float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out parsed))
             {
-                num = default(float);
+                parsed = default(float);
             }
-            return num;
+            return parsed;
         }
 
         public static double ToDouble(this string value)
         {
-            double num;
-            if (!double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out num))
+            double parsed;
+            if (!double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out parsed))
             {
-                num = default(double);
+                parsed = default(double);
             }
-            return num;
+            return parsed;
         }
 
         /// <summary>
@@ -188,7 +188,7 @@ namespace RalteTec.Common
         public static string SmartSubString(this string value, int length)
         {
             var retval = new StringBuilder();
-            var length1 = 0.5;
+            var width = 0.5;
             for (var i = 0; i < value.Length; i++)
             {
                 var singleChar = value[i];
@@ -198,13 +198,13 @@ namespace RalteTec.Common
                 if (iAscii >= 0 && iAscii <= 128)
                 {
                     //半角
-                    length1 += 0.5;
+                    width += 0.5;
                 }
                 else
                 {
-                    length1 += 1;
+                    width += 1;
                 }
-                if (length1 > length)
+                if (width > length)
                 {
                     break;
                 }
@@ -238,23 +238,23 @@ namespace RalteTec.Common
             if (string.IsNullOrEmpty(str))
                 str = "";
             var s = str;
-            var length1 = 0;
-            var flagNum = 0;
+            var width = 0;
+            var keptChars = 0;
             for (var i = 0; i < s.Length; i++)
             {
                 if (Regex.IsMatch(s.Substring(i, 1), "[\u4e00-\u9fa5]+"))
                 {
-                    length1 += 2;
+                    width += 2;
                 }
                 else
                 {
-                    length1 += 1;
+                    width += 1;
                 }
-                if (length1 <= length)
-                    flagNum++;
-                if (length1 > length)//一个汉字算2个字符
+                if (width <= length)
+                    keptChars++;
+                if (width > length)//一个汉字算2个字符
                 {
-                    return s.Substring(0, flagNum) + "..";
+                    return s.Substring(0, keptChars) + "..";
                 }
 
             }
@@ -392,19 +392,19 @@ namespace RalteTec.Common
 
         public static int GetStringLenByGBK(this string str)
         {
-            var irst = 0;
+            var byteLength = 0;
             for (var i = 0; i < str.Length; i++)
             {
                 if (Convert.ToInt32(str.ToCharArray()[i]) > 255)
                 {
-                    irst += 3;
+                    byteLength += 3;
                 }
                 else
                 {
-                    irst += 1;
+                    byteLength += 1;
                 }
             }
-            return irst;
+            return byteLength;
         }
 
         public static string AddStringTime(string beginTime, int Times)

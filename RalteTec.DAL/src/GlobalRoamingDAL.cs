@@ -41,8 +41,7 @@ namespace RalteTec.DAL
 
 
             System.Data.DataTable dtablevalue = SqliteHelper.ExecuteDataTable(conn, commandText);
-            List<GlobalRoamingModel> resultList = DtConverToList.DataTableToList<GlobalRoamingModel>(dtablevalue);
-            return resultList;
+            return DtConverToList.DataTableToList<GlobalRoamingModel>(dtablevalue);
         }
 
         public static string GetGlobalRoamingCodeByCountry(string countryShortCode, string defaultGlobalRoaming)  //根据传来的国家简码获取对应的国家GlobalRoaming号码
@@ -55,8 +54,7 @@ namespace RalteTec.DAL
             // ExecuteScalar returns null when no row matches, so an unknown short code yields
             // defaultGlobalRoaming. A row whose Value is NULL comes back as DBNull and becomes an
             // empty string, not the default.
-            string result = (((value == null) ? defaultGlobalRoaming : value)).ToString();
-            return result;
+            return (((value == null) ? defaultGlobalRoaming : value)).ToString();
         }
 
         public static GlobalRoamingModel GetCountryNameByCountry(string countryShortCode, LanguagePageConfig languagePage)   //根据简码获取国家名称
@@ -77,8 +75,7 @@ namespace RalteTec.DAL
                 DataRow dt = dtablevalue.Rows[0];
                 // ShortCode is set from the argument rather than the row, so it keeps the caller's
                 // casing.
-                GlobalRoamingModel globalRoamingModel = new GlobalRoamingModel() { Value = dt["Value"].ToString(), ShortCode = countryShortCode, Country = dt["Country"].ToString() };
-                return globalRoamingModel;
+                return new GlobalRoamingModel() { Value = dt["Value"].ToString(), ShortCode = countryShortCode, Country = dt["Country"].ToString() };
             }
             else
             {

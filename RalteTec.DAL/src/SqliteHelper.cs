@@ -189,8 +189,7 @@ namespace RalteTec.DAL
         {
             // SQLite allows one transaction per connection; since connections are shared through
             // ConnDict, a second call before this one is committed or disposed will throw.
-            SQLiteTransaction tran = conn.BeginTransaction();
-            return tran;
+            return conn.BeginTransaction();
         }
         /// <summary>
         /// 执行sql

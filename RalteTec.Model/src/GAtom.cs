@@ -55,14 +55,14 @@ namespace RalteTec.Model
 			{
 				// Empty entries are dropped, so "2,,4" yields {2, 4}; a non-numeric entry makes
 				// Convert.ToInt32 throw.
-				string[] array = Valences.Split(new string[1] { "," }, StringSplitOptions.RemoveEmptyEntries);
-				int[] array2 = new int[array.Length];
-				for (int i = 0; i < array.Length; i++)
+				string[] valenceTexts = Valences.Split(new string[1] { "," }, StringSplitOptions.RemoveEmptyEntries);
+				int[] valences = new int[valenceTexts.Length];
+				for (int i = 0; i < valenceTexts.Length; i++)
 				{
-					array2[i] = Convert.ToInt32(array[i]);
+					valences[i] = Convert.ToInt32(valenceTexts[i]);
 				}
 
-				return array2;
+				return valences;
 			}
 
 			return null;

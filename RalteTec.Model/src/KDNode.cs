@@ -67,9 +67,9 @@ namespace RalteTec.Model
 			{
 				// Copies into a new list, but the KDNodeProperty objects in it are shared with the
 				// original.
-				KDNodeProperty[] array = new KDNodeProperty[Propertys.Count];
-				Propertys.CopyTo(array);
-				kDNode.Propertys = array.ToList();
+				KDNodeProperty[] propertyCopy = new KDNodeProperty[Propertys.Count];
+				Propertys.CopyTo(propertyCopy);
+				kDNode.Propertys = propertyCopy.ToList();
 			}
 
 			if (Point != null)

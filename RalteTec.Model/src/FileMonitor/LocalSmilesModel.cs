@@ -52,8 +52,7 @@ namespace RalteTec.Model.FileMonitor
             {
                 // Returns the extension with its leading dot, such as ".json", or an empty string
                 // if there is none.
-                string _extension = System.IO.Path.GetExtension(this.FilePath);
-                return _extension;
+                return System.IO.Path.GetExtension(this.FilePath);
             }
         }
 

@@ -130,8 +130,7 @@ namespace RalteTec.WpfForm.Export
                 height = System.Convert.ToInt32(Math.Ceiling(h));
             }
 
-            Size newSize = new Size { Width = width, Height = height };
-            return newSize;
+            return new Size { Width = width, Height = height };
         }
 
         /// <summary>

@@ -76,8 +76,7 @@ namespace RalteTec.WpfForm.HelpToolClass
             var ms = FixedBase64ToStream(base64StringWithPicturePrefix);
             if (ms != null)
             {
-                BitmapImage image = ImageConvertorTool.ByteArrayToImage(ms);
-                return image;
+                return ImageConvertorTool.ByteArrayToImage(ms);
             }
 
             return null;

@@ -159,12 +159,10 @@ namespace RalteTec.WpfForm.KDData
         {
             try
             {
-                List<KDSUPGroupModel> modelList = new List<KDSUPGroupModel>();
                 string cmdText = $" select * from {GroupModelTableName} where Rowid = '{id}' and isDelete = 0 ";
                 System.Data.DataTable dt = KDSqliteHelper.ExecuteDataTable(db, cmdText);
                 List<KDSUPGroupModel> list = KDSqliteHelper.DataTableToList<KDSUPGroupModel>(dt);
-                KDSUPGroupModel first = list.FirstOrDefault();
-                return first;
+                return list.FirstOrDefault();
             }
             catch (DbException e)
             {
@@ -181,12 +179,10 @@ namespace RalteTec.WpfForm.KDData
         {
             try
             {
-                List<KDSUPGroupModel> modelList = new List<KDSUPGroupModel>();
                 string cmdText = " select * from " + GroupModelTableName + " where name = @name and isDelete = 0 ";
                 System.Data.DataTable dt = KDSqliteHelper.ExecuteDataTable(db, cmdText, new SQLiteParameter("@name", name ?? string.Empty));
                 List<KDSUPGroupModel> list = KDSqliteHelper.DataTableToList<KDSUPGroupModel>(dt);
-                KDSUPGroupModel first = list.FirstOrDefault();
-                return first;
+                return list.FirstOrDefault();
             }
             catch (DbException e)
             {
@@ -204,12 +200,10 @@ namespace RalteTec.WpfForm.KDData
         {
             try
             {
-                List<KDSUPGroupModel> modelList = new List<KDSUPGroupModel>();
                 string cmdText = $" SELECT * FROM {GroupModelTableName} WHERE name = @name and isDelete = 0 ORDER BY CASE WHEN isRHave = @isRHave THEN 0 ELSE 1 END, isRHave ASC ";
                 System.Data.DataTable dt = KDSqliteHelper.ExecuteDataTable(db, cmdText, new SQLiteParameter("@name", name ?? string.Empty), new SQLiteParameter("@isRHave", isRHave ? 1 : 0));
                 List<KDSUPGroupModel> list = KDSqliteHelper.DataTableToList<KDSUPGroupModel>(dt);
-                KDSUPGroupModel first = list.FirstOrDefault();
-                return first;
+                return list.FirstOrDefault();
             }
             catch (DbException e)
             {

@@ -92,7 +92,6 @@ namespace RalteTec.WpfForm.KDData
                 for (int i = 0; i < dt.Rows.Count; i++)
                 {
                     var row = dt.Rows[i];
-                    var uiLanguage = LanguageConfigHelper.GetUILanguage();
                     string sectionName = row["name"].ToString();
 
                     KDTempSectionModel tempSection = new KDTempSectionModel
@@ -172,8 +171,7 @@ namespace RalteTec.WpfForm.KDData
                 System.Data.DataTable dt = KDSqliteHelper.ExecuteDataTable(GetLiteConnection(), cmdText);
                 if (dt.Rows.Count > 0)
                 {
-                    int max = Convert.ToInt16(dt.Rows[0]["section"])+1;
-                    return max;
+                    return Convert.ToInt16(dt.Rows[0]["section"])+1;
                 }
             }
             catch (Exception e)

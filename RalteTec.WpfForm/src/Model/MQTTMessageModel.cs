@@ -52,8 +52,7 @@ namespace RalteTec.WpfForm.Model
             string strJson = TextFileHelper.ReadFile(PathConfig.MessageIDsConfigPath);
             if (!String.IsNullOrEmpty(strJson) && !String.IsNullOrEmpty(strJson))
             {
-                List<string> oldMessageIDs = JsonConvert.DeserializeObject<List<string>>(strJson);
-                return oldMessageIDs;
+                return JsonConvert.DeserializeObject<List<string>>(strJson);
             }
             return null;
         }
@@ -92,8 +91,7 @@ namespace RalteTec.WpfForm.Model
             string strJson = TextFileHelper.ReadFile(PathConfig.ReadMsgIDsConfigPath);
             if (!String.IsNullOrEmpty(strJson) && !String.IsNullOrEmpty(strJson))
             {
-                List<string> oldMessageIDs = JsonConvert.DeserializeObject<List<string>>(strJson);
-                return oldMessageIDs;
+                return JsonConvert.DeserializeObject<List<string>>(strJson);
             }
             return null;
         }

@@ -28,8 +28,7 @@ namespace RalteTec.WpfForm.OLE
         {
             // 生成标准的无分隔符格式 (32字符)
             // 输出示例：a1b2c3d4e5f6478990ab1234567890cd 
-            string uuid = System.Guid.NewGuid().ToString("N");
-            return uuid;
+            return System.Guid.NewGuid().ToString("N");
         }
 
         /// <summary>

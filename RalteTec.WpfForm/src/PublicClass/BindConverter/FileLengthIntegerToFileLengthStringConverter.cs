@@ -12,39 +12,39 @@ namespace RalteTec.WpfForm.PublicClass.BindConverter
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
             int count = 0;
-            double ss;
+            double size;
             // Input of any type is parsed from its invariant text form; null or non-numeric values
             // yield an empty string.
-            if (double.TryParse(value?.ToString(), NumberStyles.Float, CultureInfo.InvariantCulture, out ss))
+            if (double.TryParse(value?.ToString(), NumberStyles.Float, CultureInfo.InvariantCulture, out size))
             {
                 // Fallback text; every count from 0 to 3 overwrites it below.
-                string s = ss.ToString(CultureInfo.InvariantCulture);
+                string s = size.ToString(CultureInfo.InvariantCulture);
                 // At most three divisions, so anything at or above 1024 GB still shows in GB, e.g.
                 // 2 TB becomes "2048GB".
                 for (int i = 0; i < 3; i++)
                 {
-                    if (ss < 1024)
+                    if (size < 1024)
                     {
                         break;
                     }
-                    ss /= 1024;
+                    size /= 1024;
                     count++;
                 }
                 if (count == 0)
                 {
-                    s = KeepTwoDecimalPlaceString(ss) + "B";
+                    s = KeepTwoDecimalPlaceString(size) + "B";
                 }
                 else if (count == 1)
                 {
-                    s = KeepTwoDecimalPlaceString(ss) + "KB";
+                    s = KeepTwoDecimalPlaceString(size) + "KB";
                 }
                 else if (count == 2)
                 {
-                    s = KeepTwoDecimalPlaceString(ss) + "MB";
+                    s = KeepTwoDecimalPlaceString(size) + "MB";
                 }
                 else if (count == 3)
                 {
-                    s = KeepTwoDecimalPlaceString(ss) + "GB";
+                    s = KeepTwoDecimalPlaceString(size) + "GB";
                 }
                 return s;
             }
