@@ -28,7 +28,7 @@ namespace ImageAnnotationTool
         private readonly Stack<List<StrokeCollectionOperate>> undoStrokeHistory =
             new Stack<List<StrokeCollectionOperate>>();
 
-        private readonly DrawingVisual visualx = new DrawingVisual();
+        private readonly DrawingVisual drawingVisual = new DrawingVisual();
         private DrawingContext drawContext;
         private System.Drawing.Bitmap screenSnapshot;
 
@@ -132,7 +132,7 @@ namespace ImageAnnotationTool
 
         private void DrawStart()
         {
-            drawContext = visualx.RenderOpen();
+            drawContext = drawingVisual.RenderOpen();
         }
 
         private void DrawEnd()
@@ -160,13 +160,13 @@ namespace ImageAnnotationTool
             if (e.Removed.Count > 0)
                 strokeCollections.Add(new StrokeCollectionOperate
                 {
-                    Stokes = e.Removed,
+                    Strokes = e.Removed,
                     OperateType = OperateType.Removed
                 });
             if (e.Added.Count > 0)
                 strokeCollections.Add(new StrokeCollectionOperate
                 {
-                    Stokes = e.Added,
+                    Strokes = e.Added,
                     OperateType = OperateType.Added
                 });
             addStrokeHistory.Push(strokeCollections);
@@ -184,16 +184,16 @@ namespace ImageAnnotationTool
                 foreach (var itemStroke in inkCanvas.Strokes) strokes.Add(itemStroke);
 
                 // The popped entry moves to the redo stack so redo can apply it forward again.
-                var pops = addStrokeHistory.Pop();
+                var batch = addStrokeHistory.Pop();
 
-                undoStrokeHistory.Push(pops);
+                undoStrokeHistory.Push(batch);
                 // Entries are applied in list order: Removed strokes come back before Added
                 // strokes are taken out.
-                foreach (var pop in pops)
-                    if (pop.OperateType == OperateType.Added)
-                        strokes.Remove(pop.Stokes);
+                foreach (var operation in batch)
+                    if (operation.OperateType == OperateType.Added)
+                        strokes.Remove(operation.Strokes);
                     else
-                        strokes.Add(pop.Stokes);
+                        strokes.Add(operation.Strokes);
 
                 inkCanvas.Strokes = strokes;
                 // Assigning a new collection to Strokes detaches the old handler, so it must be
@@ -211,15 +211,15 @@ namespace ImageAnnotationTool
                 var strokes = new StrokeCollection();
                 foreach (var itemStroke in inkCanvas.Strokes) strokes.Add(itemStroke);
 
-                var pops = undoStrokeHistory.Pop();
+                var batch = undoStrokeHistory.Pop();
 
-                addStrokeHistory.Push(pops);
-                foreach (var pop in pops)
+                addStrokeHistory.Push(batch);
+                foreach (var operation in batch)
                 {
-                    if (pop.OperateType == OperateType.Added)
-                        strokes.Add(pop.Stokes);
+                    if (operation.OperateType == OperateType.Added)
+                        strokes.Add(operation.Strokes);
                     else
-                        strokes.Remove(pop.Stokes);
+                        strokes.Remove(operation.Strokes);
                 }
 
                 inkCanvas.Strokes = strokes;

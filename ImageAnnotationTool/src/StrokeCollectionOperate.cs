@@ -13,7 +13,7 @@ namespace ImageAnnotationTool
         /// <summary>
         /// 记载当前矢量操作所影响到的矢量集合。
         /// </summary>
-        public StrokeCollection Stokes { get; set; }
+        public StrokeCollection Strokes { get; set; }
         /// <summary>
         /// 记载当前矢量操作的操作类型。
         /// </summary>
@@ -23,6 +23,6 @@ namespace ImageAnnotationTool
         /// 均相等性判断。
         /// </summary>
         public bool Equals(StrokeCollectionOperate other) =>
-            Stokes == other.Stokes && OperateType == other.OperateType;
+            Strokes == other.Strokes && OperateType == other.OperateType;
     }
 }

@@ -37,8 +37,8 @@ namespace RalteTec.WpfForm.http
             {
                 BitmapFrame bitmap = BitmapFrame.Create(new Uri(path, UriKind.Absolute), BitmapCreateOptions.None, BitmapCacheOption.Default);
                 // Both helpers run at once, not when the event fires, and they return null, so no
-                // handler is attached. BimmapFrameCompleted sets the image source right away.
-                bitmap.DownloadCompleted += BimmapFrameCompleted(bitmap, null, imgView); 
+                // handler is attached. BitmapFrameCompleted sets the image source right away.
+                bitmap.DownloadCompleted += BitmapFrameCompleted(bitmap, null, imgView); 
                 bitmap.DownloadFailed += BitmapFrameFailed(bitmap, imgView) ;
             }
             catch (System.Exception e)
@@ -52,7 +52,7 @@ namespace RalteTec.WpfForm.http
             return null;
         }
  
-        private static EventHandler BimmapFrameCompleted(object sender,EventArgs e,Image imgView)
+        private static EventHandler BitmapFrameCompleted(object sender,EventArgs e,Image imgView)
         {
             BitmapFrame downloadImageFile = (BitmapFrame)sender;
             imgView.Source = downloadImageFile;

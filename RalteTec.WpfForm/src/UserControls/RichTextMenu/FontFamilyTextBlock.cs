@@ -35,7 +35,7 @@ namespace RalteTec.WpfForm.UserControls.RichTextMenu
         }
 
         /// <summary>
-        /// Sets the text without calling the click handler. AppleFontName sets it and then calls
+        /// Sets the text without calling the click handler. ApplyFontName sets it and then calls
         /// the handler.
         /// </summary>
         public void SetFontName(string value)
@@ -43,7 +43,7 @@ namespace RalteTec.WpfForm.UserControls.RichTextMenu
             Text = value;
         }
 
-        public void AppleFontName(string value)
+        public void ApplyFontName(string value)
         {
             Text = value;
             if (clickHandler != null)

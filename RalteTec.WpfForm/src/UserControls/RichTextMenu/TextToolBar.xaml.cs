@@ -107,7 +107,7 @@ namespace RalteTec.WpfForm.UserControls.RichTextMenu
         {
             if (cmbFontFamily.SelectedItem is string name && name != fontFamilyView.Text)
             {
-                fontFamilyView.AppleFontName(name);
+                fontFamilyView.ApplyFontName(name);
             }
         }
 
