@@ -43,14 +43,15 @@ create table LocalFileMarks(
     IsRecycle integer default 1
 );
 
--- one row per file and tag (a file without tags has one row with null Marks)
+-- one row per file; Marks joins its tags with commas (null when it has none)
 create view v_LocalMarks as
 select lf.ID, lf.FileName, lf.FileModifyDatetime, lf.FileMD5, lf.IdentityCode, lf.FileCreateDatetime,
        lf.Smiles, lf.ThumbNail, lf.PathId, lf.FileType, lf.FileSize, lf.BackupDatetime, lf.BackupState,
-       lf.IsRecycle, am.Marks, am.RefNumber
+       lf.IsRecycle, group_concat(am.Marks) as Marks, max(am.RefNumber) as RefNumber
 from LocalFile lf
 left join LocalFileMarks lfm on lfm.FileId = lf.ID and lfm.IsRecycle = 1
-left join AllMarks am on am.ID = lfm.MarkID;
+left join AllMarks am on am.ID = lfm.MarkID
+group by lf.ID;
 
 create table RecentOpenFiles(
     ID integer primary key autoincrement,

@@ -163,6 +163,11 @@ namespace RalteTec.Tests
             Assert.Equal("b.kdx", tagged.Name);
             Assert.Equal("acid", tagged.Tags.Single().MarkContent);
             Assert.Equal(2, files.GetLocalFileList(null, null, null, 1, "2025-01-01").Count);
+
+            new AllMarksDBImpl().Add(new List<FileMarkItemModel> { new FileMarkItemModel { MarkContent = "acid, base" }, new FileMarkItemModel { MarkContent = "ester" } }, 1);
+            Assert.Equal(new[] { "acid, base", "ester" }, files.GetLocalFileList(null, "a.", null, 1, null).Single().Tags.Select(t => t.MarkContent).ToArray());
+            Assert.Equal("acid, base", files.GetLocalFileList(null, null, null, 1, null).Single(f => f.Name == "a.kdx").Tags[0].MarkContent);
+            Assert.Equal(1, files.GetLocalFolderInfo(null, "a.", null).Single().Num);
         }
 
         [Fact]

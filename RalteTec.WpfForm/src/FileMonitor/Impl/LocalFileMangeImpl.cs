@@ -57,7 +57,7 @@ namespace RalteTec.WpfForm.FileMonitor.Impl
             SQLiteConnection sqliteConn = KDSqliteHelper.GetConnection(DBConfig.LocalWorkFolderDB);
             // FolderId is a long, so concatenating it can only insert digits. The user-typed words
             // always go in as parameters.
-            string sql = "select \r\nlf.*, lwf.Id as WorkFolderID,  lwf.Name as WorkFolderName, lwf.FileCount, CreateTime, lwf.FolderPath as LocalWorkFolderPath, \r\n(\r\nselect group_concat(am.Marks)\r\nfrom AllMarks am\r\ninner\r\njoin LocalFileMarks lfm on lfm.MarkID = am.ID\r\nwhere lfm.FileId = lf.Id\r\n) as MarkNames,\r\n(\r\nselect group_concat(am.Id)\r\nfrom AllMarks am\r\ninner\r\njoin LocalFileMarks lfm on lfm.MarkID = am.ID\r\nwhere lfm.FileId = lf.Id\r\n) as MarkIds\r\nfrom LocalFile lf\r\ninner\r\njoin LocalWorkFolder lwf on lf.PathId = lwf.Id\r\nwhere lf.IsRecycle = 1 and lwf.IsValid = 1  and lf.PathId = '" + FolderId + "'";
+            string sql = "select \r\nlf.*, lwf.Id as WorkFolderID,  lwf.Name as WorkFolderName, lwf.FileCount, CreateTime, lwf.FolderPath as LocalWorkFolderPath, \r\n(\r\nselect group_concat(am.Marks, char(31))\r\nfrom AllMarks am\r\ninner\r\njoin LocalFileMarks lfm on lfm.MarkID = am.ID\r\nwhere lfm.FileId = lf.Id\r\n) as MarkNames,\r\n(\r\nselect group_concat(am.Id)\r\nfrom AllMarks am\r\ninner\r\njoin LocalFileMarks lfm on lfm.MarkID = am.ID\r\nwhere lfm.FileId = lf.Id\r\n) as MarkIds\r\nfrom LocalFile lf\r\ninner\r\njoin LocalWorkFolder lwf on lf.PathId = lwf.Id\r\nwhere lf.IsRecycle = 1 and lwf.IsValid = 1  and lf.PathId = '" + FolderId + "'";
             for (int i = 0; i < nameWords.Length; i++)
             {
                 sql += $" and FileName like @{paramIndex} ";
@@ -68,8 +68,7 @@ namespace RalteTec.WpfForm.FileMonitor.Impl
             for (int j = 0; j < tagWords.Length; j++)
             {
                 // MarkNames is the group_concat alias from the select list, so each tag word is
-                // matched against the comma-joined tag list. A word can therefore match part of a
-                // tag or span two tags.
+                // matched against the joined tag list. A word can therefore match part of a tag.
                 sql += $" and MarkNames like @{paramIndex} ";
                 sqlParams.Add(KDSqliteHelper.CreateInParameter("@" + paramIndex, DbType.String, "%" + tagWords[j] + "%"));
                 paramIndex++;
@@ -150,7 +149,7 @@ namespace RalteTec.WpfForm.FileMonitor.Impl
                 {
                     // MarkNames and MarkIds come from two separate group_concat subqueries.
                     // Position k in one is read as matching position k in the other.
-                    markNames = file.MarkNames.Split(',');
+                    markNames = file.MarkNames.Split('\u001f');
                 }
 
                 string[] markIds = new string[0];
@@ -159,8 +158,8 @@ namespace RalteTec.WpfForm.FileMonitor.Impl
                     markIds = file.MarkIds.Split(',');
                 }
 
-                // A tag text that itself contains a comma would split into extra names. markIds[k]
-                // could then run past the end of the IDs.
+                // The names are joined with char(31), not a comma, since a tag text may itself
+                // contain a comma.
                 for (int k = 0; k < markNames.Length; k++)
                 {
                     FileMarkItemModel tag = new FileMarkItemModel
@@ -191,11 +190,11 @@ namespace RalteTec.WpfForm.FileMonitor.Impl
             {
                 // PageSize is an int concatenated into LIMIT. The @LastiCreatesTime and @PageSize
                 // parameters passed here are not referenced by this SQL.
-                dataTable = KDSqliteHelper.ExecuteDataTable(sqliteConn, "\r\nselect \r\nlf.*, lwf.Id as WorkFolderID,  lwf.Name as WorkFolderName, lwf.FileCount, CreateTime, lwf.FolderPath as LocalWorkFolderPath, \r\n(\r\nselect group_concat(am.Marks)\r\nfrom AllMarks am \r\ninner join LocalFileMarks lfm on lfm.MarkID = am.ID\r\nwhere lfm.FileId = lf.Id\r\n) as MarkNames,\r\n(\r\nselect group_concat(am.Id)\r\nfrom AllMarks am \r\ninner join LocalFileMarks lfm on lfm.MarkID = am.ID\r\nwhere lfm.FileId = lf.Id\r\n) as MarkIds\r\nfrom LocalFile lf  \r\ninner join LocalWorkFolder lwf on lf.PathId = lwf.Id\r\nwhere lf.IsRecycle = 1 and lwf.IsValid=1  and lf.PathId=@PathId  order by lf.FileCreateDatetime desc limit " + PageSize, KDSqliteHelper.CreateInParameter("@PathId", DbType.Int64, FolderId), KDSqliteHelper.CreateInParameter("@LastiCreatesTime", DbType.String, LastCreateTime), KDSqliteHelper.CreateInParameter("@PageSize", DbType.Int32, PageSize));
+                dataTable = KDSqliteHelper.ExecuteDataTable(sqliteConn, "\r\nselect \r\nlf.*, lwf.Id as WorkFolderID,  lwf.Name as WorkFolderName, lwf.FileCount, CreateTime, lwf.FolderPath as LocalWorkFolderPath, \r\n(\r\nselect group_concat(am.Marks, char(31))\r\nfrom AllMarks am \r\ninner join LocalFileMarks lfm on lfm.MarkID = am.ID\r\nwhere lfm.FileId = lf.Id\r\n) as MarkNames,\r\n(\r\nselect group_concat(am.Id)\r\nfrom AllMarks am \r\ninner join LocalFileMarks lfm on lfm.MarkID = am.ID\r\nwhere lfm.FileId = lf.Id\r\n) as MarkIds\r\nfrom LocalFile lf  \r\ninner join LocalWorkFolder lwf on lf.PathId = lwf.Id\r\nwhere lf.IsRecycle = 1 and lwf.IsValid=1  and lf.PathId=@PathId  order by lf.FileCreateDatetime desc limit " + PageSize, KDSqliteHelper.CreateInParameter("@PathId", DbType.Int64, FolderId), KDSqliteHelper.CreateInParameter("@LastiCreatesTime", DbType.String, LastCreateTime), KDSqliteHelper.CreateInParameter("@PageSize", DbType.Int32, PageSize));
             }
             else
             {
-                dataTable = KDSqliteHelper.ExecuteDataTable(sqliteConn, "\r\nselect \r\nlf.*, lwf.Id as WorkFolderID,  lwf.Name as WorkFolderName, lwf.FileCount, CreateTime, lwf.FolderPath as LocalWorkFolderPath, \r\n(\r\nselect group_concat(am.Marks)\r\nfrom AllMarks am \r\ninner join LocalFileMarks lfm on lfm.MarkID = am.ID\r\nwhere lfm.FileId = lf.Id\r\n) as MarkNames,\r\n(\r\nselect group_concat(am.Id)\r\nfrom AllMarks am \r\ninner join LocalFileMarks lfm on lfm.MarkID = am.ID\r\nwhere lfm.FileId = lf.Id\r\n) as MarkIds\r\nfrom LocalFile lf  \r\ninner join LocalWorkFolder lwf on lf.PathId = lwf.Id\r\nwhere lf.IsRecycle = 1 and lwf.IsValid=1  and lf.PathId=@PathId and lf.FileCreateDatetime < @LastiCreatesTime order by lf.FileCreateDatetime desc limit " + PageSize + " ", KDSqliteHelper.CreateInParameter("@PathId", DbType.Int64, FolderId), KDSqliteHelper.CreateInParameter("@LastiCreatesTime", DbType.String, LastCreateTime), KDSqliteHelper.CreateInParameter("@PageSize", DbType.Int32, PageSize));
+                dataTable = KDSqliteHelper.ExecuteDataTable(sqliteConn, "\r\nselect \r\nlf.*, lwf.Id as WorkFolderID,  lwf.Name as WorkFolderName, lwf.FileCount, CreateTime, lwf.FolderPath as LocalWorkFolderPath, \r\n(\r\nselect group_concat(am.Marks, char(31))\r\nfrom AllMarks am \r\ninner join LocalFileMarks lfm on lfm.MarkID = am.ID\r\nwhere lfm.FileId = lf.Id\r\n) as MarkNames,\r\n(\r\nselect group_concat(am.Id)\r\nfrom AllMarks am \r\ninner join LocalFileMarks lfm on lfm.MarkID = am.ID\r\nwhere lfm.FileId = lf.Id\r\n) as MarkIds\r\nfrom LocalFile lf  \r\ninner join LocalWorkFolder lwf on lf.PathId = lwf.Id\r\nwhere lf.IsRecycle = 1 and lwf.IsValid=1  and lf.PathId=@PathId and lf.FileCreateDatetime < @LastiCreatesTime order by lf.FileCreateDatetime desc limit " + PageSize + " ", KDSqliteHelper.CreateInParameter("@PathId", DbType.Int64, FolderId), KDSqliteHelper.CreateInParameter("@LastiCreatesTime", DbType.String, LastCreateTime), KDSqliteHelper.CreateInParameter("@PageSize", DbType.Int32, PageSize));
             }
 
             for (int i = 0; i < dataTable.Rows.Count; i++)
@@ -220,7 +219,7 @@ namespace RalteTec.WpfForm.FileMonitor.Impl
                 // tags yields "" and is handled by the empty-entry check below.
                 if (markNamesCsv != null)
                 {
-                    string[] markNames = markNamesCsv.Split(',');
+                    string[] markNames = markNamesCsv.Split('\u001f');
                     string[] markIds = markIdsCsv.Split(',');
                     for (int j = 0; j < markNames.Length; j++)
                     {
