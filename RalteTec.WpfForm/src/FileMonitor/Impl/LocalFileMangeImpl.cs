@@ -116,10 +116,10 @@ namespace RalteTec.WpfForm.FileMonitor.Impl
                 else
                 {
                     DateTime value = Convert.ToDateTime(LastCreateTime);
-                    // Later pages are cut on creation time without sorting, so the rows come in
-                    // query order. Rows that share the same timestamp as LastCreateTime are
+                    // Later pages are the next 50 hits, newest first, created before
+                    // LastCreateTime. Rows that share the same timestamp as LastCreateTime are
                     // skipped.
-                    source = matchedFiles.Where((LocalFileModel p) => p.FileCreateDatetime < value).Take(50).ToList();
+                    source = matchedFiles.Where((LocalFileModel p) => p.FileCreateDatetime < value).OrderByDescending((LocalFileModel p) => p.FileCreateDatetime).Take(50).ToList();
                 }
 
                 source.Distinct(new Compare()).ToList();
