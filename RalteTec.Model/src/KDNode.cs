@@ -51,7 +51,6 @@ namespace RalteTec.Model
 
 		public object Clone()
 		{
-			// Atom is cloned without a null check, so cloning a node whose Atom is null throws.
 			KDNode kDNode = new KDNode
 			{
 				Index = Index,
@@ -61,7 +60,7 @@ namespace RalteTec.Model
 				Label = Label,
 				HCount = HCount,
 				Html = Html,
-				Atom = (GAtom)Atom.Clone()
+				Atom = (GAtom)Atom?.Clone()
 			};
 			if (Propertys != null)
 			{
@@ -84,9 +83,9 @@ namespace RalteTec.Model
 
 			if (BondList != null)
 			{
-				// The bond list itself is shared, so adding to or removing from the clone's
-				// BondList changes the original.
-				kDNode.BondList = BondList;
+				// The clone gets its own list of the same bonds, so adding to or removing from
+				// it leaves the original's BondList as it was.
+				kDNode.BondList = new List<KDBond>(BondList);
 			}
 
 			return kDNode;

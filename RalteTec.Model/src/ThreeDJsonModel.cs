@@ -83,8 +83,7 @@ namespace RalteTec.Model
 			{
 				foreach (KDNode node in Nodes)
 				{
-					// Each node is cloned on its own, so the clone fails if any node's Atom is
-					// null.
+					// Each node is cloned on its own.
 					threeDJsonModel.Nodes.Add((KDNode)node.Clone());
 				}
 			}

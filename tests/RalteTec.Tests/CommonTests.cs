@@ -3,6 +3,7 @@ using System.Data;
 using System.IO;
 using System.Threading;
 using RalteTec.Common;
+using RalteTec.Model;
 using RalteTec.Model.FileMonitor;
 using Xunit;
 
@@ -42,6 +43,15 @@ namespace RalteTec.Tests
             Assert.Contains("\\u5316", json);
             Assert.Equal("化学", JsonHelper.Deserializer<LocalWorkFolderModel>(json).Name);
             Assert.Null(JsonHelper.Deserializer<LocalWorkFolderModel>("{not json").Name);
+        }
+
+        [Fact]
+        public void ThreeDModelCloneStandsApartFromTheRead()
+        {
+            var model = JsonHelper.Deserializer<ThreeDJsonModel>("{\"nodes\":[{\"index\":1,\"type\":\"C\"}]}");
+            var clone = (ThreeDJsonModel)model.Clone();
+            clone.Nodes[0].BondList.Add(new KDBond());
+            Assert.Empty(model.Nodes[0].BondList);
         }
 
         [Fact]
