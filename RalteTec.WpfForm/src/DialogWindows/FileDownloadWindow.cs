@@ -162,8 +162,8 @@ namespace RalteTec.WpfForm.DialogWindows
             window.Owner = this;
             window.ShowDialog();
             // ShowDialog blocks until the manager closes, and Closed has already refreshed the
-            // list by then.
-            window.Activate();
+            // list by then; focus comes back to this window, not the closed manager.
+            Activate();
         }
 
         /// <summary>

@@ -96,7 +96,7 @@ namespace RalteTec.WpfForm.DialogWindows {
       wfmw.Closed += WorkFolderManagerWindow_FormClosed;
       wfmw.Owner = this;
       wfmw.ShowDialog();
-      wfmw.Activate();
+      this.Activate();
     }
     private void WorkFolderManagerWindow_FormClosed(object sender, EventArgs e) {
       // 工作文件夹列表刷新
