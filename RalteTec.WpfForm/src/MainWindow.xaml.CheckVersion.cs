@@ -765,11 +765,12 @@ namespace RalteTec.WpfForm
 
         private void updateFileTypeData(PaletteWrapper pWrapper)
         {
-            // The file type is passed as the object argument and cast back inside the delegate.
+            // The file type, read from the wrapper's file path, is passed as the object argument
+            // and cast back inside the delegate.
             this.Dispatcher.Invoke(DispatcherPriority.Background, new Action<object>((fileType) =>
             {
                 pWrapper.FileType = (KDFileType)fileType;
-            }), pWrapper);
+            }), GetFileTypeByFileExtType(pWrapper.FilePath));
         }
 
         /// <summary>
